@@ -62,7 +62,10 @@ namespace Talrelor.DALLENOR
                     {
                         return null;
                     }
-                    string[] keys = getMatchedKeys(DNUM, serialized.GetValueNames());
+                    // The names are read once: on Mono, closing the key again in GetStringValue
+                    // invalidates this handle.
+                    string[] names = serialized.GetValueNames();
+                    string[] keys = getMatchedKeys(DNUM, names);
 
 
                     foreach (string dn in keys)
@@ -75,7 +78,7 @@ namespace Talrelor.DALLENOR
                             int US = -1;
                             if (int.TryParse(un, out US))
                             {
-                                string unk = getMatchedKey(UNUM, US, serialized.GetValueNames());
+                                string unk = getMatchedKey(UNUM, US, names);
                                 string unv = EncDec.Decrypt(GetStringValue(@"SerializedObjects\" + unk), un);
                                 if (unv.EndsWith("___" + username))
                                 {
@@ -83,7 +86,7 @@ namespace Talrelor.DALLENOR
                                     int PS = -1;
                                     if (int.TryParse(pn, out PS))
                                     {
-                                        string pk = getMatchedKey(PNUM, PS, serialized.GetValueNames());
+                                        string pk = getMatchedKey(PNUM, PS, names);
                                         string pv = EncDec.Decrypt(GetStringValue(@"SerializedObjects\" + pk), pn);
                                         return pv.Substring(pv.IndexOf("___") + 3);
                                     }

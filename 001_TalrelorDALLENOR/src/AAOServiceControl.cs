@@ -82,7 +82,7 @@ namespace Talrelor.DALLENOR
                     Thread.Sleep(490);
                 }
 
-                string message = "CmdKeysSynced in " + sw.ToString();
+                string message = "CmdKeysSynced in " + sw.Elapsed;
                 TraceLog.Write(TraceLevel.Error, message, "Logon");
                 return true;
             }

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Configuration.Install;
 using System.ServiceProcess;
 
-using Talrelor.DALLENOR.Utilities;
-
 namespace Talrelor.DALLENOR
 {
     public class DallenorAAO : ServiceBase
@@ -59,6 +57,7 @@ namespace Talrelor.DALLENOR
         public DallenorAAO()
         {
             int SecurityMode = DallenorAAOConnection.GetSecurityMode();
+            ServiceName = AAOServiceControl.AAO_SERVICE_NAME;
         }
 
         public bool Logon(string domain, string username)
@@ -119,6 +118,7 @@ namespace Talrelor.DALLENOR
                 case SvcCmd.SET_STATUS:
                     setStatus();
                     break;
+                case SvcCmd.PromptForWindowsLogon:
                 case SvcCmd.LOGON:
                     if (!Logon(AAORegManager.Domain, AAORegManager.UserName))
                     {
@@ -165,6 +165,9 @@ namespace Talrelor.DALLENOR
                 TraceLog.Initialize("AnalystServer.txt", false);
                 TraceLog.Write(System.Diagnostics.TraceLevel.Error, "Initialize TraceLog", "ANALYST");
                 
+                // the settings key that the installation creates
+                Microsoft.Win32.Registry.LocalMachine.CreateSubKey(DallenorSettings.REG_PATH).Close();
+
                 // clear any users logged-on
                 AAORegManager.UsersLoggedOn = new List<string>();
             }

@@ -1,7 +1,5 @@
 using System;
-using Talrelor.DALLENOR.InstrumentSystemClient;
 using Talrelor.DALLENOR.IInstrumentSystem;
-using Talrelor.Utilities;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
@@ -12,7 +10,6 @@ using System.Threading;
 using System.Windows.Forms;
 
 using AAOLib;
-using BatchLib;
 using SampleStatusServerLib;
 
 namespace Talrelor.DALLENOR

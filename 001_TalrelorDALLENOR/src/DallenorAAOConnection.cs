@@ -6,7 +6,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Talrelor.DALLENOR;
 using Talrelor.DALLENOR.Data;
-using Talrelor.DALLENOR.Utilities;
 using InstrumentSystemClient = Talrelor.DALLENOR.IInstrumentSystem.InstrumentSystemClient;
 using System.Diagnostics;
 using System.ServiceProcess;
@@ -214,6 +213,30 @@ namespace Talrelor.DALLENOR
                 break;
             }
             return secMode;
+        }
+
+        public DallenorAAOConnection()
+        {
+            loggedOnEvent = new ManualResetEvent(false);
+            timerDelegate = new TimerCallback(statusTimer_Callback);
+            if (system == null)
+            {
+                system = new InstrumentSystemClient();
+                system.Initialize(options);
+            }
+            if (printer == null)
+            {
+                printer = new InstrumentSystemClient();
+                printer.Initialize(printOptions);
+            }
+            AAOObject.AAOEventProjectChange += new AAOEventProjectChangeEventHandler(AAO_AAOEventProjectChange);
+            AAOObject.AAOEventDriverSyncMsg += new AAOEventDriverSyncMsgEventHandler(AAO_AAOEventDriverSyncMsg);
+            AAOObject.AAOEventMethodInfo2 += new AAOEventMethodInfo2EventHandler(AAO_AAOEventMethodInfo2);
+            AAOObject.AAOEventDriverSampleInfo2 += new AAOEventDriverSampleInfo2EventHandler(AAO_AAOEventDriverSampleInfo2);
+            AAOObject.AAOEventSampleChangeStatus += new AAOEventObjectEventHandler(AAO_AAOEventSampleChangeStatus);
+            AAOObject.AAOEventSampleStartTime += new AAOEventObjectEventHandler(AAO_AAOEventSampleStartTime);
+            AAOObject.AAOEventInsertBatch += new AAOEventObjectEventHandler(AAO_AAOEventInsertBatch);
+            AAOObject.AAOEventQueueSnapshot += new AAOEventObjectEventHandler(AAO_AAOEventQueueSnapshot);
         }
 
         public bool Logon(string theDomain, string username)

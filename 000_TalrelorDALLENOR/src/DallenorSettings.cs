@@ -1,0 +1,34 @@
+using System;
+using System.IO;
+using Microsoft.Win32;
+
+namespace Talrelor.DALLENOR
+{
+    /// <summary>
+    /// Folders of the installation, read from HKLM\SOFTWARE\Talrelor\Instruments. A value that is
+    /// not set falls back to the folder of the program and its Instruments subfolder.
+    /// </summary>
+    public static class DallenorSettings
+    {
+        public const string REG_PATH = @"SOFTWARE\Talrelor\Instruments";
+
+        public static string BinDirectory
+        {
+            get { return GetValue("BinDirectory", AppDomain.CurrentDomain.BaseDirectory); }
+        }
+
+        public static string InstrumentsDirectory
+        {
+            get { return GetValue("InstrumentsDirectory", Path.Combine(BinDirectory, "Instruments")); }
+        }
+
+        private static string GetValue(string name, string defaultValue)
+        {
+            using (RegistryKey key = Registry.LocalMachine.OpenSubKey(REG_PATH))
+            {
+                string value = key == null ? null : key.GetValue(name) as string;
+                return string.IsNullOrEmpty(value) ? defaultValue : value;
+            }
+        }
+    }
+}

@@ -1,0 +1,251 @@
+// Stand-in for the acquisition host's COM objects (AAOLib): the host side of the
+// acquisition-driver connection. It reads its security mode, accounts and project from the
+// settings file (aaohost.settings beside this assembly, or the file in AAO_HOST_SETTINGS), hands
+// out a handle only for an accepted logon, records every call the driver makes with its
+// arguments, and has public methods that raise its events as the host would.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+namespace AAOLib
+{
+    public enum AAO_ENUM_DEVSTATUS
+    {
+        AAO_ENUM_DEVSTATUS_READY,
+        AAO_ENUM_DEVSTATUS_ERROR
+    }
+
+    public enum AAO_ENUM_METHODSTATUS
+    {
+        AAO_ENUM_METHODSTATUS_UNKNOWN,
+        AAO_ENUM_METHODSTATUS_READYSTANDBY,
+        AAO_ENUM_METHODSTATUS_READYINTRANSITION,
+        AAO_ENUM_METHODSTATUS_EQUILIBRATING,
+        AAO_ENUM_METHODSTATUS_RUNNING
+    }
+
+    public enum AAO_ENUM_DRIVERSYNCMSG
+    {
+        AAO_ENUM_DRIVERSYNCMSG_CONNECT,
+        AAO_ENUM_DRIVERSYNCMSG_PRERUN,
+        AAO_ENUM_DRIVERSYNCMSG_READY,
+        AAO_ENUM_DRIVERSYNCMSG_INJECT,
+        AAO_ENUM_DRIVERSYNCMSG_RUN,
+        AAO_ENUM_DRIVERSYNCMSG_ABORT,
+        AAO_ENUM_DRIVERSYNCMSG_PEAKDETECTED,
+        AAO_ENUM_DRIVERSYNCMSG_POSTRUN,
+        AAO_ENUM_DRIVERSYNCMSG_DISCONNECT,
+        AAO_ENUM_DRIVERSYNCMSG_OFF,
+        AAO_ENUM_DRIVERSYNCMSG_TERMINATE
+    }
+
+    public enum AAO_ENUM_BATCHFLAG
+    {
+        AAO_ENUM_BATCHFLAG_CLOSEALL,
+        AAO_ENUM_BATCHFLAG_BATCHNEW,
+        AAO_ENUM_BATCHFLAG_MODIFY
+    }
+
+    public delegate void AAOEventProjectChangeEventHandler(string projectName);
+    public delegate void AAOEventDriverSyncMsgEventHandler(AAO_ENUM_DRIVERSYNCMSG msg, object param);
+    public delegate void AAOEventMethodInfo2EventHandler(string methodFilename, object methodData, object hiddenMethodData);
+    public delegate void AAOEventDriverSampleInfo2EventHandler(object batch, AAO_ENUM_BATCHFLAG batchFlag);
+    public delegate void AAOEventObjectEventHandler(object info);
+
+    /// <summary>
+    /// One call of the driver to the host, with its arguments.
+    /// </summary>
+    public class AAOCall
+    {
+        public string Method;
+        public object[] Args;
+    }
+
+    public class AnalystAccessObjectClass
+    {
+        private readonly List<AAOCall> calls = new List<AAOCall>();
+
+        public event AAOEventProjectChangeEventHandler AAOEventProjectChange;
+        public event AAOEventDriverSyncMsgEventHandler AAOEventDriverSyncMsg;
+        public event AAOEventMethodInfo2EventHandler AAOEventMethodInfo2;
+        public event AAOEventDriverSampleInfo2EventHandler AAOEventDriverSampleInfo2;
+        public event AAOEventObjectEventHandler AAOEventSampleChangeStatus;
+        public event AAOEventObjectEventHandler AAOEventSampleStartTime;
+        public event AAOEventObjectEventHandler AAOEventInsertBatch;
+        public event AAOEventObjectEventHandler AAOEventQueueSnapshot;
+
+        #region Settings
+
+        public static string SettingsFile
+        {
+            get
+            {
+                string file = Environment.GetEnvironmentVariable("AAO_HOST_SETTINGS");
+                return string.IsNullOrEmpty(file) ? Path.Combine(Path.GetDirectoryName(typeof(AnalystAccessObjectClass).Assembly.Location), "aaohost.settings") : file;
+            }
+        }
+
+        private static List<KeyValuePair<string, string>> ReadSettings()
+        {
+            return File.ReadAllLines(SettingsFile)
+                .Where(l => !l.TrimStart().StartsWith("#") && l.Contains("="))
+                .Select(l => new KeyValuePair<string, string>(l.Substring(0, l.IndexOf('=')).Trim(), l.Substring(l.IndexOf('=') + 1).Trim()))
+                .ToList();
+        }
+
+        private static string Setting(string name)
+        {
+            return ReadSettings().Where(s => s.Key == name).Select(s => s.Value).FirstOrDefault() ?? string.Empty;
+        }
+
+        #endregion Settings
+
+        #region Calls of the driver
+
+        public int GetSecurityMode(string reserved)
+        {
+            return int.Parse(Setting("SecurityMode"));
+        }
+
+        /// <summary>
+        /// Returns a new handle, or an empty one when strict mode finds no account with this
+        /// user and password.
+        /// </summary>
+        public string Logon(string computerName, string userName, string password, string domainName, string clientGuid, out string userTypes)
+        {
+            Record("Logon", computerName, userName, domainName, clientGuid);
+            userTypes = string.Empty;
+            if (GetSecurityMode(string.Empty) == 2 &&
+                !ReadSettings().Any(s => s.Key == "Account" && s.Value == userName + ":" + password))
+            {
+                return string.Empty;
+            }
+            userTypes = "User";
+            return Guid.NewGuid().ToString("B");
+        }
+
+        public string GetAnalystProject(string handle, out string projectRoot)
+        {
+            projectRoot = Setting("ProjectRoot");
+            return Setting("Project");
+        }
+
+        public void SetAAOProject(string handle, string projectRoot, string projectName)
+        {
+            Record("SetAAOProject", handle, projectRoot, projectName);
+        }
+
+        public void SendXMLMethodData(string handle, object methodData)
+        {
+            Record("SendXMLMethodData", handle, methodData);
+        }
+
+        public void SendSync(string handle, AAO_ENUM_DRIVERSYNCMSG msg, int param)
+        {
+            Record("SendSync", handle, msg, param);
+        }
+
+        public void SendBriefStatus(string handle, AAO_ENUM_DEVSTATUS devStatus, AAO_ENUM_METHODSTATUS methodStatus)
+        {
+            Record("SendBriefStatus", handle, devStatus, methodStatus);
+        }
+
+        public void SendDetailedStatus(string handle, object status)
+        {
+            Record("SendDetailedStatus", handle, status);
+        }
+
+        public void LogExtADCData(string handle, int numChannels, float samplingInterval, string[] names, string[] yUnits, string[] descriptions, int pointsPerChannel, double[] data)
+        {
+            Record("LogExtADCData", handle, numChannels, samplingInterval, names, yUnits, descriptions, pointsPerChannel, data);
+        }
+
+        public void LogExtDADData(string handle, int index, float spectralStart, float spectralStop, float spectralStep, float samplingInterval, int numSignals, double[] wavelengths, int numSpectra, double[] data)
+        {
+            Record("LogExtDADData", handle, index, spectralStart, spectralStop, spectralStep, samplingInterval, numSignals, wavelengths, numSpectra, data);
+        }
+
+        public void LogExtAppInfo(string handle, int type, string text)
+        {
+            Record("LogExtAppInfo", handle, type, text);
+        }
+
+        #endregion Calls of the driver
+
+        #region Record
+
+        private void Record(string method, params object[] args)
+        {
+            lock (calls)
+            {
+                calls.Add(new AAOCall { Method = method, Args = args });
+            }
+        }
+
+        /// <summary>
+        /// The calls recorded so far, all or those of one method.
+        /// </summary>
+        public List<AAOCall> Calls(string method = null)
+        {
+            lock (calls)
+            {
+                return calls.Where(c => method == null || c.Method == method).ToList();
+            }
+        }
+
+        public void ClearCalls()
+        {
+            lock (calls)
+            {
+                calls.Clear();
+            }
+        }
+
+        #endregion Record
+
+        #region Events of the host
+
+        public void RaiseProjectChange(string projectName)
+        {
+            if (AAOEventProjectChange != null) AAOEventProjectChange(projectName);
+        }
+
+        public void RaiseDriverSyncMsg(AAO_ENUM_DRIVERSYNCMSG msg)
+        {
+            if (AAOEventDriverSyncMsg != null) AAOEventDriverSyncMsg(msg, 0);
+        }
+
+        public void RaiseMethodInfo2(string methodFilename, object methodData, object hiddenMethodData)
+        {
+            if (AAOEventMethodInfo2 != null) AAOEventMethodInfo2(methodFilename, methodData, hiddenMethodData);
+        }
+
+        public void RaiseDriverSampleInfo2(object batch, AAO_ENUM_BATCHFLAG batchFlag)
+        {
+            if (AAOEventDriverSampleInfo2 != null) AAOEventDriverSampleInfo2(batch, batchFlag);
+        }
+
+        public void RaiseSampleChangeStatus(object changeStatus)
+        {
+            if (AAOEventSampleChangeStatus != null) AAOEventSampleChangeStatus(changeStatus);
+        }
+
+        public void RaiseSampleStartTime(object sampleStartTime)
+        {
+            if (AAOEventSampleStartTime != null) AAOEventSampleStartTime(sampleStartTime);
+        }
+
+        public void RaiseInsertBatch(object batchInfo)
+        {
+            if (AAOEventInsertBatch != null) AAOEventInsertBatch(batchInfo);
+        }
+
+        public void RaiseQueueSnapshot(object queueSnapshot)
+        {
+            if (AAOEventQueueSnapshot != null) AAOEventQueueSnapshot(queueSnapshot);
+        }
+
+        #endregion Events of the host
+    }
+}

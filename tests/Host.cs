@@ -1,0 +1,117 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Windows.Forms;
+using Talrelor.DALLENOR;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Dallenor.Tests
+{
+    /// <summary>
+    /// The AAO service, run once in this process as the service manager stand-in runs it, on a
+    /// free port, with the host stand-in's settings in a file of the test's own.
+    /// </summary>
+    public static class Host
+    {
+        public const string Password = "secret";
+        private static int servicePort;
+        private static readonly string settingsFile = Path.Combine(Path.GetTempPath(), "dallenor-tests-aaohost.settings");
+
+        public static void SetSecurityMode(int mode)
+        {
+            File.WriteAllText(settingsFile, string.Format("SecurityMode={0}\nAccount={1}:{2}\nProject=Tests\nProjectRoot={3}\n",
+                mode, Environment.UserName, Password, Path.Combine(Path.GetTempPath(), "dallenor-tests-projects")));
+            Environment.SetEnvironmentVariable("AAO_HOST_SETTINGS", settingsFile);
+        }
+
+        public static int FreePort()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        /// <summary>
+        /// Starts the service once, then points the service manager at it, logged off, with no
+        /// stored credentials, in the given security mode.
+        /// </summary>
+        public static void StartService(int securityMode)
+        {
+            SetSecurityMode(securityMode);
+            if (servicePort == 0)
+            {
+                servicePort = FreePort();
+                Environment.SetEnvironmentVariable("DALLENOR_SCM_PORT", servicePort.ToString());
+                new Thread(() => ServiceBase.Run(new ServiceBase[] { new DallenorAAO() })) { IsBackground = true }.Start();
+                WaitFor(() => AAOServiceControl.IsRunning, 10000);
+            }
+            Environment.SetEnvironmentVariable("DALLENOR_SCM_PORT", servicePort.ToString());
+            DallenorAAO.AACObjects.Clear();
+            AAORegManager.ClearCredentials();
+            AAORegManager.LoggedOn = false;
+        }
+
+        /// <summary>
+        /// Points the service manager at a port where no service answers.
+        /// </summary>
+        public static void StopService()
+        {
+            Environment.SetEnvironmentVariable("DALLENOR_SCM_PORT", FreePort().ToString());
+        }
+
+        public static bool WaitFor(Func<bool> condition, int milliseconds)
+        {
+            DateTime end = DateTime.Now.AddMilliseconds(milliseconds);
+            while (!condition())
+            {
+                if (DateTime.Now > end)
+                    return false;
+                Thread.Sleep(100);
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Runs a program's Main on a UI thread of its own.
+        /// </summary>
+        public static Thread RunProgram(Type program, params string[] args)
+        {
+            Thread thread = new Thread(() => program.Assembly.EntryPoint.Invoke(null, new object[] { args }));
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.IsBackground = true;
+            thread.Start();
+            return thread;
+        }
+
+        public static T FindForm<T>(int milliseconds) where T : Form
+        {
+            T form = null;
+            WaitFor(() => (form = OpenForms().OfType<T>().FirstOrDefault(f => f.Visible)) != null, milliseconds);
+            return form;
+        }
+
+        public static Form[] OpenForms()
+        {
+            try
+            {
+                return Application.OpenForms.Cast<Form>().ToArray();
+            }
+            catch (InvalidOperationException)
+            {
+                return new Form[0];
+            }
+        }
+
+        public static void OnUi(Control control, Action action)
+        {
+            control.Invoke(action);
+        }
+    }
+}

@@ -1,0 +1,118 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using DallenorAAOLogin;
+using Talrelor.DALLENOR;
+using Xunit;
+
+namespace Dallenor.Tests
+{
+    /// <summary>
+    /// The login program, run as its Main runs, against the service in this process.
+    /// </summary>
+    public class LoginTests
+    {
+        private static LogonForm2 StartLogin(out Thread program, params string[] args)
+        {
+            program = Host.RunProgram(typeof(LogonForm2), args);
+            return Host.FindForm<LogonForm2>(30000);
+        }
+
+        private static void Logon(LogonForm2 form, string password)
+        {
+            Host.OnUi(form, () =>
+            {
+                form.Controls["passwordText"].Text = password;
+                ((Button)form.Controls["logonButton"]).PerformClick();
+            });
+        }
+
+        private static bool EndsWithoutForm(params string[] args)
+        {
+            Thread program = Host.RunProgram(typeof(LogonForm2), args);
+            bool ended = program.Join(30000);
+            return ended && Host.OpenForms().OfType<LogonForm2>().Count() == 0;
+        }
+
+        [Fact]
+        public void RightPasswordLogsTheUserOnAndClosesTheForm()
+        {
+            Host.StartService(2);
+            Thread program;
+            LogonForm2 form = StartLogin(out program);
+            Assert.NotNull(form);
+
+            Logon(form, Host.Password);
+
+            Assert.True(program.Join(30000));
+            Assert.True(AAORegManager.LoggedOn);
+            Assert.Equal(Host.Password, AAORegManager.GetPass(Environment.UserDomainName, Environment.UserName));
+            Assert.True(EndsWithoutForm());
+        }
+
+        [Fact]
+        public void WrongPasswordShowsTheServiceErrorAndStaysOpen()
+        {
+            Host.StartService(2);
+            Thread program;
+            LogonForm2 form = StartLogin(out program);
+
+            Logon(form, "wrong");
+            Assert.True(Host.WaitFor(() => form.Controls["lbl_error"].Text != string.Empty, 30000));
+
+            Assert.Equal(AAORegManager.ErrorText, form.Controls["lbl_error"].Text);
+            Assert.False(program.Join(500));
+            Assert.False(AAORegManager.LoggedOn);
+            Host.OnUi(form, () => ((Button)form.Controls["cancelButton"]).PerformClick());
+            Assert.True(program.Join(10000));
+            Assert.False(AAORegManager.LoggedOn);
+        }
+
+        [Fact]
+        public void ForceDisplayShowsTheFormToALoggedOnUser()
+        {
+            Host.StartService(1);
+            AAORegManager.AddCred(Environment.UserDomainName, Environment.UserName, "any");
+            Assert.True(AAOServiceControl.SendCommand(SvcCmd.LOGON, 10));
+            Assert.True(AAORegManager.LoggedOn);
+
+            Assert.True(EndsWithoutForm());
+
+            Thread program;
+            LogonForm2 form = StartLogin(out program, "/forcedisplay");
+            Assert.NotNull(form);
+            Host.OnUi(form, () => ((Button)form.Controls["cancelButton"]).PerformClick());
+            Assert.True(program.Join(10000));
+        }
+
+        [Fact]
+        public void ClearCredentialsClearsTheStoredPassword()
+        {
+            Host.StartService(1);
+            AAORegManager.AddCred(Environment.UserDomainName, Environment.UserName, "any");
+            Assert.True(AAOServiceControl.SendCommand(SvcCmd.LOGON, 10));
+
+            Assert.True(EndsWithoutForm("clearcredentials"));
+            Assert.Null(AAORegManager.GetPass(Environment.UserDomainName, Environment.UserName));
+        }
+
+        [Fact]
+        public void ServiceNotRunningIsReported()
+        {
+            Host.StartService(2);
+            Host.StopService();
+            Thread program = Host.RunProgram(typeof(LogonForm2));
+
+            Form message = null;
+            Assert.True(Host.WaitFor(() => (message = Host.OpenForms().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm")) != null, 30000));
+            string text = (string)message.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(message);
+            Assert.Equal("Dallenor AAO Service is not running.", text);
+            Host.OnUi(message, message.Close);
+
+            Assert.True(program.Join(10000));
+            Assert.Empty(Host.OpenForms().OfType<LogonForm2>());
+        }
+    }
+}
