@@ -53,6 +53,8 @@ namespace Dallenor.Tests
                 WaitFor(() => AAOServiceControl.IsRunning, 10000);
             }
             Environment.SetEnvironmentVariable("DALLENOR_SCM_PORT", servicePort.ToString());
+            foreach (DallenorAAOConnection connection in DallenorAAO.AACObjects.Values)
+                connection.Logoff();
             DallenorAAO.AACObjects.Clear();
             AAORegManager.ClearCredentials();
             AAORegManager.LoggedOn = false;

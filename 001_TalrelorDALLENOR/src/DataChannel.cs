@@ -79,7 +79,7 @@ namespace Talrelor.DALLENOR
 		//*****************Property access**************
 		public int PointsToRead2D()
 		{
-			return (int)(((float)writeMarker-(float)readMarker)/((float)sizeof(double)));
+			return (int)(((float)writeMarker-(float)readMarker)/((float)sizeof(float)));
 		}
 
 		public int PointsToRead3D()
@@ -105,7 +105,7 @@ namespace Talrelor.DALLENOR
 			if(readMarker + sizeof(float) <= writeMarker)
 			{
 				readMarker = readMarker + sizeof(float);
-				return(BitConverter.ToSingle(buffer, readMarker));
+				return(BitConverter.ToSingle(buffer, readMarker - sizeof(float)));
 			}
 			return -1;
 		}

@@ -149,16 +149,20 @@ namespace Talrelor.DALLENOR.IInstrumentSystem
         }
 
         /// <summary>
-        /// The method as text, one "name: value" line for each element that holds a value.
+        /// The method as text, one "name: value" line for each element that holds no other, its
+        /// attributes standing for the value where it has no text.
         /// </summary>
         public string PrintMethod(string methodXml, PrintFormat format)
         {
             XmlDocument method = new XmlDocument();
             method.LoadXml(methodXml);
             StringBuilder text = new StringBuilder();
-            foreach (XmlNode node in method.DocumentElement.SelectNodes("//*[not(*)]"))
+            foreach (XmlElement node in method.DocumentElement.SelectNodes("//*[not(*)]"))
             {
-                text.Append(node.Name + ": " + node.InnerText + "\r\n");
+                string value = node.InnerText;
+                foreach (XmlAttribute attribute in node.Attributes)
+                    value += (value.Length > 0 ? " " : string.Empty) + attribute.Name + "=" + attribute.Value;
+                text.Append(node.Name + ": " + value + "\r\n");
             }
             return text.ToString();
         }
