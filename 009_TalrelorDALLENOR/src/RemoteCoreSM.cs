@@ -6,9 +6,7 @@ using Talrelor.DALLENOR.Remote;
 using System.Xml ;
 using Microsoft.Win32;
 using INSTRUMENTIFCLib;
-using CommonForms;
 using Talrelor.DALLENOR;
-using TraceLogNameSpace;
 
 namespace Talrelor.DALLENOR
 {
@@ -3362,9 +3360,8 @@ namespace Talrelor.DALLENOR
                             break;
                         case "Startup":
                             // Startup forwards the whole command XML to the diagnostics runner.
-                            // success stays false, so the caller cannot tell whether the command
-                            // ran.
                             RunDiagnostic(commandXml);
+                            success = true;
                             break;
                         default:
                             success = false;
@@ -3794,8 +3791,7 @@ namespace Talrelor.DALLENOR
                 try
                 {
                     // An existing file is deleted and the method recurses to write a fresh
-                    // default. The recursive result is discarded, so this branch always returns
-                    // false even when the default was written.
+                    // default, returning whether that succeeded.
                     System.IO.File.Delete(SMPlateSetupPath);
                 }
 
@@ -3806,9 +3802,8 @@ namespace Talrelor.DALLENOR
                     return false;
                 }
                 #endregion
-                SetDefaultSMPlateSetup();
+                return SetDefaultSMPlateSetup();
             }
-            return false;
         }
         /// <summary>
         /// Default Plate setting if no plate plate setting has been saved onto the registry earlier.
