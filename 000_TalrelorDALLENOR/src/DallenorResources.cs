@@ -24,6 +24,20 @@ namespace Talrelor.DALLENOR
             get { return NumberFormatInfo.InvariantInfo; }
         }
 
+        /// <summary>
+        /// Shows the strings in the language of the registry value Language (e.g. "de-DE") when
+        /// set, else in the language of the system.
+        /// </summary>
+        public static void SetCulture()
+        {
+            using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(DallenorSettings.REG_PATH))
+            {
+                string language = key == null ? null : key.GetValue("Language") as string;
+                if (!string.IsNullOrEmpty(language))
+                    System.Threading.Thread.CurrentThread.CurrentUICulture = new CultureInfo(language);
+            }
+        }
+
         public static ResourceManager Initialize(string name, Assembly a)
         {
             return new ResourceManager(name, a);

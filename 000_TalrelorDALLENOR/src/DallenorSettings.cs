@@ -22,6 +22,14 @@ namespace Talrelor.DALLENOR
             get { return GetValue("InstrumentsDirectory", Path.Combine(BinDirectory, "Instruments")); }
         }
 
+        /// <summary>
+        /// The list of the console's components and where their clients are.
+        /// </summary>
+        public static string DallenorComponentsFile
+        {
+            get { return GetValue("DallenorComponentsFile", Path.Combine(BinDirectory, "DallenorComponents.xml")); }
+        }
+
         private static string GetValue(string name, string defaultValue)
         {
             using (RegistryKey key = Registry.LocalMachine.OpenSubKey(REG_PATH))

@@ -27,6 +27,18 @@ namespace Talrelor.DALLENOR
         public string CoreResources { get { return Value("CoreResources"); } }
         public string Resources { get { return Value("Resources"); } }
         public string EditorExtName { get { return Value("EditorExtName"); } }
+        public string HelpFile { get { return Value("HelpFile"); } }
+        public string HelpSubFile { get { return Value("HelpSubFile"); } }
+        public string HelpFileAlarmPage { get { return Value("HelpFileAlarmPage"); } }
+        public string HelpSubFileAlarmPage { get { return Value("HelpSubFileAlarmPage"); } }
+
+        /// <summary>
+        /// The help page of a topic of the instrument's help file.
+        /// </summary>
+        public string HelpKeyword(string topic)
+        {
+            return "/" + topic + ".htm";
+        }
 
         /// <summary>
         /// The XML root element of the instrument's documents of that kind, e.g. "Method".

@@ -60,6 +60,11 @@ namespace Talrelor.DALLENOR
             WriteException(e, string.Empty);
         }
 
+        public static void WriteException(string message)
+        {
+            Write(TraceLevel.Error, message, "Exception");
+        }
+
         public static void WriteException(Exception e, string message)
         {
             Write(TraceLevel.Error, message + " " + e, "Exception");

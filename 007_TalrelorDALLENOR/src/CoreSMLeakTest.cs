@@ -9,7 +9,6 @@ using System.Text;
 using System.Windows.Forms;
 using System.Xml;
 using Talrelor.DALLENOR.Remote;
-using Talrelor.DALLENOR.UI;
 using Talrelor.Controls;
 
 namespace Talrelor.DALLENOR
@@ -38,7 +37,7 @@ namespace Talrelor.DALLENOR
         private System.Windows.Forms.Button startStopButton;
         private System.Windows.Forms.Panel ProgressPanel;
         private ConsoleLabel TestStatusLabel;
-        private CounterControl ProgressCounter;
+        private Talrelor.Controls.CounterControl ProgressCounter;
         private System.Windows.Forms.Panel ClosePanel;
         private System.Windows.Forms.PictureBox CloseSeparatorPictureBox;
         private System.Windows.Forms.Button printButton;
@@ -421,7 +420,7 @@ namespace Talrelor.DALLENOR
             this.startStopButton = new System.Windows.Forms.Button();
             this.ProgressPanel = new System.Windows.Forms.Panel();
             this.TestStatusLabel = new ConsoleLabel();
-            this.ProgressCounter = new CounterControl();
+            this.ProgressCounter = new Talrelor.Controls.CounterControl();
             this.ClosePanel = new System.Windows.Forms.Panel();
             this.CloseSeparatorPictureBox = new System.Windows.Forms.PictureBox();
             this.printButton = new System.Windows.Forms.Button();

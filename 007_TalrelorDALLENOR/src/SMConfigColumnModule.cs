@@ -8,8 +8,6 @@ using System.Collections.Generic;
 
 using Microsoft.Samples;
 using Talrelor.DALLENOR.Remote;
-using Talrelor.DALLENOR.Utilities;
-using Talrelor.Acquity.LogWriter;
 
 namespace Talrelor.DALLENOR
 {

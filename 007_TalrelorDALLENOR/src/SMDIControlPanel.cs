@@ -7,8 +7,6 @@ using System.Globalization;
 using System.ComponentModel;
 using System.Reflection;
 using System.Runtime.InteropServices;
-using Crownwood.DotNetMagic.Docking;
-using Crownwood.DotNetMagic.Controls;
 using Crownwood.DotNetMagic.Menus;
 using System.Drawing.Imaging;
 using Talrelor.DALLENOR.CommonForms;

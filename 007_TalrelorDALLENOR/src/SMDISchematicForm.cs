@@ -10,7 +10,6 @@ namespace Talrelor.DALLENOR
     using System.Reflection;
     using System.Diagnostics;
     using Crownwood.DotNetMagic.Common;
-    using Crownwood.DotNetMagic.Docking;
     using Crownwood.DotNetMagic.Menus;
 
     /// ****************************************************************************

@@ -11,9 +11,6 @@ using System.Diagnostics;
 using System.Reflection;
 using System.Runtime.InteropServices;
 
-using Crownwood.DotNetMagic.Controls;
-using Crownwood.DotNetMagic.Docking;
-using Crownwood.DotNetMagic.Forms;
 using Crownwood.DotNetMagic.Menus;
 using Crownwood.DotNetMagic.Common;
 
@@ -21,7 +18,6 @@ using Talrelor.DALLENOR;
 using Talrelor.DALLENOR.Remote;
 using Talrelor.DALLENOR.CounterControl;
 using Talrelor.DALLENOR.CommonForms;
-using Talrelor.DALLENOR.Utilities;
 using Talrelor.DALLENOR.LogWriter;
 using Talrelor.DALLENOR.DallenorPlot.TimePlot;
 
@@ -2093,7 +2089,7 @@ namespace Talrelor.DALLENOR
                     // After the new ID is stored, the navigator tree is updated to add or remove
                     // the organizer node.
                     ExposeSampleOrganizer();
-                    LogWriter logWriter = new LogWriter(Globals.Remote.RemoteSystem.GetContext());
+                    LogWriter.LogWriter logWriter = new LogWriter.LogWriter(Globals.Remote.RemoteSystem.GetContext());
                     
                     // When the organizer is swapped, a disconnect entry for the old serial is
                     // logged first and then a connect entry for the new one. An empty serial skips

@@ -1,0 +1,265 @@
+using System;
+using System.Collections;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using System.Xml;
+using ConsoleHost;
+using Crownwood.DotNetMagic.Menus;
+using Talrelor.DALLENOR;
+using Talrelor.DALLENOR.Remote;
+using Xunit;
+
+namespace Dallenor.Tests
+{
+    /// <summary>
+    /// The instrument server, and the console host's window showing the SM-DI top form over it,
+    /// run as the console-host example runs them.
+    /// </summary>
+    public sealed class ConsoleFixture : IDisposable
+    {
+        public readonly Server Server = new Server("C200");
+        public ConsoleWindow Window;
+        public SampleManagerDITopForm TopForm;
+
+        public ConsoleFixture()
+        {
+            ConsoleHost.Program.InitializeResources(typeof(SampleManagerDITopForm).Assembly);
+            Thread ui = new Thread(() =>
+            {
+                Window = new ConsoleWindow();
+                Globals.theParentForm = Window;
+                Window.Shown += delegate
+                {
+                    TopForm = new SampleManagerDITopForm(Globals.GetRemoteInstrument<CachedRemoteSMDIAdapter>(Identity.Info().InstrumentType));
+                    Window.OpenPage(TopForm);
+                };
+                Application.Run(Window);
+            });
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.IsBackground = true;
+            ui.Start();
+            Assert.True(Host.WaitFor(() => TopForm != null && TopForm.IsHandleCreated, 20000));
+        }
+
+        public T Control<T>(string name) where T : Control
+        {
+            return (T)TopForm.Controls.Find(name, true)[0];
+        }
+
+        public string Text(string name)
+        {
+            string text = null;
+            Host.OnUi(TopForm, () => text = Control<Control>(name).Text);
+            return text;
+        }
+
+        public bool Shows(string name, string text, int milliseconds = 8000)
+        {
+            return Host.WaitFor(() => Text(name) == text, milliseconds);
+        }
+
+        /// <summary>
+        /// Chooses a command of the top form's menu, as a click on it does.
+        /// </summary>
+        public void Choose(string menu, string command)
+        {
+            MenuControl bar = TopForm.Controls.OfType<MenuControl>().First();
+            MenuCommand item = bar.MenuCommands.Cast<MenuCommand>().First(c => c.Text == menu).MenuCommands.Cast<MenuCommand>().First(c => c.Text == command);
+            MethodInfo raise = typeof(MenuCommand).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic);
+            TopForm.BeginInvoke((Action)(() => raise.Invoke(item, new object[] { EventArgs.Empty })));
+        }
+
+        public void Dispose()
+        {
+            Host.OnUi(Window, Window.Close);
+            Server.Dispose();
+        }
+    }
+
+    public class ConsoleTests : IClassFixture<ConsoleFixture>
+    {
+        private readonly ConsoleFixture console;
+
+        public ConsoleTests(ConsoleFixture console)
+        {
+            this.console = console;
+        }
+
+        private static T Dialog<T>() where T : Form
+        {
+            return Host.FindForm<T>(10000);
+        }
+
+        private static void Click(Form form, string button)
+        {
+            Host.OnUi(form, () => ((Button)form.Controls.Find(button, true)[0]).PerformClick());
+        }
+
+        [Fact]
+        public void TopFormShowsTheLiveInstrument()
+        {
+            Assert.True(console.Shows("ambientTempBox", "22.0"));
+            Assert.Equal("Off", console.Text("sampleBox"));
+            Assert.Equal("Inject", console.Text("injectorValve"));
+            Assert.Equal("0", console.Text("pressureBox"));
+            Assert.Equal(LED.Mode.On, console.Control<ConsoleStatusLED>("powerLed").Mode);
+            Assert.Equal(LED.Mode.On, console.Control<ConsoleStatusLED>("statusLed").Mode);
+
+            // A motor move while the motors are disabled puts the instrument in error.
+            CachedRemoteSMDIAdapter sm = console.Server.SampleManager;
+            sm.DisableMotors();
+            sm.DoCommand("<SetInjectValvePosition><InjectValvePosition>2</InjectValvePosition></SetInjectValvePosition>");
+            Assert.True(console.Shows("stateText", "Error"));
+            Assert.NotEqual(string.Empty, console.Text("alarmText"));
+            Assert.True(Host.WaitFor(() => console.Control<ConsoleStatusLED>("statusLed").Mode == LED.Mode.Error, 5000));
+            sm.ResetAutosampler();
+            Assert.True(console.Shows("alarmText", string.Empty));
+        }
+
+        [Fact]
+        public void ControlMenuPrimeWashAndResetReachTheInstrument()
+        {
+            Assert.True(console.Server.Shows("State", "Idle"));
+            console.Choose("Control", "Prime...");
+            SMDIPrime prime = Dialog<SMDIPrime>();
+            Host.OnUi(prime, () => ((NumericUpDown)prime.Controls.Find("syringeCycles", true)[0]).Value = 2);
+            Click(prime, "okButton");
+            Assert.True(console.Shows("stateText", "Prime: In progress"));
+            Assert.True(console.Server.Shows("State", "Idle"));
+
+            console.Choose("Control", "Wash needle...");
+            Click(Dialog<SMDIWashNeedle>(), "okButton");
+            Assert.True(console.Shows("stateText", "Wash Needle: In progress"));
+
+            console.Choose("Control", "Reset SM");
+            Assert.True(console.Server.Shows("State", "Initializing"));
+            Assert.True(console.Server.Shows("State", "Idle"));
+        }
+
+        [Fact]
+        public void PreferencesTurnTheLightsOffAndOn()
+        {
+            foreach (bool on in new[] { false, true })
+            {
+                console.Choose("Configure", "Preferences...");
+                SMPreferencesExtension preferences = Dialog<SMPreferencesExtension>();
+                Host.OnUi(preferences, () => preferences.TurnLightOn = on);
+                Click(preferences, "okButton");
+                Assert.True(console.Server.Shows("IsChamberLightOn", on ? "true" : "false"));
+            }
+        }
+
+        [Fact]
+        public void ColumnSetpointFormRefusesOutOfRangeAndSendsTheNewValue()
+        {
+            Label columnBox = console.Control<Label>("columnBox");
+            MethodInfo click = typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic);
+            console.TopForm.BeginInvoke((Action)(() => click.Invoke(columnBox, new object[] { EventArgs.Empty })));
+            ParameterForm form = Dialog<ParameterForm>();
+
+            Host.OnUi(form, () => form.Setting = "95");
+            Click(form, "okButton");
+            Assert.True(form.Visible);
+            Assert.Contains("4 to 90", form.Controls.Find("errorText", true)[0].Text);
+
+            Host.OnUi(form, () => form.Setting = "45");
+            Click(form, "okButton");
+            Assert.True(console.Server.Shows("ColumnTempSetPointDegC", "45"));
+            Assert.True(console.Shows("columnBox", "45"));
+        }
+
+        [Fact]
+        public void ToolbarStopsTheFlowAndReturnsHome()
+        {
+            ConsoleToolBar toolbar = console.TopForm.ToolBar;
+            Click(console.TopForm, ConsoleToolBar.ToolButton.Labeled.ToString());
+            XmlDocument pump = new XmlDocument();
+            pump.LoadXml(Globals.Remote.RemoteSystem.Pump(0).StatusXml);
+            Assert.Equal("0.000", pump.DocumentElement["FlowRate"].InnerText);
+
+            Click(console.TopForm, ConsoleToolBar.ToolButton.Home.ToString());
+            Form active = null;
+            Assert.True(Host.WaitFor(() => { Host.OnUi(console.Window, () => active = console.Window.ActiveMdiChild); return active != null && active != console.TopForm; }, 5000));
+            Host.OnUi(console.Window, () => console.Window.ShowPage(null, EventArgs.Empty));
+        }
+    }
+
+    /// <summary>
+    /// The rules the console's display rests on.
+    /// </summary>
+    public class ConsoleControlTests
+    {
+        [Fact]
+        public void ConsoleLabelRoundsReportedNumbersAndKeepsText()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                ConsoleLabel label = new ConsoleLabel();
+                label.DecimalPlaces = 1;
+                label.Text = "29.14";
+                Assert.Equal("29,1", label.Text);
+                label.Text = "Off";
+                Assert.Equal("Off", label.Text);
+                label.DecimalPlaces = 0;
+                label.Text = "0.4";
+                Assert.Equal("0", label.Text);
+                label.DecimalPlaces = -1;
+                label.Text = "29.14";
+                Assert.Equal("29.14", label.Text);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
+        public void StatusLedFollowsTheInstrumentsLedState()
+        {
+            ConsoleStatusLED led = new ConsoleStatusLED();
+            Assert.Equal(LED.Mode.On, led.StringToMode("On"));
+            Assert.Equal(LED.Mode.Off, led.StringToMode("Off"));
+            Assert.Equal(LED.Mode.Error, led.StringToMode("Error"));
+            Assert.Equal(LED.Mode.Undefined, led.StringToMode("Blinking"));
+        }
+
+        [Fact]
+        public void RealtimeThreadFetchesInTheBackgroundAndDisplaysOnTheOwnersThread()
+        {
+            int uiThread = 0, fetchThread = 0, displayThread = 0;
+            object displayed = null;
+            Form owner = null;
+            RealtimeThread realtime = null;
+            Thread ui = new Thread(() =>
+            {
+                owner = new Form();
+                uiThread = Thread.CurrentThread.ManagedThreadId;
+                realtime = new RealtimeThread(owner);
+                realtime.RealTimeThreadEvent += (out object status) => { fetchThread = Thread.CurrentThread.ManagedThreadId; status = "status"; };
+                realtime.DisplayStatusDataEvent += status => { displayThread = Thread.CurrentThread.ManagedThreadId; displayed = status; };
+                owner.Shown += delegate { realtime.EnableUpdates = true; };
+                Application.Run(owner);
+            });
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.IsBackground = true;
+            ui.Start();
+
+            Assert.True(Host.WaitFor(() => displayed != null, 5000));
+            Assert.Equal("status", displayed);
+            Assert.Equal(uiThread, displayThread);
+            Assert.NotEqual(uiThread, fetchThread);
+
+            Host.OnUi(owner, () => realtime.EnableUpdates = false);
+            Thread.Sleep(1500);
+            displayed = null;
+            Thread.Sleep(1500);
+            Assert.Null(displayed);
+            Host.OnUi(owner, owner.Close);
+        }
+    }
+}
