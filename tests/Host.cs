@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Talrelor.DALLENOR;
@@ -22,10 +23,12 @@ namespace Dallenor.Tests
         private static int servicePort;
         private static readonly string settingsFile = Path.Combine(Path.GetTempPath(), "dallenor-tests-aaohost.settings");
 
+        public static readonly string ProjectRoot = Path.Combine(Path.GetTempPath(), "dallenor-tests-projects");
+
         public static void SetSecurityMode(int mode)
         {
             File.WriteAllText(settingsFile, string.Format("SecurityMode={0}\nAccount={1}:{2}\nProject=Tests\nProjectRoot={3}\n",
-                mode, Environment.UserName, Password, Path.Combine(Path.GetTempPath(), "dallenor-tests-projects")));
+                mode, Environment.UserName, Password, ProjectRoot));
             Environment.SetEnvironmentVariable("AAO_HOST_SETTINGS", settingsFile);
         }
 
@@ -95,7 +98,7 @@ namespace Dallenor.Tests
         public static T FindForm<T>(int milliseconds) where T : Form
         {
             T form = null;
-            WaitFor(() => (form = OpenForms().OfType<T>().FirstOrDefault(f => f.Visible)) != null, milliseconds);
+            WaitFor(() => (form = OpenForms().OfType<T>().FirstOrDefault(f => f.Visible && f.IsHandleCreated)) != null, milliseconds);
             return form;
         }
 
@@ -114,6 +117,45 @@ namespace Dallenor.Tests
         public static void OnUi(Control control, Action action)
         {
             control.Invoke(action);
+        }
+
+        /// <summary>
+        /// The common dialog (file, print) that a program shows; Mono shows it as a form whose
+        /// owner field holds the dialog.
+        /// </summary>
+        public static T FindCommonDialog<T>(out Form form) where T : CommonDialog
+        {
+            Form found = null;
+            T dialog = null;
+            WaitFor(() =>
+            {
+                found = OpenForms().FirstOrDefault(f => f.GetType().Name == "DialogForm" && f.Visible && f.IsHandleCreated);
+                dialog = found == null ? null : found.GetType().GetField("owner", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(found) as T;
+                return dialog != null;
+            }, 10000);
+            form = found;
+            return dialog;
+        }
+
+        /// <summary>
+        /// Chooses a file in a file dialog that a program shows, as typing its path and pressing
+        /// Open or Save does.
+        /// </summary>
+        public static void ChooseFile(string path)
+        {
+            Form form;
+            FileDialog dialog = FindCommonDialog<FileDialog>(out form);
+            OnUi(form, () =>
+            {
+                ((ComboBox)Field(dialog, "fileNameComboBox")).Text = path;
+                ((Button)Field(dialog, "openSaveButton")).PerformClick();
+            });
+            WaitFor(() => !form.Visible, 10000);
+        }
+
+        public static object Field(object owner, string name)
+        {
+            return owner.GetType().BaseType.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
         }
     }
 }

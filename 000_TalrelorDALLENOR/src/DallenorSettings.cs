@@ -23,6 +23,14 @@ namespace Talrelor.DALLENOR
         }
 
         /// <summary>
+        /// The folder of the stylesheets and pages that the programs show or apply.
+        /// </summary>
+        public static string HTMLDirectory
+        {
+            get { return GetValue("HTMLDirectory", Path.Combine(BinDirectory, "HTML")); }
+        }
+
+        /// <summary>
         /// The list of the console's components and where their clients are.
         /// </summary>
         public static string DallenorComponentsFile

@@ -5,7 +5,6 @@ using Talrelor.DALLENOR;
 using AAOLib;
 using Microsoft.Win32;
 using System.Threading;
-using Talrelor.DALLENOR.Utils;
 
 namespace Talrelor.DALLENOR
 {

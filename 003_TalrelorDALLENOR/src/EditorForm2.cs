@@ -7,6 +7,7 @@ using System.Drawing;
 using Microsoft.Win32;
 
 using AAOLib;
+using InstrumentSystemClient = Talrelor.DALLENOR.IInstrumentSystem.InstrumentSystemClient;
 
 namespace Talrelor.DALLENOR
 {
@@ -285,7 +286,7 @@ namespace Talrelor.DALLENOR
                 string extension = dlgOpen.FileName.Substring(dlgOpen.FileName.LastIndexOf(".") + 1);
                 if (extension == "dam")
                 {
-                    string fileName = dlgOpen.FileName.Substring(dlgOpen.FileName.LastIndexOf(@"\") + 1);
+                    string fileName = Path.GetFileName(dlgOpen.FileName);
                     string methodName = fileName.Substring(0, fileName.LastIndexOf("."));
                     SetFormCaption(methodName);
 
@@ -350,11 +351,11 @@ namespace Talrelor.DALLENOR
 
             if (File.Exists(fileName))
             {
-                string name = fileName.Substring( fileName.LastIndexOf( @"\") + 1);
+                string name = Path.GetFileName(fileName);
                 name = name.Substring( 0, name.LastIndexOf("."));
                 SetFormCaption(name);
 
-                string name2 = fileName.Substring(fileName.LastIndexOf(@"\") + 1);
+                string name2 = Path.GetFileName(fileName);
                 SaveMethod(name2);
             }
             else

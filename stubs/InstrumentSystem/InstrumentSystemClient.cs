@@ -149,22 +149,29 @@ namespace Talrelor.DALLENOR.IInstrumentSystem
         }
 
         /// <summary>
-        /// The method as text, one "name: value" line for each element that holds no other, its
-        /// attributes standing for the value where it has no text.
+        /// The method as text (OPF_TEXT), one "name: value" line for each element that holds no
+        /// other, its attributes standing for the value where it has no text; or (OPF_CLEARTEXT)
+        /// the same fields as a field-definition document, &lt;FieldDefs&gt;&lt;Field Name=".."
+        /// Value=".." /&gt;..., which the host's stylesheet turns into the method's clear text.
         /// </summary>
         public string PrintMethod(string methodXml, PrintFormat format)
         {
             XmlDocument method = new XmlDocument();
             method.LoadXml(methodXml);
             StringBuilder text = new StringBuilder();
+            XmlDocument fields = new XmlDocument();
+            fields.AppendChild(fields.CreateElement("FieldDefs"));
             foreach (XmlElement node in method.DocumentElement.SelectNodes("//*[not(*)]"))
             {
                 string value = node.InnerText;
                 foreach (XmlAttribute attribute in node.Attributes)
                     value += (value.Length > 0 ? " " : string.Empty) + attribute.Name + "=" + attribute.Value;
                 text.Append(node.Name + ": " + value + "\r\n");
+                XmlElement field = (XmlElement)fields.DocumentElement.AppendChild(fields.CreateElement("Field"));
+                field.SetAttribute("Name", node.Name);
+                field.SetAttribute("Value", value);
             }
-            return text.ToString();
+            return format == PrintFormat.OPF_CLEARTEXT ? fields.OuterXml : text.ToString();
         }
 
         #region Channels and data

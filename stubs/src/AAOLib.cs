@@ -1,12 +1,18 @@
-// Stand-in for the acquisition host's COM objects (AAOLib): the host side of the
-// acquisition-driver connection. It reads its security mode, accounts and project from the
-// settings file (aaohost.settings beside this assembly, or the file in AAO_HOST_SETTINGS), hands
-// out a handle only for an accepted logon, records every call the driver makes with its
-// arguments, and has public methods that raise its events as the host would.
+// Stand-in for the acquisition host's COM objects (AAOLib, AcqMethodSvrLib, VendorAppMethodSvr):
+// the host side of the acquisition-driver connection. It reads its security mode, accounts and
+// project from the settings file (aaohost.settings beside this assembly, or the file in
+// AAO_HOST_SETTINGS), hands out a handle only for an accepted logon, records every call the
+// driver makes with its arguments, has public methods that raise its events as the host would,
+// and keeps acquisition methods in the project's method files
+// (<root>/<project>/Acquisition Methods/*.dam): XML holding, for each vendor's GUID, the method
+// data (clear text) and hidden method data (the vendor's own XML) as Base64 bytes, and the
+// injection volume range.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Xml;
 
 namespace AAOLib
 {
@@ -131,6 +137,37 @@ namespace AAOLib
             return Setting("Project");
         }
 
+        private string MethodFile(string handle, string methodFileName)
+        {
+            string root;
+            string project = GetAnalystProject(handle, out root);
+            return Path.Combine(Path.Combine(Path.Combine(root, project), "Acquisition Methods"), methodFileName);
+        }
+
+        /// <summary>
+        /// The acquisition method of that file of the current project.
+        /// </summary>
+        public object LoadAnalystMethod(string handle, string methodFileName)
+        {
+            XmlDocument file = new XmlDocument();
+            file.Load(MethodFile(handle, methodFileName));
+            return new AnalystMethod(file);
+        }
+
+        /// <summary>
+        /// The part of the method that belongs to the vendor's software, made when it has none.
+        /// </summary>
+        public object FindSWAppMethodObject(string handle, object acqMethod, string driverGuid)
+        {
+            return ((AnalystMethod)acqMethod).Vendor(driverGuid);
+        }
+
+        public void SaveAnalystMethod(string handle, string methodFileName, object acqMethod)
+        {
+            Record("SaveAnalystMethod", handle, methodFileName);
+            ((AnalystMethod)acqMethod).Save(MethodFile(handle, methodFileName));
+        }
+
         public void SetAAOProject(string handle, string projectRoot, string projectName)
         {
             Record("SetAAOProject", handle, projectRoot, projectName);
@@ -247,5 +284,97 @@ namespace AAOLib
         }
 
         #endregion Events of the host
+    }
+
+    /// <summary>
+    /// An acquisition method of the host, read from its method file.
+    /// </summary>
+    public class AnalystMethod : AcqMethodSvrLib.AcqMethod
+    {
+        private readonly XmlDocument file;
+
+        public AnalystMethod(XmlDocument file)
+        {
+            this.file = file;
+        }
+
+        public VendorAppMethodSvr.VendorAppMethod Vendor(string driverGuid)
+        {
+            XmlElement vendor = (XmlElement)file.DocumentElement.SelectSingleNode("Vendor[@Guid='" + driverGuid + "']");
+            if (vendor == null)
+            {
+                vendor = file.CreateElement("Vendor");
+                vendor.SetAttribute("Guid", driverGuid);
+                file.DocumentElement.AppendChild(vendor);
+            }
+            return new VendorMethod(vendor);
+        }
+
+        public void Save(string path)
+        {
+            file.Save(path);
+        }
+    }
+
+    /// <summary>
+    /// The vendor's part of a method: child elements of its Vendor element.
+    /// </summary>
+    public class VendorMethod : VendorAppMethodSvr.VendorAppMethod
+    {
+        private readonly XmlElement vendor;
+
+        public VendorMethod(XmlElement vendor)
+        {
+            this.vendor = vendor;
+        }
+
+        private object Bytes(string name)
+        {
+            XmlElement element = vendor[name];
+            return element == null ? new byte[0] : Convert.FromBase64String(element.InnerText);
+        }
+
+        private void SetBytes(string name, object value)
+        {
+            XmlElement element = vendor[name] ?? (XmlElement)vendor.AppendChild(vendor.OwnerDocument.CreateElement(name));
+            element.InnerText = Convert.ToBase64String((byte[])value);
+        }
+
+        public object MethodData
+        {
+            get { return Bytes("MethodData"); }
+            set { SetBytes("MethodData", value); }
+        }
+
+        public object HiddenMethodData
+        {
+            get { return Bytes("HiddenMethodData"); }
+            set { SetBytes("HiddenMethodData", value); }
+        }
+
+        public void SetInjectionVolumeRange(float max, float min, float dflt)
+        {
+            XmlElement range = vendor["InjectionVolume"] ?? (XmlElement)vendor.AppendChild(vendor.OwnerDocument.CreateElement("InjectionVolume"));
+            range.SetAttribute("Max", max.ToString(CultureInfo.InvariantCulture));
+            range.SetAttribute("Min", min.ToString(CultureInfo.InvariantCulture));
+            range.SetAttribute("Default", dflt.ToString(CultureInfo.InvariantCulture));
+        }
+    }
+}
+
+namespace AcqMethodSvrLib
+{
+    public interface AcqMethod
+    {
+    }
+}
+
+namespace VendorAppMethodSvr
+{
+    public interface VendorAppMethod
+    {
+        object MethodData { get; set; }
+        object HiddenMethodData { get; set; }
+        void SetInjectionVolumeRange(float max, float min, float dflt);
     }
 }
