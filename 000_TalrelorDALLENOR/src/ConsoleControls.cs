@@ -249,8 +249,8 @@ namespace Talrelor.DALLENOR
             if (base.Text != shown)
             {
                 base.Text = shown;
+                Invalidate();
             }
-            Invalidate();
         }
 
         private string Shorten(string text)

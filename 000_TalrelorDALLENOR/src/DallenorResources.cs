@@ -30,12 +30,9 @@ namespace Talrelor.DALLENOR
         /// </summary>
         public static void SetCulture()
         {
-            using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(DallenorSettings.REG_PATH))
-            {
-                string language = key == null ? null : key.GetValue("Language") as string;
-                if (!string.IsNullOrEmpty(language))
-                    System.Threading.Thread.CurrentThread.CurrentUICulture = new CultureInfo(language);
-            }
+            string language = DallenorSettings.GetValue("Language", null);
+            if (!string.IsNullOrEmpty(language))
+                System.Threading.Thread.CurrentThread.CurrentUICulture = new CultureInfo(language);
         }
 
         public static ResourceManager Initialize(string name, Assembly a)

@@ -38,7 +38,10 @@ namespace Talrelor.DALLENOR
             get { return GetValue("DallenorComponentsFile", Path.Combine(BinDirectory, "DallenorComponents.xml")); }
         }
 
-        private static string GetValue(string name, string defaultValue)
+        /// <summary>
+        /// A string value of the settings key; the default when it is missing or empty.
+        /// </summary>
+        internal static string GetValue(string name, string defaultValue)
         {
             using (RegistryKey key = Registry.LocalMachine.OpenSubKey(REG_PATH))
             {

@@ -103,11 +103,8 @@ namespace Talrelor.DALLENOR
         {
             get
             {
-                using (RegistryKey key = Registry.LocalMachine.OpenSubKey(DallenorSettings.REG_PATH))
-                {
-                    string units = key == null ? null : key.GetValue("PressureUnits") as string;
-                    return units == "bar" || units == "kPa" || units == "MPa" ? units : "psi";
-                }
+                string units = DallenorSettings.GetValue("PressureUnits", "psi");
+                return units == "bar" || units == "kPa" || units == "MPa" ? units : "psi";
             }
         }
 
@@ -272,13 +269,7 @@ namespace Talrelor.DALLENOR
         /// </summary>
         public static string DebugScanXml
         {
-            get
-            {
-                using (RegistryKey key = Registry.LocalMachine.OpenSubKey(DallenorSettings.REG_PATH))
-                {
-                    return key == null ? null : key.GetValue("DebugScanXml") as string;
-                }
-            }
+            get { return DallenorSettings.GetValue("DebugScanXml", null); }
         }
     }
 

@@ -23,8 +23,12 @@ namespace Talrelor.DALLENOR.LogWriter
             get { return Path.Combine(Path.GetTempPath(), "DallenorSystemLog.txt"); }
         }
 
+        /// <summary>
+        /// Appends an entry; line breaks in the text become spaces, so the entry stays one line.
+        /// </summary>
         public void Alarm(string alarmType, string instrumentName, string text)
         {
+            text = text.Replace("\r\n", " ").Replace('\n', ' ').Replace('\r', ' ');
             string line = string.Format("{0:yyyy-MM-dd HH:mm:ss}\t{1}\t{2}\t{3}\t{4}", DateTime.Now, context, alarmType, instrumentName, text);
             lock (sync)
             {

@@ -783,7 +783,6 @@ namespace Talrelor.DALLENOR.DallenorPlot.TimePlot
             top = DrawLegend(g, font, bounds, top, lineHeight) + 2;
 
             PlotLayout layout = new PlotLayout();
-            layout.PressureRight = pressureRight;
             int left = bounds.Left + 58;
             int right = bounds.Right - (pressureRight ? 58 : 16);
             int bottom = bounds.Bottom - 2 * lineHeight - 8;
@@ -1238,7 +1237,6 @@ namespace Talrelor.DALLENOR.DallenorPlot.TimePlot
             public Range X;
             public Range Left;
             public Range Right;
-            public bool PressureRight;
         }
 
         #endregion

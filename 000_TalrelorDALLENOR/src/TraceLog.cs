@@ -15,11 +15,6 @@ namespace Talrelor.DALLENOR
         private static readonly object sync = new object();
         private static string logFile;
 
-        public static string LogFile
-        {
-            get { return logFile; }
-        }
-
         /// <summary>
         /// Opens the named file in the temporary folder; append keeps what earlier runs wrote.
         /// </summary>

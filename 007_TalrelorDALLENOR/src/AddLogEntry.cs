@@ -132,8 +132,7 @@ namespace Talrelor.DALLENOR
 
 		private void okButton_Click(object sender, EventArgs e)
 		{
-			// The log holds one line per entry.
-			string text = entryText.Text.Replace("\r\n", " ").Replace('\n', ' ').Replace('\r', ' ').Trim();
+			string text = entryText.Text.Trim();
 			if (text.Length == 0)
 			{
 				return;

@@ -169,11 +169,6 @@ namespace Talrelor.DALLENOR
                 RuntimeCounter.Value = 0;
         }
 
-        private static string ICS(string typeName, string id)
-        {
-            return DallenorResources.GetICSEnumeration(Identity.Info().FilenameRoot, typeName, id);
-        }
-
         /// <summary>
         /// Shows the status of each poll and ends the run when the instrument has left the test.
         /// </summary>
@@ -188,12 +183,13 @@ namespace Talrelor.DALLENOR
             status.LoadXml(statusXml);
             XmlNode root = status.DocumentElement;
             string state = root["State"].InnerText;
-            bool runningTest = state == ICS("tSystemState", "SystemStateRunning_4") && root["Function"].InnerText == FunctionName;
+            bool running = state == Resources.GetICSEnumeration("tSystemState", "SystemStateRunning_4");
+            bool runningTest = running && root["Function"].InnerText == FunctionName;
 
             if (FunctionStateLabel != null)
             {
                 FunctionStateLabel.ForeColor = Color.DimGray;
-                FunctionStateLabel.Text = state == ICS("tSystemState", "SystemStateRunning_4")
+                FunctionStateLabel.Text = running
                     ? root["Function"].InnerText + ": " + root["FunctionTextID"].InnerText
                     : state;
             }
@@ -209,7 +205,7 @@ namespace Talrelor.DALLENOR
             {
                 if (runningTest)
                     seenRunning = true;
-                else if (seenRunning || state == ICS("tSystemState", "SystemStateError_5"))
+                else if (seenRunning || state == Resources.GetICSEnumeration("tSystemState", "SystemStateError_5"))
                     Finish();
             }
             AdditionalStatusUpdateRunningOrNot(root);

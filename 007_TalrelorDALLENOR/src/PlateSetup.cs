@@ -140,11 +140,8 @@ namespace Talrelor.DALLENOR
 		private static void FillPlatePosition(ComboBox box, string[] plateNames, string current)
 		{
 			box.Items.Add(NoPlate);
-			foreach (string listed in plateNames)
+			foreach (string name in plateNames)
 			{
-				// A plate name is a file name without its folder; a listed name that still has
-				// a folder (a path with '/' that was cut at '\') is cut here.
-				string name = listed == null ? null : listed.Substring(Math.Max(listed.LastIndexOf('/'), listed.LastIndexOf('\\')) + 1);
 				if (!string.IsNullOrEmpty(name) && !box.Items.Contains(name))
 				{
 					box.Items.Add(name);

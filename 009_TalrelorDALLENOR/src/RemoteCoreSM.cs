@@ -3665,9 +3665,7 @@ namespace Talrelor.DALLENOR
                     int q = 0; int w = 1;
                     while (q < (files.Length))
                     {
-                        int index = files[q].LastIndexOf("\\") + 1;
-                        int lastIndex = files[q].LastIndexOf(".");
-                        plateName[w] = files[q].Substring(index, lastIndex - index);
+                        plateName[w] = System.IO.Path.GetFileNameWithoutExtension(files[q]);
                         q++;
                         w++;
                     }

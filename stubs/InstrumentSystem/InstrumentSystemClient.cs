@@ -28,8 +28,6 @@ namespace Talrelor.DALLENOR.IInstrumentSystem
         private static Dictionary<string, int> delivered = new Dictionary<string, int>();
         private static string plateSetup = "<PlateSetup><Plates /></PlateSetup>";
 
-        private string options;
-
         #region State of the simulated LC
 
         public static string MethodXml { get; private set; }
@@ -56,9 +54,11 @@ namespace Talrelor.DALLENOR.IInstrumentSystem
 
         #endregion State of the simulated LC
 
+        /// <summary>
+        /// Takes the client's options; the simulated LC needs none.
+        /// </summary>
         public void Initialize(string optionsXml)
         {
-            options = optionsXml;
         }
 
         public void GetState(out SystemState systemState, out int percentComplete)
@@ -226,6 +226,7 @@ namespace Talrelor.DALLENOR.IInstrumentSystem
                 {
                     int rate = int.Parse(definition.GetAttribute("Rate"));
                     float[] wavelengths = Wavelengths(definition);
+                    double wavelength2D = wavelengths == null ? double.Parse(definition.GetAttribute("Wavelength"), CultureInfo.InvariantCulture) : 0;
                     double seconds = Math.Min(Elapsed(DateTime.Now < stopTime ? DateTime.Now : stopTime), runSeconds);
                     int available = seconds < 0 ? 0 : Math.Min((int)(seconds * rate) + 1, (int)(runSeconds * rate));
                     int sent;
@@ -239,7 +240,7 @@ namespace Talrelor.DALLENOR.IInstrumentSystem
                         {
                             if (wavelengths == null)
                             {
-                                writer.Write((float)Signal((double)k / rate, double.Parse(definition.GetAttribute("Wavelength"), CultureInfo.InvariantCulture)));
+                                writer.Write((float)Signal((double)k / rate, wavelength2D));
                                 continue;
                             }
                             writer.Write(k);

@@ -83,21 +83,9 @@ namespace AAOLib
 
         #region Settings
 
-        public static string SettingsFile
-        {
-            get
-            {
-                string file = Environment.GetEnvironmentVariable("AAO_HOST_SETTINGS");
-                return string.IsNullOrEmpty(file) ? Path.Combine(Path.GetDirectoryName(typeof(AnalystAccessObjectClass).Assembly.Location), "aaohost.settings") : file;
-            }
-        }
-
         private static List<KeyValuePair<string, string>> ReadSettings()
         {
-            return File.ReadAllLines(SettingsFile)
-                .Where(l => !l.TrimStart().StartsWith("#") && l.Contains("="))
-                .Select(l => new KeyValuePair<string, string>(l.Substring(0, l.IndexOf('=')).Trim(), l.Substring(l.IndexOf('=') + 1).Trim()))
-                .ToList();
+            return Stubs.StandInSettings.Read(Stubs.StandInSettings.FilePath("AAO_HOST_SETTINGS", "aaohost.settings"));
         }
 
         private static string Setting(string name)

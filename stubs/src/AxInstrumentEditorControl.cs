@@ -41,8 +41,6 @@ namespace AxInstrumentEditorControlEDITMGRLib
         /// </summary>
         public AxHost.State OcxState { get; set; }
 
-        public string Options { get; private set; }
-
         /// <summary>
         /// True once the method was edited since it was loaded or made new.
         /// </summary>
@@ -61,9 +59,11 @@ namespace AxInstrumentEditorControlEDITMGRLib
             }
         }
 
+        /// <summary>
+        /// Takes the editor's options; the text editor needs none.
+        /// </summary>
         public void Initialize(string optionsXml)
         {
-            Options = optionsXml;
         }
 
         public void NewMethod()

@@ -295,36 +295,21 @@ namespace DallenorFTNServerLib
         #region Settings
 
         /// <summary>
-        /// The settings file: SM_DEVICE_SETTINGS, else smdevice.settings beside this assembly.
-        /// </summary>
-        private static string SettingsFile
-        {
-            get
-            {
-                string file = Environment.GetEnvironmentVariable("SM_DEVICE_SETTINGS");
-                return string.IsNullOrEmpty(file) ? Path.Combine(Path.GetDirectoryName(typeof(SMServerClass).Assembly.Location), "smdevice.settings") : file;
-            }
-        }
-
-        /// <summary>
-        /// The key=value lines of the settings file. A missing default file gives the built-in
-        /// defaults; a missing file named by SM_DEVICE_SETTINGS is an error.
+        /// The key=value lines of the settings file: SM_DEVICE_SETTINGS, else smdevice.settings
+        /// beside this assembly. A missing default file gives the built-in defaults; a missing
+        /// file named by SM_DEVICE_SETTINGS is an error.
         /// </summary>
         private static Dictionary<string, string> ReadSettings()
         {
             Dictionary<string, string> settings = new Dictionary<string, string>();
-            string file = SettingsFile;
+            string file = Stubs.StandInSettings.FilePath("SM_DEVICE_SETTINGS", "smdevice.settings");
             if (!File.Exists(file) && string.IsNullOrEmpty(Environment.GetEnvironmentVariable("SM_DEVICE_SETTINGS")))
             {
                 return settings;
             }
-            foreach (string line in File.ReadAllLines(file))
+            foreach (KeyValuePair<string, string> setting in Stubs.StandInSettings.Read(file))
             {
-                if (line.TrimStart().StartsWith("#") || !line.Contains("="))
-                {
-                    continue;
-                }
-                settings[line.Substring(0, line.IndexOf('=')).Trim()] = line.Substring(line.IndexOf('=') + 1).Trim();
+                settings[setting.Key] = setting.Value;
             }
             return settings;
         }
@@ -1350,29 +1335,27 @@ namespace DallenorFTNServerLib
         /// a softer needle; the distance to the seal grows with the wear and the needle size. It
         /// passes with at least 0.07 N/mm and at most 69.5 mm.
         /// </summary>
+        private double SealConstant => 0.12 * (1 - 0.5 * SealWear) * new[] { 1.0, 0.75, 0.9 }[needleType];
+
+        private double DistanceToSeal => 68.4 + 0.9 * SealWear + (needleSizeUl - 15) * 0.01;
+
+        private bool SealPasses => SealConstant >= 0.07 && DistanceToSeal <= 69.5;
+
         private string SealCharacterization()
         {
-            double wear = SealWear;
-            double sealConstant = 0.12 * (1 - 0.5 * wear) * new[] { 1.0, 0.75, 0.9 }[needleType];
-            double distance = 68.4 + 0.9 * wear + (needleSizeUl - 15) * 0.01;
             return Document("CalibrateSealResults",
-                "SealConstant_NperMM", Math.Round(sealConstant, 3),
-                "DistanceToSeal_MM", Math.Round(distance, 1),
-                "FootOffset_MM", Math.Round(5.0 + 0.2 * wear, 1),
-                "PassCalSeal", sealConstant >= 0.07 && distance <= 69.5);
+                "SealConstant_NperMM", Math.Round(SealConstant, 3),
+                "DistanceToSeal_MM", Math.Round(DistanceToSeal, 1),
+                "FootOffset_MM", Math.Round(5.0 + 0.2 * SealWear, 1),
+                "PassCalSeal", SealPasses);
         }
 
-        public void SampleManagerCharacterization() => Locked(() => StartTest("Sample Manager Characterization", "SampleManagerCharacterizationResults", () =>
-        {
-            XmlDocument seal = new XmlDocument();
-            seal.LoadXml(SealCharacterization());
-            XmlElement root = seal.DocumentElement;
-            return Document("SampleManagerCharacterizationResults",
-                "SealConstant_NperMM", root["SealConstant_NperMM"].InnerText,
-                "DistanceToSeal_MM", root["DistanceToSeal_MM"].InnerText,
+        public void SampleManagerCharacterization() => Locked(() => StartTest("Sample Manager Characterization", "SampleManagerCharacterizationResults",
+            () => Document("SampleManagerCharacterizationResults",
+                "SealConstant_NperMM", Math.Round(SealConstant, 3),
+                "DistanceToSeal_MM", Math.Round(DistanceToSeal, 1),
                 "SystemVolumeUl", Math.Round(SystemVolumeUl, 2),
-                "PassCharacterization", root["PassCalSeal"].InnerText == "true");
-        }));
+                "PassCharacterization", SealPasses)));
 
         /// <summary>
         /// Puts the injection valve in Load and measures the regulator's opening pressure, a
