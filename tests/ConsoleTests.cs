@@ -27,7 +27,7 @@ namespace Dallenor.Tests
         public ConsoleFixture()
         {
             ConsoleHost.Program.InitializeResources(typeof(SampleManagerDITopForm).Assembly);
-            Thread ui = new Thread(() =>
+            Host.StartUiThread(() =>
             {
                 Window = new ConsoleWindow();
                 Globals.theParentForm = Window;
@@ -38,9 +38,6 @@ namespace Dallenor.Tests
                 };
                 Application.Run(Window);
             });
-            ui.SetApartmentState(ApartmentState.STA);
-            ui.IsBackground = true;
-            ui.Start();
             Assert.True(Host.WaitFor(() => TopForm != null && TopForm.IsHandleCreated, 20000));
         }
 
@@ -93,11 +90,6 @@ namespace Dallenor.Tests
             return Host.FindForm<T>(10000);
         }
 
-        private static void Click(Form form, string button)
-        {
-            Host.OnUi(form, () => ((Button)form.Controls.Find(button, true)[0]).PerformClick());
-        }
-
         [Fact]
         public void TopFormShowsTheLiveInstrument()
         {
@@ -126,12 +118,12 @@ namespace Dallenor.Tests
             console.Choose("Control", "Prime...");
             SMDIPrime prime = Dialog<SMDIPrime>();
             Host.OnUi(prime, () => ((NumericUpDown)prime.Controls.Find("syringeCycles", true)[0]).Value = 2);
-            Click(prime, "okButton");
+            Host.Click(prime, "okButton");
             Assert.True(console.Shows("stateText", "Prime: In progress"));
             Assert.True(console.Server.Shows("State", "Idle"));
 
             console.Choose("Control", "Wash needle...");
-            Click(Dialog<SMDIWashNeedle>(), "okButton");
+            Host.Click(Dialog<SMDIWashNeedle>(), "okButton");
             Assert.True(console.Shows("stateText", "Wash Needle: In progress"));
 
             console.Choose("Control", "Reset SM");
@@ -147,7 +139,7 @@ namespace Dallenor.Tests
                 console.Choose("Configure", "Preferences...");
                 SMPreferencesExtension preferences = Dialog<SMPreferencesExtension>();
                 Host.OnUi(preferences, () => preferences.TurnLightOn = on);
-                Click(preferences, "okButton");
+                Host.Click(preferences, "okButton");
                 Assert.True(console.Server.Shows("IsChamberLightOn", on ? "true" : "false"));
             }
         }
@@ -161,12 +153,12 @@ namespace Dallenor.Tests
             ParameterForm form = Dialog<ParameterForm>();
 
             Host.OnUi(form, () => form.Setting = "95");
-            Click(form, "okButton");
+            Host.Click(form, "okButton");
             Assert.True(form.Visible);
             Assert.Contains("4 to 90", form.Controls.Find("errorText", true)[0].Text);
 
             Host.OnUi(form, () => form.Setting = "45");
-            Click(form, "okButton");
+            Host.Click(form, "okButton");
             Assert.True(console.Server.Shows("ColumnTempSetPointDegC", "45"));
             Assert.True(console.Shows("columnBox", "45"));
         }
@@ -174,13 +166,12 @@ namespace Dallenor.Tests
         [Fact]
         public void ToolbarStopsTheFlowAndReturnsHome()
         {
-            ConsoleToolBar toolbar = console.TopForm.ToolBar;
-            Click(console.TopForm, ConsoleToolBar.ToolButton.Labeled.ToString());
+            Host.Click(console.TopForm, ConsoleToolBar.ToolButton.Labeled.ToString());
             XmlDocument pump = new XmlDocument();
             pump.LoadXml(Globals.Remote.RemoteSystem.Pump(0).StatusXml);
             Assert.Equal("0.000", pump.DocumentElement["FlowRate"].InnerText);
 
-            Click(console.TopForm, ConsoleToolBar.ToolButton.Home.ToString());
+            Host.Click(console.TopForm, ConsoleToolBar.ToolButton.Home.ToString());
             Form active = null;
             Assert.True(Host.WaitFor(() => { Host.OnUi(console.Window, () => active = console.Window.ActiveMdiChild); return active != null && active != console.TopForm; }, 5000));
             Host.OnUi(console.Window, () => console.Window.ShowPage(null, EventArgs.Empty));
@@ -235,7 +226,7 @@ namespace Dallenor.Tests
             object displayed = null;
             Form owner = null;
             RealtimeThread realtime = null;
-            Thread ui = new Thread(() =>
+            Host.StartUiThread(() =>
             {
                 owner = new Form();
                 uiThread = Thread.CurrentThread.ManagedThreadId;
@@ -245,9 +236,6 @@ namespace Dallenor.Tests
                 owner.Shown += delegate { realtime.EnableUpdates = true; };
                 Application.Run(owner);
             });
-            ui.SetApartmentState(ApartmentState.STA);
-            ui.IsBackground = true;
-            ui.Start();
 
             Assert.True(Host.WaitFor(() => displayed != null, 5000));
             Assert.Equal("status", displayed);

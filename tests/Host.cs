@@ -88,7 +88,15 @@ namespace Dallenor.Tests
         /// </summary>
         public static Thread RunProgram(Type program, params string[] args)
         {
-            Thread thread = new Thread(() => program.Assembly.EntryPoint.Invoke(null, new object[] { args }));
+            return StartUiThread(() => program.Assembly.EntryPoint.Invoke(null, new object[] { args }));
+        }
+
+        /// <summary>
+        /// Starts a background STA thread, as a program's UI thread is.
+        /// </summary>
+        public static Thread StartUiThread(ThreadStart start)
+        {
+            Thread thread = new Thread(start);
             thread.SetApartmentState(ApartmentState.STA);
             thread.IsBackground = true;
             thread.Start();
@@ -100,6 +108,16 @@ namespace Dallenor.Tests
             T form = null;
             WaitFor(() => (form = OpenForms().OfType<T>().FirstOrDefault(f => f.Visible && f.IsHandleCreated)) != null, milliseconds);
             return form;
+        }
+
+        /// <summary>
+        /// The message box a program shows; Mono's form for it is internal.
+        /// </summary>
+        public static Form FindMessageBox(int milliseconds)
+        {
+            Form message = null;
+            WaitFor(() => (message = OpenForms().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm")) != null, milliseconds);
+            return message;
         }
 
         public static Form[] OpenForms()
@@ -117,6 +135,23 @@ namespace Dallenor.Tests
         public static void OnUi(Control control, Action action)
         {
             control.Invoke(action);
+        }
+
+        public static void Click(Form form, string button)
+        {
+            OnUi(form, () => ((Button)form.Controls.Find(button, true)[0]).PerformClick());
+        }
+
+        /// <summary>
+        /// Types the password into a sign-in form and presses Logon.
+        /// </summary>
+        public static void Logon(Form form, string password)
+        {
+            OnUi(form, () =>
+            {
+                form.Controls["passwordText"].Text = password;
+                ((Button)form.Controls["logonButton"]).PerformClick();
+            });
         }
 
         /// <summary>

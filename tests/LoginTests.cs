@@ -20,15 +20,6 @@ namespace Dallenor.Tests
             return Host.FindForm<LogonForm2>(30000);
         }
 
-        private static void Logon(LogonForm2 form, string password)
-        {
-            Host.OnUi(form, () =>
-            {
-                form.Controls["passwordText"].Text = password;
-                ((Button)form.Controls["logonButton"]).PerformClick();
-            });
-        }
-
         private static bool EndsWithoutForm(params string[] args)
         {
             Thread program = Host.RunProgram(typeof(LogonForm2), args);
@@ -44,7 +35,7 @@ namespace Dallenor.Tests
             LogonForm2 form = StartLogin(out program);
             Assert.NotNull(form);
 
-            Logon(form, Host.Password);
+            Host.Logon(form, Host.Password);
 
             Assert.True(program.Join(30000));
             Assert.True(AAORegManager.LoggedOn);
@@ -59,13 +50,13 @@ namespace Dallenor.Tests
             Thread program;
             LogonForm2 form = StartLogin(out program);
 
-            Logon(form, "wrong");
+            Host.Logon(form, "wrong");
             Assert.True(Host.WaitFor(() => form.Controls["lbl_error"].Text != string.Empty, 30000));
 
             Assert.Equal(AAORegManager.ErrorText, form.Controls["lbl_error"].Text);
             Assert.False(program.Join(500));
             Assert.False(AAORegManager.LoggedOn);
-            Host.OnUi(form, () => ((Button)form.Controls["cancelButton"]).PerformClick());
+            Host.Click(form, "cancelButton");
             Assert.True(program.Join(10000));
             Assert.False(AAORegManager.LoggedOn);
         }
@@ -83,7 +74,7 @@ namespace Dallenor.Tests
             Thread program;
             LogonForm2 form = StartLogin(out program, "/forcedisplay");
             Assert.NotNull(form);
-            Host.OnUi(form, () => ((Button)form.Controls["cancelButton"]).PerformClick());
+            Host.Click(form, "cancelButton");
             Assert.True(program.Join(10000));
         }
 
@@ -105,8 +96,8 @@ namespace Dallenor.Tests
             Host.StopService();
             Thread program = Host.RunProgram(typeof(LogonForm2));
 
-            Form message = null;
-            Assert.True(Host.WaitFor(() => (message = Host.OpenForms().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm")) != null, 30000));
+            Form message = Host.FindMessageBox(30000);
+            Assert.NotNull(message);
             string text = (string)message.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(message);
             Assert.Equal("Dallenor AAO Service is not running.", text);
             Host.OnUi(message, message.Close);

@@ -115,17 +115,17 @@ namespace Dallenor.Tests
             StartEditor(2);
             LogonFormIM logon = Host.FindForm<LogonFormIM>(20000);
             AnalystAccessObjectClass aao = (AnalystAccessObjectClass)typeof(DallenorMethodEditor).GetField("AAO", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-            Host.OnUi(logon, () => { logon.Controls["passwordText"].Text = "wrong"; ((Button)logon.Controls["logonButton"]).PerformClick(); });
+            Host.Logon(logon, "wrong");
             Assert.True(Host.WaitFor(() => aao.Calls("Logon").Count == 1, 10000));
             Assert.True(Host.WaitFor(() => logon.Visible && logon.IsHandleCreated, 10000));
             Assert.Empty(Host.OpenForms().OfType<EditorForm2>());
 
-            Host.OnUi(logon, () => { logon.Controls["passwordText"].Text = Host.Password; ((Button)logon.Controls["logonButton"]).PerformClick(); });
+            Host.Logon(logon, Host.Password);
             Close(Host.FindForm<EditorForm2>(20000));
 
             StartEditor(2);
             logon = Host.FindForm<LogonFormIM>(20000);
-            Host.OnUi(logon, () => ((Button)logon.Controls["cancelButton"]).PerformClick());
+            Host.Click(logon, "cancelButton");
             Assert.True(program.Join(10000));
             Assert.Empty(Host.OpenForms().OfType<EditorForm2>());
         }
@@ -160,8 +160,8 @@ namespace Dallenor.Tests
             ToolStripMenuItem exit = (ToolStripMenuItem)editor.MainMenuStrip.Items.Cast<ToolStripMenuItem>().First().DropDownItems.Cast<ToolStripItem>().Last();
             Host.OnUi(editor, () => MethodText(editor).AppendText(" "));
             editor.BeginInvoke((Action)exit.PerformClick);
-            Form question = null;
-            Assert.True(Host.WaitFor(() => (question = Host.OpenForms().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm")) != null, 10000));
+            Form question = Host.FindMessageBox(10000);
+            Assert.NotNull(question);
             Host.OnUi(question, () => question.Controls.OfType<Button>().First(b => b.Text.Contains("No")).PerformClick());
             Assert.True(program.Join(10000));
         }
