@@ -25,7 +25,7 @@ namespace Dallenor.Tests
 
         public static readonly string ProjectRoot = Path.Combine(Path.GetTempPath(), "dallenor-tests-projects");
 
-        public static void SetSecurityMode(int mode)
+        public static void SetSecurityMode(object mode)
         {
             File.WriteAllText(settingsFile, string.Format("SecurityMode={0}\nAccount={1}:{2}\nProject=Tests\nProjectRoot={3}\n",
                 mode, Environment.UserName, Password, ProjectRoot));

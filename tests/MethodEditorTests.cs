@@ -21,6 +21,7 @@ namespace Dallenor.Tests
         private const string Method = "<Method><RunTime>0.15</RunTime><Channels><Channel Name=\"TUV\" Type=\"2D\" Rate=\"10\" Wavelength=\"254\" /></Channels></Method>";
         private static readonly string MethodDirectory = Path.Combine(Path.Combine(Host.ProjectRoot, "Tests"), "Acquisition Methods");
         private static readonly AnalystAccessObjectClass host = new AnalystAccessObjectClass();
+        private static string handle;
 
         private Thread program;
 
@@ -33,7 +34,7 @@ namespace Dallenor.Tests
         /// <summary>
         /// Starts the program as a new process would: with its sign-in state cleared.
         /// </summary>
-        private EditorForm2 StartEditor(int securityMode, params string[] args)
+        private EditorForm2 StartEditor(object securityMode, params string[] args)
         {
             Host.SetSecurityMode(securityMode);
             AAORegManager.UserName = Environment.UserName;
@@ -42,7 +43,7 @@ namespace Dallenor.Tests
             typeof(DallenorMethodEditor).GetField("isCanceled", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
             // Read before the program starts: Mono's registry invalidates one thread's key when
             // another thread of the process closes the same key.
-            bool asksForPassword = securityMode == 2 && !AAORegManager.IsLastUserCurrentUser;
+            bool asksForPassword = securityMode.Equals(2) && !AAORegManager.IsLastUserCurrentUser;
             program = Host.RunProgram(typeof(DallenorMethodEditor), args);
             return asksForPassword ? null : Host.FindForm<EditorForm2>(20000);
         }
@@ -53,20 +54,34 @@ namespace Dallenor.Tests
             Assert.True(program.Join(10000));
         }
 
+        /// <summary>
+        /// A handle of the host, as a signed-in client has.
+        /// </summary>
+        private static string Handle()
+        {
+            string userTypes;
+            if (handle == null)
+            {
+                Host.SetSecurityMode(0);
+                handle = host.Logon(string.Empty, string.Empty, string.Empty, string.Empty, DallenorMethodEditor.editorGUID, out userTypes);
+            }
+            return handle;
+        }
+
         private static void SeedMethod(string name, string hiddenMethod)
         {
             Directory.CreateDirectory(MethodDirectory);
             File.WriteAllText(Path.Combine(MethodDirectory, name), "<AcquisitionMethod />");
             if (hiddenMethod == null)
                 return;
-            object method = host.LoadAnalystMethod(null, name);
-            ((VendorAppMethodSvr.VendorAppMethod)host.FindSWAppMethodObject(null, method, DallenorMethodEditor.driverGUID)).HiddenMethodData = Encoding.ASCII.GetBytes(hiddenMethod);
-            host.SaveAnalystMethod(null, name, method);
+            object method = host.LoadAnalystMethod(Handle(), name);
+            ((VendorAppMethodSvr.VendorAppMethod)host.FindSWAppMethodObject(Handle(), method, DallenorMethodEditor.driverGUID)).HiddenMethodData = Encoding.ASCII.GetBytes(hiddenMethod);
+            host.SaveAnalystMethod(Handle(), name, method);
         }
 
         private static string Saved(string name, bool hidden)
         {
-            VendorAppMethodSvr.VendorAppMethod vendor = (VendorAppMethodSvr.VendorAppMethod)host.FindSWAppMethodObject(null, host.LoadAnalystMethod(null, name), DallenorMethodEditor.driverGUID);
+            VendorAppMethodSvr.VendorAppMethod vendor = (VendorAppMethodSvr.VendorAppMethod)host.FindSWAppMethodObject(Handle(), host.LoadAnalystMethod(Handle(), name), DallenorMethodEditor.driverGUID);
             return Encoding.ASCII.GetString((byte[])(hidden ? vendor.HiddenMethodData : vendor.MethodData));
         }
 
@@ -173,6 +188,8 @@ namespace Dallenor.Tests
             string printFile = Path.Combine(Path.GetTempPath(), "dallenor-tests-print.ps");
             File.Delete(printFile);
             EditorForm2 editor = StartEditor(0);
+            string comment = string.Join(" ", Enumerable.Range(1, 30).Select(i => "word" + i));
+            Host.OnUi(editor, () => MethodText(editor).Text = Method.Replace("/>", "Comment=\"" + comment + "\" />"));
 
             editor.BeginInvoke((Action)(() => editor.OnFilePrint(null, EventArgs.Empty)));
             Form form;
@@ -186,8 +203,23 @@ namespace Dallenor.Tests
             Process text = Process.Start(new ProcessStartInfo("ps2ascii", "\"" + printFile + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
             string printed = text.StandardOutput.ReadToEnd();
             text.WaitForExit();
-            Assert.Contains("RunTime: 1.0", printed);
-            Assert.Contains("Channel: Name=TUV 254nm", printed);
+            Assert.Contains("RunTime: 0.15", printed);
+            // The channel's line, longer than the page is wide, wraps within it, its end included.
+            Assert.Contains(("Channel: Name=TUV Type=2D Rate=10 Wavelength=254 Comment=" + comment).Replace(" ", string.Empty),
+                string.Concat(printed.Where(c => !char.IsWhiteSpace(c))));
+        }
+
+        [Fact]
+        public void WithoutASignInTheHostRefusesToOpenOrSaveMethods()
+        {
+            SeedMethod("M3.dam", Method);
+            EditorForm2 editor = StartEditor("unusable");
+
+            Assert.ThrowsAny<Exception>(() => Host.OnUi(editor, () => editor.OnFileOpen(null, EventArgs.Empty)));
+            Host.OnUi(editor, () => MethodText(editor).Text = Method.Replace("0.15", "0.35"));
+            Host.OnUi(editor, () => editor.SaveXml(Path.Combine(MethodDirectory, "M3.dam")));
+            Assert.Equal(Method, Saved("M3.dam", true));
+            Close(editor);
         }
 
         [Fact]

@@ -215,6 +215,8 @@ namespace Talrelor.DALLENOR
             return secMode;
         }
 
+        private bool hostEventsSubscribed = false;
+
         public DallenorAAOConnection()
         {
             loggedOnEvent = new ManualResetEvent(false);
@@ -229,14 +231,6 @@ namespace Talrelor.DALLENOR
                 printer = new InstrumentSystemClient();
                 printer.Initialize(printOptions);
             }
-            AAOObject.AAOEventProjectChange += new AAOEventProjectChangeEventHandler(AAO_AAOEventProjectChange);
-            AAOObject.AAOEventDriverSyncMsg += new AAOEventDriverSyncMsgEventHandler(AAO_AAOEventDriverSyncMsg);
-            AAOObject.AAOEventMethodInfo2 += new AAOEventMethodInfo2EventHandler(AAO_AAOEventMethodInfo2);
-            AAOObject.AAOEventDriverSampleInfo2 += new AAOEventDriverSampleInfo2EventHandler(AAO_AAOEventDriverSampleInfo2);
-            AAOObject.AAOEventSampleChangeStatus += new AAOEventObjectEventHandler(AAO_AAOEventSampleChangeStatus);
-            AAOObject.AAOEventSampleStartTime += new AAOEventObjectEventHandler(AAO_AAOEventSampleStartTime);
-            AAOObject.AAOEventInsertBatch += new AAOEventObjectEventHandler(AAO_AAOEventInsertBatch);
-            AAOObject.AAOEventQueueSnapshot += new AAOEventObjectEventHandler(AAO_AAOEventQueueSnapshot);
         }
 
         public bool Logon(string theDomain, string username)
@@ -309,6 +303,20 @@ namespace Talrelor.DALLENOR
                     // Releases WaitForLoggedOn, which waits on this event after a CONNECT.
                     loggedOnEvent.Set();
                     TraceLog.Write(TraceLevel.Error, "Logon Successful: " + AAOHandle, "ANALYST");
+                    // Only a logged-on connection answers the host's events, once however often it
+                    // logs on.
+                    if (!hostEventsSubscribed)
+                    {
+                        hostEventsSubscribed = true;
+                        AAOObject.AAOEventProjectChange += new AAOEventProjectChangeEventHandler(AAO_AAOEventProjectChange);
+                        AAOObject.AAOEventDriverSyncMsg += new AAOEventDriverSyncMsgEventHandler(AAO_AAOEventDriverSyncMsg);
+                        AAOObject.AAOEventMethodInfo2 += new AAOEventMethodInfo2EventHandler(AAO_AAOEventMethodInfo2);
+                        AAOObject.AAOEventDriverSampleInfo2 += new AAOEventDriverSampleInfo2EventHandler(AAO_AAOEventDriverSampleInfo2);
+                        AAOObject.AAOEventSampleChangeStatus += new AAOEventObjectEventHandler(AAO_AAOEventSampleChangeStatus);
+                        AAOObject.AAOEventSampleStartTime += new AAOEventObjectEventHandler(AAO_AAOEventSampleStartTime);
+                        AAOObject.AAOEventInsertBatch += new AAOEventObjectEventHandler(AAO_AAOEventInsertBatch);
+                        AAOObject.AAOEventQueueSnapshot += new AAOEventObjectEventHandler(AAO_AAOEventQueueSnapshot);
+                    }
 
                     try
                     {

@@ -6,8 +6,8 @@ using System.Drawing.Printing;
 namespace Talrelor.DALLENOR
 {
     /// <summary>
-    /// A document of plain text lines, printed in a fixed-width font over as many pages as they
-    /// need.
+    /// A document of plain text lines, printed in a fixed-width font within the page's margins
+    /// over as many pages as they need.
     /// </summary>
     public class DallenorPrintDocument : PrintDocument
     {
@@ -33,12 +33,20 @@ namespace Talrelor.DALLENOR
         protected override void OnPrintPage(PrintPageEventArgs e)
         {
             using (Font font = new Font(FontFamily.GenericMonospace, 10))
+            using (StringFormat noClip = new StringFormat(StringFormatFlags.NoClip))
             {
                 float y = e.MarginBounds.Top;
-                float height = font.GetHeight(e.Graphics);
-                while (nextLine < lines.Count && y + height <= e.MarginBounds.Bottom)
+                while (nextLine < lines.Count)
                 {
-                    e.Graphics.DrawString(lines[nextLine++], font, Brushes.Black, e.MarginBounds.Left, y);
+                    // A line longer than the page is wide wraps within the margins. It is drawn
+                    // unclipped: a printer's graphics would clip text to a box of its measured
+                    // height away.
+                    string line = lines[nextLine].Length > 0 ? lines[nextLine] : " ";
+                    float height = e.Graphics.MeasureString(line, font, e.MarginBounds.Width).Height;
+                    if (y + height > e.MarginBounds.Bottom && y > e.MarginBounds.Top)
+                        break;
+                    e.Graphics.DrawString(line, font, Brushes.Black, new RectangleF(e.MarginBounds.Left, y, e.MarginBounds.Width, height), noClip);
+                    nextLine++;
                     y += height;
                 }
             }

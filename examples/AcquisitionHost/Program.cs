@@ -1,7 +1,8 @@
 // The acquisition host's part of the AAO connection and no more: it logs the user on through
 // the service class, hands the driver a method and a batch of two samples, drives each injection
 // with its sync messages (aborting the second one), turns the LC off and prints what the driver
-// sent back. Usage: AcquisitionHost.exe [password of the current user, as in aaohost.settings]
+// sent back. Usage: AcquisitionHost.exe [password of the current user, as in aaohost.settings,
+// or several: each is tried in turn until one is accepted]
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -28,12 +29,18 @@ namespace AcquisitionHost
             // The installation creates the settings key; the password is stored as the login
             // program stores it.
             Registry.LocalMachine.CreateSubKey(DallenorSettings.REG_PATH).Close();
-            AAORegManager.AddCred(domain, user, args.Length > 0 ? args[0] : "analyst");
-            if (!new DallenorAAO().Logon(domain, user))
+            // Each password given is tried in turn until one is accepted.
+            bool loggedOn = false;
+            foreach (string password in args.Length > 0 ? args : new[] { "analyst" })
             {
+                AAORegManager.AddCred(domain, user, password);
+                loggedOn = new DallenorAAO().Logon(domain, user);
+                if (loggedOn)
+                    break;
                 Console.WriteLine("Logon of {0}\\{1} refused.", domain, user);
-                return;
             }
+            if (!loggedOn)
+                return;
             host = DallenorAAOConnection.AAOObject;
             Send(AAO_ENUM_DRIVERSYNCMSG.AAO_ENUM_DRIVERSYNCMSG_CONNECT);
             WaitFor(AAO_ENUM_DRIVERSYNCMSG.AAO_ENUM_DRIVERSYNCMSG_CONNECT, 1);

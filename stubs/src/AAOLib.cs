@@ -71,6 +71,7 @@ namespace AAOLib
     public class AnalystAccessObjectClass
     {
         private readonly List<AAOCall> calls = new List<AAOCall>();
+        private static readonly HashSet<string> handles = new HashSet<string>();
 
         public event AAOEventProjectChangeEventHandler AAOEventProjectChange;
         public event AAOEventDriverSyncMsgEventHandler AAOEventDriverSyncMsg;
@@ -116,11 +117,29 @@ namespace AAOLib
                 return string.Empty;
             }
             userTypes = "User";
-            return Guid.NewGuid().ToString("B");
+            string handle = Guid.NewGuid().ToString("B");
+            lock (handles)
+            {
+                handles.Add(handle);
+            }
+            return handle;
+        }
+
+        /// <summary>
+        /// Refuses a handle that no logon handed out, as the host does (E_INVALIDARG).
+        /// </summary>
+        private static void CheckHandle(string handle)
+        {
+            lock (handles)
+            {
+                if (handle == null || !handles.Contains(handle))
+                    throw new System.Runtime.InteropServices.COMException("The handle is not one of a logged-on client.", unchecked((int)0x80070057));
+            }
         }
 
         public string GetAnalystProject(string handle, out string projectRoot)
         {
+            CheckHandle(handle);
             projectRoot = Setting("ProjectRoot");
             return Setting("Project");
         }
@@ -137,6 +156,7 @@ namespace AAOLib
         /// </summary>
         public object LoadAnalystMethod(string handle, string methodFileName)
         {
+            CheckHandle(handle);
             XmlDocument file = new XmlDocument();
             file.Load(MethodFile(handle, methodFileName));
             return new AnalystMethod(file);
@@ -147,52 +167,62 @@ namespace AAOLib
         /// </summary>
         public object FindSWAppMethodObject(string handle, object acqMethod, string driverGuid)
         {
+            CheckHandle(handle);
             return ((AnalystMethod)acqMethod).Vendor(driverGuid);
         }
 
         public void SaveAnalystMethod(string handle, string methodFileName, object acqMethod)
         {
+            CheckHandle(handle);
             Record("SaveAnalystMethod", handle, methodFileName);
             ((AnalystMethod)acqMethod).Save(MethodFile(handle, methodFileName));
         }
 
         public void SetAAOProject(string handle, string projectRoot, string projectName)
         {
+            CheckHandle(handle);
             Record("SetAAOProject", handle, projectRoot, projectName);
         }
 
         public void SendXMLMethodData(string handle, object methodData)
         {
+            CheckHandle(handle);
             Record("SendXMLMethodData", handle, methodData);
         }
 
         public void SendSync(string handle, AAO_ENUM_DRIVERSYNCMSG msg, int param)
         {
+            CheckHandle(handle);
             Record("SendSync", handle, msg, param);
         }
 
         public void SendBriefStatus(string handle, AAO_ENUM_DEVSTATUS devStatus, AAO_ENUM_METHODSTATUS methodStatus)
         {
+            CheckHandle(handle);
             Record("SendBriefStatus", handle, devStatus, methodStatus);
         }
 
         public void SendDetailedStatus(string handle, object status)
         {
+            CheckHandle(handle);
             Record("SendDetailedStatus", handle, status);
         }
 
         public void LogExtADCData(string handle, int numChannels, float samplingInterval, string[] names, string[] yUnits, string[] descriptions, int pointsPerChannel, double[] data)
         {
+            CheckHandle(handle);
             Record("LogExtADCData", handle, numChannels, samplingInterval, names, yUnits, descriptions, pointsPerChannel, data);
         }
 
         public void LogExtDADData(string handle, int index, float spectralStart, float spectralStop, float spectralStep, float samplingInterval, int numSignals, double[] wavelengths, int numSpectra, double[] data)
         {
+            CheckHandle(handle);
             Record("LogExtDADData", handle, index, spectralStart, spectralStop, spectralStep, samplingInterval, numSignals, wavelengths, numSpectra, data);
         }
 
         public void LogExtAppInfo(string handle, int type, string text)
         {
+            CheckHandle(handle);
             Record("LogExtAppInfo", handle, type, text);
         }
 
