@@ -144,6 +144,94 @@ namespace Dallenor.Tests
             }
         }
 
+        private static T Find<T>(Form form, string name) where T : Control
+        {
+            return (T)form.Controls.Find(name, true)[0];
+        }
+
+        [Fact]
+        public void VolumesShowTheConfiguredVolumesAndSendTheChangedOnes()
+        {
+            console.Choose("Configure", "Volumes...");
+            SMDIConfigVolumes volumes = Dialog<SMDIConfigVolumes>();
+            Assert.Equal(decimal.Parse(console.Server.Config("LoopSizeUl"), CultureInfo.InvariantCulture), Find<NumericUpDown>(volumes, "loopSize").Value);
+            Assert.Equal("Stainless", console.Server.Config("NeedleType"));
+            Assert.Equal((int)ServerLibEnum.NeedleType.Stainless, Find<ComboBox>(volumes, "needleType").SelectedIndex);
+            Host.OnUi(volumes, () =>
+            {
+                Find<NumericUpDown>(volumes, "loopSize").Value = 50;
+                Find<ComboBox>(volumes, "needleType").SelectedIndex = (int)ServerLibEnum.NeedleType.PeekSil;
+                Find<ComboBox>(volumes, "syringeSize").Text = "250";
+            });
+            Host.Click(volumes, "okButton");
+            Assert.Equal("50", console.Server.Config("LoopSizeUl"));
+            Assert.Equal("PEEKsil", console.Server.Config("NeedleType"));
+            Assert.Equal("250", console.Server.Config("SampleSyringeSizeUl"));
+
+            console.Choose("Configure", "Volumes...");
+            volumes = Dialog<SMDIConfigVolumes>();
+            Assert.Equal(50, Find<NumericUpDown>(volumes, "loopSize").Value);
+            Host.Click(volumes, "cancelButton");
+        }
+
+        [Fact]
+        public void PreheaterShowsTheSettingAndSendsTheOtherOne()
+        {
+            foreach (string setting in new[] { "0", "1" })
+            {
+                console.Choose("Configure", "Preheater...");
+                SMConfigPreheater preheater = Dialog<SMConfigPreheater>();
+                Assert.Equal(setting == "0", Find<RadioButton>(preheater, "activePreheater").Checked);
+                Host.OnUi(preheater, () => Find<RadioButton>(preheater, setting == "0" ? "noActivePreheater" : "activePreheater").Checked = true);
+                Host.Click(preheater, "okButton");
+                Assert.Equal(setting, console.Server.Config("PreheaterSetting"));
+            }
+        }
+
+        [Fact]
+        public void ColumnModuleKeepsTheConfiguredModuleUntilAnotherIsChosenThenAsksForARestart()
+        {
+            CachedRemoteSMDIAdapter sm = console.Server.SampleManager;
+            // A top form that is not shown, so that its restart does not end the tests.
+            SampleManagerDITopForm topForm = null;
+            Host.OnUi(console.Window, () => topForm = new SampleManagerDITopForm(sm));
+            console.Window.BeginInvoke((Action)(() => new SMConfigColumnModule(sm, topForm).ShowDialog()));
+            SMConfigColumnModule dialog = Dialog<SMConfigColumnModule>();
+            Assert.Equal("Column Heater", Find<ComboBox>(dialog, "detectedComboBox").Text);
+            Assert.False(Find<Button>(dialog, "okButton").Enabled);
+
+            Host.OnUi(dialog, () => Find<ComboBox>(dialog, "detectedComboBox").SelectedIndex = 1);
+            dialog.BeginInvoke((Action)Find<Button>(dialog, "okButton").PerformClick);
+            Form question = Host.FindMessageBox(10000);
+            Host.OnUi(question, () => question.Controls.OfType<Button>().First(b => b.Text.Contains("Yes")).PerformClick());
+            Assert.True(Host.WaitFor(() => console.Server.Config("ColumnModuleSelection") == "ColumnHeater30Active_4", 5000));
+            Assert.True((bool)typeof(SampleManagerDITopForm).GetField("applicationRestartRequired", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(topForm));
+            sm.SetColumnModuleSelection(ServerLibEnum.ColumnModuleType.ColumnHeaterActive_3);
+        }
+
+        [Fact]
+        public void SampleOrganizerRefusesABadAddressAndSendsTheOrganizer()
+        {
+            console.Choose("Configure", "Sample organizer...");
+            SMConfiguration organizer = Dialog<SMConfiguration>();
+            Host.OnUi(organizer, () =>
+            {
+                organizer.SerialNumber = "SO1234";
+                Find<TextBox>(organizer, "ipAddress").Text = "300.1.1.1";
+            });
+            Host.Click(organizer, "okButton");
+            Assert.True(organizer.Visible);
+            Assert.NotEqual(string.Empty, Find<Label>(organizer, "errorText").Text);
+
+            Host.OnUi(organizer, () => Find<TextBox>(organizer, "ipAddress").Text = "127.0.0.1");
+            Host.Click(organizer, "okButton");
+            string serialNumber = null, address = null;
+            Assert.True(Host.WaitFor(() => { console.Server.SampleManager.GetSampleOrganizerID(out serialNumber, out address); return serialNumber == "SO1234"; }, 5000));
+            Assert.Equal("127.0.0.1", address);
+            Assert.False(console.TopForm.IsDisposed);
+            console.Server.SampleManager.SetSampleOrganizerID(string.Empty, string.Empty);
+        }
+
         [Fact]
         public void ColumnSetpointFormRefusesOutOfRangeAndSendsTheNewValue()
         {

@@ -39,9 +39,19 @@ namespace Dallenor.Tests
 
         public string Status(string element)
         {
-            XmlDocument status = new XmlDocument();
-            status.LoadXml(SampleManager.AutosamplerStatusXml);
-            return status.DocumentElement[element].InnerText;
+            return Element(SampleManager.AutosamplerStatusXml, element);
+        }
+
+        public string Config(string element)
+        {
+            return Element(SampleManager.AutosamplerConfig, element);
+        }
+
+        private static string Element(string xml, string element)
+        {
+            XmlDocument document = new XmlDocument();
+            document.LoadXml(xml);
+            return document.DocumentElement[element].InnerText;
         }
 
         /// <summary>

@@ -130,6 +130,11 @@ namespace Talrelor.DALLENOR.Remote
         public bool GetStaticTestSampleSyrResults(out string resultsXml) { return Remote.GetStaticTestSampleSyrResults(out resultsXml); }
         public bool CalibrateSeal() { return Remote.CalibrateSeal(); }
         public bool GetCalibrateSealResults(out string resultsXml) { return Remote.GetCalibrateSealResults(out resultsXml); }
+        public void SetLoopSize(float sizeMicroL) { TriggerMethodCall(new object[] { sizeMicroL }); }
+        public void SetNeedleSize(float sizeMicroL) { TriggerMethodCall(new object[] { sizeMicroL }); }
+        public void SetNeedleType(ServerLibEnum.NeedleType type) { TriggerMethodCall(new object[] { type }); }
+        public void SetSampSyrSize(ServerLibEnum.SampleSyringeSizes size) { TriggerMethodCall(new object[] { size }); }
+        public void SetPreheater(ServerLibEnum.PreheaterSet setting) { TriggerMethodCall(new object[] { setting }); }
 
         #endregion IRemoteSM
 

@@ -39,6 +39,11 @@ namespace Talrelor.DALLENOR.Remote
         bool GetStaticTestSampleSyrResults(out string resultsXml);
         bool CalibrateSeal();
         bool GetCalibrateSealResults(out string resultsXml);
+        void SetLoopSize(float sizeMicroL);
+        void SetNeedleSize(float sizeMicroL);
+        void SetNeedleType(ServerLibEnum.NeedleType type);
+        void SetSampSyrSize(ServerLibEnum.SampleSyringeSizes size);
+        void SetPreheater(ServerLibEnum.PreheaterSet setting);
     }
 
     public interface IRemoteSM2 : IRemoteSM

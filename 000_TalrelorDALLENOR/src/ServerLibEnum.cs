@@ -76,6 +76,8 @@ namespace Talrelor.DALLENOR.Remote
 
         public enum PreheaterSet
         {
+            NoActivePreheater = 0,
+            ActivePreheater = 1
         }
 
         public enum SMSwitches

@@ -581,7 +581,13 @@ namespace Talrelor.DALLENOR
                     detectedComboBox.SelectedIndex = 0;
             }
             else
-                detectedComboBox.Text = columnModuleSelection;
+            {
+                foreach (ColumnModule i in columnModuleList)
+                {
+                    if (columnModuleSelection == i.Value)
+                        detectedComboBox.Text = i.Name;
+                }
+            }
 
             // An empty combo text, meaning nothing was detected, maps to
             // ColumnModuleNotInstalled_0, so OK stays disabled when the original was also none.

@@ -1981,6 +1981,7 @@ namespace DallenorFTNServerLib
             Add(xml, "MinColumnHeaterTemp", minColumnDegC);
             Add(xml, "MaxColumnHeaterTemp", maxColumnDegC);
             Add(xml, "HasPreheater", hasPreheater);
+            Add(xml, "PreheaterSetting", preheaterSetting);
             Add(xml, "SampleHeaterCooler", hasSampleHeaterCooler);
             Add(xml, "MinSampleTemp", MinSampleDegC);
             Add(xml, "MaxSampleTemp", MaxSampleDegC);
