@@ -15,8 +15,8 @@ using Xunit;
 namespace Dallenor.Tests
 {
     /// <summary>
-    /// The instrument server, and the console host's window showing the SM-DI top form over it,
-    /// run as the console-host example runs them.
+    /// The instrument server, and the console host's window with the SM-DI plug-in loaded over
+    /// it and its top form shown, run as the console-host example runs them.
     /// </summary>
     public sealed class ConsoleFixture : IDisposable
     {
@@ -26,19 +26,38 @@ namespace Dallenor.Tests
 
         public ConsoleFixture()
         {
-            ConsoleHost.Program.InitializeResources(typeof(SampleManagerDITopForm).Assembly);
             Host.StartUiThread(() =>
             {
                 Window = new ConsoleWindow();
                 Globals.theParentForm = Window;
+                Globals.theSystemForm = Window.SystemPage;
                 Window.Shown += delegate
                 {
-                    TopForm = new SampleManagerDITopForm(Globals.GetRemoteInstrument<CachedRemoteSMDIAdapter>(Identity.Info().InstrumentType));
-                    Window.OpenPage(TopForm);
+                    Window.LoadPlugIns();
+                    Select("LC System|Sample Manager DI");
+                    TopForm = (SampleManagerDITopForm)Window.ActiveMdiChild;
                 };
                 Application.Run(Window);
             });
             Assert.True(Host.WaitFor(() => TopForm != null && TopForm.IsHandleCreated, 20000));
+        }
+
+        /// <summary>
+        /// Selects a node of the navigator tree ("a|b"), as a click on it does.
+        /// </summary>
+        public void Select(string path)
+        {
+            TreeNodeCollection owner;
+            Host.OnUi(Window, () => Window.NavigatorTree.SelectedNode = Globals.FindNode(Window.NavigatorTree.Nodes, path, out owner));
+        }
+
+        /// <summary>
+        /// Clicks a control of a page, as the user does; the dialog it opens stays open.
+        /// </summary>
+        public static void ClickOn(Control page, string name)
+        {
+            MethodInfo click = typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic);
+            page.BeginInvoke((Action)(() => click.Invoke(page.Controls.Find(name, true)[0], new object[] { EventArgs.Empty })));
         }
 
         public T Control<T>(string name) where T : Control
@@ -228,8 +247,110 @@ namespace Dallenor.Tests
             string serialNumber = null, address = null;
             Assert.True(Host.WaitFor(() => { console.Server.SampleManager.GetSampleOrganizerID(out serialNumber, out address); return serialNumber == "SO1234"; }, 5000));
             Assert.Equal("127.0.0.1", address);
+            TreeNodeCollection owner;
+            Assert.NotNull(Globals.FindNode(console.Window.NavigatorTree.Nodes, "LC System|Sample Organizer", out owner));
+
+            console.Choose("Configure", "Sample organizer...");
+            organizer = Dialog<SMConfiguration>();
+            Host.OnUi(organizer, () => organizer.SerialNumber = string.Empty);
+            Host.Click(organizer, "okButton");
+            Assert.True(Host.WaitFor(() => Globals.FindNode(console.Window.NavigatorTree.Nodes, "LC System|Sample Organizer", out owner) == null, 5000));
             Assert.False(console.TopForm.IsDisposed);
-            console.Server.SampleManager.SetSampleOrganizerID(string.Empty, string.Empty);
+        }
+
+        [Fact]
+        public void InteractiveDisplayFollowsTheInstrumentAndItsClicksChangeIt()
+        {
+            console.Select("LC System|Sample Manager DI|Interactive display");
+            SMDISchematicForm display = null;
+            Host.OnUi(console.Window, () => display = console.Window.ActiveMdiChild as SMDISchematicForm);
+            Assert.NotNull(display);
+            Func<string, string> text = name => { string t = null; Host.OnUi(display, () => t = Find<Control>(display, name).Text); return t; };
+            Assert.True(Host.WaitFor(() => text("injectionValveState") == console.Server.Status("InjectionValveState"), 8000));
+
+            // Lock takes the interactive lock, which the clicks on the display need; it is offered
+            // once the SM has initialized.
+            Assert.True(Host.WaitFor(() => Find<Control>(display, ConsoleToolBar.ToolButton.ReleaseLockOffline.ToString()).Enabled, 8000));
+            Host.Click(display, ConsoleToolBar.ToolButton.ReleaseLockOffline.ToString());
+            Assert.True(Host.WaitFor(() => Globals.Remote.RemoteSystem.IsInteractive, 5000));
+            Assert.True(Host.WaitFor(() => !display.Exclusive, 8000));
+
+            ConsoleFixture.ClickOn(display, "injectionValveState");
+            RadioParameterForm valve = Dialog<RadioParameterForm>();
+            Host.OnUi(valve, () => valve.Setting = 0);
+            Host.Click(valve, "okButton");
+            Assert.True(console.Server.Shows("InjectionValveState", "Load"));
+            Assert.True(Host.WaitFor(() => text("injectionValveState") == "Load", 8000));
+
+            ConsoleFixture.ClickOn(display, "chamberLight");
+            RadioParameterForm light = Dialog<RadioParameterForm>();
+            Host.OnUi(light, () => light.Setting = 0);
+            Host.Click(light, "okButton");
+            Assert.True(console.Server.Shows("IsChamberLightOn", "false"));
+
+            ConsoleFixture.ClickOn(display, "columnTempSetPoint");
+            ParameterForm setpoint = Dialog<ParameterForm>();
+            Host.OnUi(setpoint, () => setpoint.Setting = "40");
+            Host.Click(setpoint, "okButton");
+            Assert.True(console.Server.Shows("ColumnTempSetPointDegC", "40"));
+
+            // Leaving the page gives the lock back, resets the SM and says so.
+            console.Window.BeginInvoke((Action)(() => console.Select("LC System")));
+            Form notice = Host.FindMessageBox(10000);
+            Host.OnUi(notice, () => notice.Controls.OfType<Button>().First().PerformClick());
+            Assert.False(Globals.Remote.RemoteSystem.IsInteractive);
+            Assert.True(console.Server.Shows("State", "Initializing"));
+            Assert.True(console.Server.Shows("State", "Idle"));
+            console.Server.SampleManager.SetChamberLight(true);
+            console.Select("LC System|Sample Manager DI");
+        }
+
+        [Fact]
+        public void StatusTileShowsTheInstrumentAndItsSetpointFormSendsAValueInRange()
+        {
+            SMDIStatusControl tile = console.Window.SystemPage.Controls.Find("SMDIStatusControl", true).OfType<SMDIStatusControl>().Single();
+            Func<string, string> text = name => { string t = null; Host.OnUi(tile, () => t = tile.Controls.Find(name, true)[0].Text); return t; };
+            Assert.True(Host.WaitFor(() => text("ambientTempBox") == "22.0", 8000));
+
+            tile.BeginInvoke((Action)(() => tile.ShowSetSampleTemp()));
+            ParameterForm form = Dialog<ParameterForm>();
+            Host.OnUi(form, () => form.Setting = "50");
+            Host.Click(form, "okButton");
+            Assert.True(form.Visible);
+            Host.OnUi(form, () => form.Setting = "8");
+            Host.Click(form, "okButton");
+            Assert.True(console.Server.Shows("SampleTempSetPointDegC", "8"));
+            Assert.True(Host.WaitFor(() => text("sampleBox") == "8", 8000));
+            console.Server.SampleManager.SetTemperature(ConsoleTextBox.OffText, ConsoleTextBox.OffText);
+        }
+
+        [Fact]
+        public void MaintenanceSummaryShowsTheCountersOfTheDevice()
+        {
+            console.Choose("Maintain", "Maintenance summary...");
+            Talrelor.DALLENOR.CommonForms.SummaryForm summary = Dialog<Talrelor.DALLENOR.CommonForms.SummaryForm>();
+            string shown = null;
+            Host.OnUi(summary, () => shown = string.Join("\n", summary.Controls.Find("propertyList", true).OfType<ListView>().Single().Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text + "=" + i.SubItems[2].Text)));
+            Assert.Contains("=C200", shown);
+            Host.OnUi(summary, summary.Close);
+        }
+
+        [Fact]
+        public void DiagnosticDataTakesEachCounterFromItsSection()
+        {
+            SMDIDiagnosticData data = new SMDIDiagnosticData(console.Server.SampleManager);
+            Assert.True(data.Parse("Version: 1.80 CS: 0x1A2B\nSM sn: X1\nT-axis: 40 re-home: 3\nSample syringe: 12\n" +
+                "Sample syringe:\nLost steps checks: 7\nWash syringe:\nLost steps checks: 99\n" +
+                "Chamber temp:\nChanges: 5\nColumn temp:\nChanges: 6\n"));
+            XmlDocument properties = new XmlDocument();
+            properties.LoadXml(data.GetXml());
+            Func<string, string> value = name => properties.SelectSingleNode("//Property[@name='" + name + "']").InnerText;
+            Assert.Equal("0x1A2B", value("Checksum"));
+            Assert.Equal("40", value("T axis"));
+            Assert.Equal("12.00", value("Sample syringe"));
+            Assert.Equal("7", value("Lost-step checks"));
+            Assert.Equal("5", value("Chamber temperature changes"));
+            Assert.Equal("6", value("Column temperature changes"));
         }
 
         [Fact]
@@ -262,7 +383,7 @@ namespace Dallenor.Tests
             Host.Click(console.TopForm, ConsoleToolBar.ToolButton.Home.ToString());
             Form active = null;
             Assert.True(Host.WaitFor(() => { Host.OnUi(console.Window, () => active = console.Window.ActiveMdiChild); return active != null && active != console.TopForm; }, 5000));
-            Host.OnUi(console.Window, () => console.Window.ShowPage(null, EventArgs.Empty));
+            Host.OnUi(console.Window, () => console.Window.ShowPage(console.TopForm, EventArgs.Empty));
         }
     }
 

@@ -28,6 +28,11 @@ namespace Talrelor.DALLENOR
     public interface ISystemForm
     {
         void UpdateSystemImage();
+
+        /// <summary>
+        /// Shows an instrument's tile on the overview; the overview refreshes it.
+        /// </summary>
+        void AddStatusControl(IStatusControl statusControl);
     }
 
     /// <summary>

@@ -2334,7 +2334,7 @@ namespace Talrelor.DALLENOR
                 if (searchNode != null)
                 {
                     // remove SO treeview node
-                    navigatorTree.Nodes.Remove(searchNode);
+                    searchNode.Remove();
                     reLoadImage = true;
 
                     // remove the SO form manager from the instrument form list

@@ -1,7 +1,8 @@
-// The console host's part and no more: it connects to the instrument server, loads the SM-DI
-// plug-in's strings as the console does for its [InitializeResources] class, and shows the SM-DI
-// top form over the server's sample manager as a page of its window, beside a system page that
-// the toolbar's Home returns to. Usage: ConsoleHost.exe [tcp://127.0.0.1:<port>/Remote]
+// The console host's part and no more: it connects to the instrument server and, for each
+// instrument of the system that DallenorComponents.xml names a client for, loads that plug-in as
+// the console does: its strings ([InitializeResources]), its form manager (Initialize,
+// RegisterCallbacks), the pages its tree nodes show and its tile on the system page, which the
+// console refreshes. Usage: ConsoleHost.exe [tcp://127.0.0.1:<port>/Remote]
 using System;
 using System.Collections;
 using System.Drawing;
@@ -14,19 +15,65 @@ using Talrelor.DALLENOR.Remote;
 namespace ConsoleHost
 {
     /// <summary>
-    /// The console's window: the instrument pages are its MDI children, so that a page's
-    /// Activated event starts its polling when it comes to the front.
+    /// The console's system page: the system's instruments, the injections remaining and the
+    /// instruments' tiles, refreshed each second.
+    /// </summary>
+    public class SystemPage : Form, ISystemForm
+    {
+        private readonly Label systemText = new Label();
+        private readonly FlowLayoutPanel tiles = new FlowLayoutPanel();
+        private readonly Timer timer = new Timer();
+        public readonly Label InjectionsRemainingValue = new Label();
+        public readonly Label InjectionsRemainingText = new Label();
+
+        public SystemPage()
+        {
+            systemText.Dock = DockStyle.Top;
+            systemText.Height = 90;
+            systemText.Font = new Font(FontFamily.GenericSansSerif, 11);
+            InjectionsRemainingText.Text = "Injections remaining:";
+            InjectionsRemainingText.AutoSize = true;
+            tiles.Dock = DockStyle.Fill;
+            tiles.Controls.Add(InjectionsRemainingText);
+            tiles.Controls.Add(InjectionsRemainingValue);
+            tiles.SetFlowBreak(InjectionsRemainingValue, true);
+            Controls.Add(tiles);
+            Controls.Add(systemText);
+            timer.Interval = 1000;
+            timer.Tick += delegate { UpdateSystemImage(); };
+            timer.Start();
+        }
+
+        public void UpdateSystemImage()
+        {
+            XmlDocument config = new XmlDocument();
+            config.LoadXml(Globals.Remote.RemoteSystem.SystemConfigXml);
+            string text = "Instruments:\n";
+            foreach (XmlNode instrument in config.SelectNodes("//Instrument"))
+                text += "  " + instrument["Name"].InnerText + " (" + instrument["Type"].InnerText + ")\n";
+            systemText.Text = text;
+            foreach (Control tile in tiles.Controls)
+            {
+                if (tile is IStatusControl)
+                    ((IStatusControl)tile).UpdateControl();
+            }
+        }
+
+        public void AddStatusControl(IStatusControl statusControl)
+        {
+            tiles.Controls.Add((Control)statusControl);
+        }
+    }
+
+    /// <summary>
+    /// The console's window: the navigator tree and the pages, which are its MDI children, so that
+    /// a page's Activated event starts its polling when it comes to the front.
     /// </summary>
     public class ConsoleWindow : Form, IParentForm
     {
         private readonly ConsoleTreeView navigatorTree = new ConsoleTreeView();
         private readonly SortedList instrumentFormList = new SortedList();
-        private readonly Form systemPage = new Form();
-        private readonly Label systemText = new Label();
-        private readonly Label injectionsRemainingValue = new Label();
-        private readonly Label injectionsRemainingText = new Label();
-        private readonly Timer systemTimer = new Timer();
-        private Form instrumentPage;
+        public readonly SystemPage SystemPage = new SystemPage();
 
         public ConsoleWindow()
         {
@@ -35,58 +82,42 @@ namespace ConsoleHost
             ClientSize = new Size(1000, 640);
             navigatorTree.Dock = DockStyle.Left;
             navigatorTree.Width = 180;
-            TreeNode system = navigatorTree.Nodes.Add(SystemDesciption);
-            system.Nodes.Add(Identity.Info().InstrumentType);
+            navigatorTree.Nodes.Add(SystemDesciption);
             navigatorTree.AfterSelect += delegate(object sender, TreeViewEventArgs e)
             {
                 if (e.Node.Parent == null)
                     ShowSystem(sender, e);
-                else
-                    ShowPage(sender, e);
             };
             Controls.Add(navigatorTree);
-
-            systemPage.Text = SystemDesciption;
-            systemPage.MdiParent = this;
-            systemText.Dock = DockStyle.Fill;
-            systemText.Font = new Font(FontFamily.GenericSansSerif, 11);
-            systemPage.Controls.Add(systemText);
-            systemTimer.Interval = 1000;
-            systemTimer.Tick += delegate { ShowSystemStatus(); };
-            systemTimer.Start();
+            SystemPage.Text = SystemDesciption;
+            SystemPage.MdiParent = this;
         }
 
         /// <summary>
-        /// Opens an instrument's page in the window, in front.
+        /// Loads the client of each of the system's instruments that the components file names.
         /// </summary>
-        public void OpenPage(Form page)
+        public void LoadPlugIns()
         {
-            instrumentPage = page;
-            page.MdiParent = this;
-            page.WindowState = FormWindowState.Maximized;
-            page.Show();
-        }
-
-        private void ShowSystemStatus()
-        {
-            string text = "Instruments:\n";
-            foreach (XmlNode instrument in Config().SelectNodes("//Instrument"))
-                text += "  " + instrument["Name"].InnerText + " (" + instrument["Type"].InnerText + ")\n";
-            IInstrumentBase pump = Globals.Remote.RemoteSystem.Pump(0);
-            if (pump != null)
-            {
-                XmlDocument status = new XmlDocument();
-                status.LoadXml(pump.StatusXml);
-                text += "\nPump flow: " + status.DocumentElement["FlowRate"].InnerText + " mL/min";
-            }
-            systemText.Text = text;
-        }
-
-        private XmlDocument Config()
-        {
+            XmlDocument components = new XmlDocument();
+            components.Load(DallenorSettings.DallenorComponentsFile);
             XmlDocument config = new XmlDocument();
             config.LoadXml(Globals.Remote.RemoteSystem.SystemConfigXml);
-            return config;
+            foreach (XmlNode instrument in config.SelectNodes("//Instrument"))
+            {
+                string type = instrument["Type"].InnerText;
+                string name = instrument["Name"].InnerText;
+                XmlNode client = components.SelectSingleNode("/DallenorComponents/InstrumentConfig/" + type + "/Client");
+                if (client == null)
+                    continue;
+                Assembly module = Assembly.Load(string.Format("{0}, Version={1}, Culture=neutral, PublicKeyToken={2}",
+                    client["Module"].InnerText, client["Version"].InnerText, client["PublicKeyToken"].InnerText));
+                Program.InitializeResources(module);
+                IFormManager manager = (IFormManager)Activator.CreateInstance(module.GetType(client["FormManager"].InnerText));
+                manager.Initialize(name, this, new EventHandler(ShowSystem), new EventHandler(ShowPage));
+                instrumentFormList[new FormKey(Convert.ToInt32(client["TreeOrder"].InnerText), type + "@" + name)] = manager;
+                manager.RegisterCallbacks(navigatorTree);
+            }
+            navigatorTree.ExpandAll();
         }
 
         #region IParentForm
@@ -108,12 +139,12 @@ namespace ConsoleHost
 
         public Label InjectionsRemainingValue
         {
-            get { return injectionsRemainingValue; }
+            get { return SystemPage.InjectionsRemainingValue; }
         }
 
         public Label InjectionsRemainingText
         {
-            get { return injectionsRemainingText; }
+            get { return SystemPage.InjectionsRemainingText; }
         }
 
         /// <summary>
@@ -121,16 +152,22 @@ namespace ConsoleHost
         /// </summary>
         public void ShowSystem(object sender, EventArgs e)
         {
-            ShowSystemStatus();
-            systemPage.WindowState = FormWindowState.Maximized;
-            systemPage.Show();
-            systemPage.Activate();
+            SystemPage.UpdateSystemImage();
+            SystemPage.WindowState = FormWindowState.Maximized;
+            SystemPage.Show();
+            SystemPage.Activate();
         }
 
+        /// <summary>
+        /// Brings the page that a form manager hands over (the sender) to the front.
+        /// </summary>
         public void ShowPage(object sender, EventArgs e)
         {
-            if (instrumentPage != null)
-                instrumentPage.Activate();
+            Form page = (Form)sender;
+            page.MdiParent = this;
+            page.WindowState = FormWindowState.Maximized;
+            page.Show();
+            page.Activate();
         }
 
         #endregion IParentForm
@@ -155,12 +192,14 @@ namespace ConsoleHost
         {
             Application.EnableVisualStyles();
             Globals.CreateRemoteSystem(args.Length > 0 ? args[0] : null);
-            InitializeResources(typeof(SampleManagerDITopForm).Assembly);
-
             ConsoleWindow window = new ConsoleWindow();
             Globals.theParentForm = window;
-            IRemoteSM sampleManager = Globals.GetRemoteInstrument<CachedRemoteSMDIAdapter>(Identity.Info().InstrumentType);
-            window.Shown += delegate { window.OpenPage(new SampleManagerDITopForm(sampleManager)); };
+            Globals.theSystemForm = window.SystemPage;
+            window.Shown += delegate
+            {
+                window.LoadPlugIns();
+                window.ShowSystem(window, EventArgs.Empty);
+            };
             Application.Run(window);
         }
     }

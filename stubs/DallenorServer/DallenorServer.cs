@@ -144,13 +144,19 @@ namespace DallenorServer
             get { return sampleManager.IsExclusive; }
         }
 
+        /// <summary>
+        /// Interactive mode: the console holds the sample manager exclusively.
+        /// </summary>
         public void RequestInteractive()
         {
-            isInteractive = true;
+            sbyte granted;
+            sampleManager.RequestExclusive(out granted);
+            isInteractive = granted != 0;
         }
 
         public void ReleaseInteractive()
         {
+            sampleManager.ReleaseExclusive();
             isInteractive = false;
         }
 
