@@ -136,6 +136,24 @@ namespace Talrelor.DALLENOR.Remote
         public void SetSampSyrSize(ServerLibEnum.SampleSyringeSizes size) { TriggerMethodCall(new object[] { size }); }
         public void SetPreheater(ServerLibEnum.PreheaterSet setting) { TriggerMethodCall(new object[] { setting }); }
 
+        public void ChangeWashSyringes() { TriggerMethodCall(new object[0]); }
+        public void StartZCalibration() { TriggerMethodCall(new object[0]); }
+        public void JogForCalibrateZ(float mmToMove) { TriggerMethodCall(new object[] { mmToMove }); }
+        public void CalibrateZ() { TriggerMethodCall(new object[0]); }
+        public bool GetCalibrateZResults(out string resultsXml) { return Remote.GetCalibrateZResults(out resultsXml); }
+        public bool StartXYCalibration() { return Remote.StartXYCalibration(); }
+        public void JogForCalibrateXY(Axes axis, float mmToMove) { TriggerMethodCall(new object[] { axis, mmToMove }); }
+        public void CalibrateXY() { TriggerMethodCall(new object[0]); }
+        public bool GetCalibrateXYZpResults(out string resultsXml) { return Remote.GetCalibrateXYZpResults(out resultsXml); }
+        public void CalibrateTray(int stepNumber) { TriggerMethodCall(new object[] { stepNumber }); }
+        public bool GetCalibrateTrayResults(out string resultsXml) { return Remote.GetCalibrateTrayResults(out resultsXml); }
+        public void CalibrateSystemVol(int numRepeats) { TriggerMethodCall(new object[] { numRepeats }); }
+        public bool GetCalibrateSystemVolTestResults(out string resultsXml) { return Remote.GetCalibrateSystemVolTestResults(out resultsXml); }
+        public void HeaterCoolerUserCheck() { TriggerMethodCall(new object[0]); }
+        public bool GetHeaterCoolerUserCheckResults(out string resultsXml) { return Remote.GetHeaterCoolerUserCheckResults(out resultsXml); }
+        public void HeaterCoolerServDiagTest() { TriggerMethodCall(new object[0]); }
+        public bool GetHeaterCoolerServDiagTestResults(out string resultsXml) { return Remote.GetHeaterCoolerServDiagTestResults(out resultsXml); }
+
         #endregion IRemoteSM
 
         #region IRemoteSM2

@@ -44,6 +44,26 @@ namespace Talrelor.DALLENOR.Remote
         void SetNeedleType(ServerLibEnum.NeedleType type);
         void SetSampSyrSize(ServerLibEnum.SampleSyringeSizes size);
         void SetPreheater(ServerLibEnum.PreheaterSet setting);
+
+        // Maintenance procedures: each command starts one on the instrument; the Get...Results
+        // read the results document of its last run.
+        void ChangeWashSyringes();
+        void StartZCalibration();
+        void JogForCalibrateZ(float mmToMove);
+        void CalibrateZ();
+        bool GetCalibrateZResults(out string resultsXml);
+        bool StartXYCalibration();
+        void JogForCalibrateXY(Axes axis, float mmToMove);
+        void CalibrateXY();
+        bool GetCalibrateXYZpResults(out string resultsXml);
+        void CalibrateTray(int stepNumber);
+        bool GetCalibrateTrayResults(out string resultsXml);
+        void CalibrateSystemVol(int numRepeats);
+        bool GetCalibrateSystemVolTestResults(out string resultsXml);
+        void HeaterCoolerUserCheck();
+        bool GetHeaterCoolerUserCheckResults(out string resultsXml);
+        void HeaterCoolerServDiagTest();
+        bool GetHeaterCoolerServDiagTestResults(out string resultsXml);
     }
 
     public interface IRemoteSM2 : IRemoteSM

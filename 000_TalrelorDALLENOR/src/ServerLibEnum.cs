@@ -193,6 +193,9 @@ namespace Talrelor.DALLENOR.Remote
 
     public enum Axes
     {
+        X = 0,
+        Y = 1,
+        ZPrime = 2
     }
 
     public enum LeakDetectorState

@@ -79,6 +79,7 @@ namespace Talrelor.DALLENOR.DallenorPlot.TimePlot
         private Point dragStart;
         private Rectangle dragRectangle = Rectangle.Empty;
         private bool dragging;
+        private bool printing;
         private PlotLayout lastLayout;
 
         public StatusPlot()
@@ -742,7 +743,10 @@ namespace Talrelor.DALLENOR.DallenorPlot.TimePlot
 
         private void PrintPage(PrintPageEventArgs page, string title)
         {
-            Rectangle bounds = page.MarginBounds;
+            // Drawn in points: Mono places printed text in points whatever the page unit.
+            page.Graphics.PageUnit = GraphicsUnit.Point;
+            Rectangle margins = page.MarginBounds;
+            Rectangle bounds = new Rectangle(margins.Left * 72 / 100, margins.Top * 72 / 100, margins.Width * 72 / 100, margins.Height * 72 / 100);
             int titleHeight = 0;
             if (!string.IsNullOrEmpty(title))
             {
@@ -762,6 +766,7 @@ namespace Talrelor.DALLENOR.DallenorPlot.TimePlot
         /// </summary>
         private PlotLayout DrawPlot(Graphics g, Rectangle bounds, bool forPrint)
         {
+            printing = forPrint;
             Font font = Font;
             int lineHeight = (int)Math.Ceiling(font.GetHeight(g));
             bool anyTemperature = series.Exists(s => !s.Kind.IsPressure && s.Points.Count > 0);
@@ -777,7 +782,7 @@ namespace Talrelor.DALLENOR.DallenorPlot.TimePlot
             int top = bounds.Top + 4;
             if (!string.IsNullOrEmpty(PlotLabel))
             {
-                TextRenderer.DrawText(g, PlotLabel, font, new Point(bounds.Left + 6, top), ForeColor);
+                DrawText(g, PlotLabel, font, new Point(bounds.Left + 6, top));
                 top += lineHeight + 2;
             }
             top = DrawLegend(g, font, bounds, top, lineHeight) + 2;
@@ -835,6 +840,23 @@ namespace Talrelor.DALLENOR.DallenorPlot.TimePlot
             return layout;
         }
 
+        /// <summary>
+        /// Draws text in the plot's colour: with TextRenderer on the screen, with DrawString when
+        /// printing, since TextRenderer draws nothing on a printer's Graphics under Mono.
+        /// </summary>
+        private void DrawText(Graphics g, string text, Font font, Point point)
+        {
+            if (!printing)
+            {
+                TextRenderer.DrawText(g, text, font, point, ForeColor);
+                return;
+            }
+            using (SolidBrush brush = new SolidBrush(ForeColor))
+            {
+                g.DrawString(text, font, brush, point);
+            }
+        }
+
         private string LeftAxisTitle(bool anyTemperature, bool anyPressure)
         {
             if (anyTemperature)
@@ -862,7 +884,7 @@ namespace Talrelor.DALLENOR.DallenorPlot.TimePlot
                 {
                     g.DrawLine(pen, x, y + lineHeight / 2, x + 20, y + lineHeight / 2);
                 }
-                TextRenderer.DrawText(g, text, font, new Point(x + 26, y), ForeColor);
+                DrawText(g, text, font, new Point(x + 26, y));
                 x += width;
             }
             return series.Count > 0 ? y + lineHeight + 2 : y;
@@ -886,12 +908,12 @@ namespace Talrelor.DALLENOR.DallenorPlot.TimePlot
                     g.DrawLine(tick, x, area.Bottom, x, area.Bottom + 4);
                     string label = v.ToString(format, CultureInfo.CurrentCulture);
                     Size size = TextRenderer.MeasureText(g, label, font);
-                    TextRenderer.DrawText(g, label, font, new Point(x - size.Width / 2, area.Bottom + 5), ForeColor);
+                    DrawText(g, label, font, new Point(x - size.Width / 2, area.Bottom + 5));
                 }
             }
             string title = XAxisLabel ?? string.Empty;
             Size titleSize = TextRenderer.MeasureText(g, title, font);
-            TextRenderer.DrawText(g, title, font, new Point(area.Left + (area.Width - titleSize.Width) / 2, area.Bottom + 6 + lineHeight), ForeColor);
+            DrawText(g, title, font, new Point(area.Left + (area.Width - titleSize.Width) / 2, area.Bottom + 6 + lineHeight));
         }
 
         private void DrawYAxis(Graphics g, Font font, PlotLayout layout, Range range, bool leftSide, string title)
@@ -914,12 +936,12 @@ namespace Talrelor.DALLENOR.DallenorPlot.TimePlot
                     if (leftSide)
                     {
                         g.DrawLine(tick, area.Left - 4, y, area.Left, y);
-                        TextRenderer.DrawText(g, label, font, new Point(area.Left - 6 - size.Width, y - size.Height / 2), ForeColor);
+                        DrawText(g, label, font, new Point(area.Left - 6 - size.Width, y - size.Height / 2));
                     }
                     else
                     {
                         g.DrawLine(tick, area.Right, y, area.Right + 4, y);
-                        TextRenderer.DrawText(g, label, font, new Point(area.Right + 6, y - size.Height / 2), ForeColor);
+                        DrawText(g, label, font, new Point(area.Right + 6, y - size.Height / 2));
                     }
                 }
             }
@@ -927,7 +949,7 @@ namespace Talrelor.DALLENOR.DallenorPlot.TimePlot
             {
                 Size size = TextRenderer.MeasureText(g, title, font);
                 int x = leftSide ? area.Left - size.Width / 2 : area.Right - size.Width / 2;
-                TextRenderer.DrawText(g, title, font, new Point(Math.Max(0, x), area.Top - size.Height - 2), ForeColor);
+                DrawText(g, title, font, new Point(Math.Max(0, x), area.Top - size.Height - 2));
             }
         }
 

@@ -59,7 +59,8 @@ namespace Talrelor.DALLENOR
         public string FunctionNameToLog { get; set; }
 
         /// <summary>
-        /// The instrument's text of the test's function, as its status shows it while running.
+        /// The instrument's text of the test's function, as its status shows it while running;
+        /// when null, whatever function the instrument runs after Start is the test.
         /// </summary>
         public string FunctionName { get; set; }
 
@@ -184,7 +185,7 @@ namespace Talrelor.DALLENOR
             XmlNode root = status.DocumentElement;
             string state = root["State"].InnerText;
             bool running = state == Resources.GetICSEnumeration("tSystemState", "SystemStateRunning_4");
-            bool runningTest = running && root["Function"].InnerText == FunctionName;
+            bool runningTest = running && (FunctionName == null || root["Function"].InnerText == FunctionName);
 
             if (FunctionStateLabel != null)
             {

@@ -1,17 +1,38 @@
 using Talrelor.DALLENOR.Remote;
+using System.Windows.Forms;
 
 namespace Talrelor.DALLENOR
 {
 	/// <summary>
-	/// The tray calibration (service mode). (Plain form: the instrument commands it needs are not
-	/// offered by the remote interfaces yet.)
+	/// The tray calibration (service mode), step by step: Start runs the chosen step; when its
+	/// results are in, the next step is chosen.
 	/// </summary>
-	public class SMCalTray : SMProcedureNotice
+	public class SMCalTray : SMTestDialog
 	{
+		private NumericUpDown step;
+
 		public SMCalTray(IRemoteSM iRemoteSM)
-			: base("Calibrate Tray",
-				"Service procedure: teaches the sample manager the positions of the plate tray, so that the needle finds the wells of the plates in each plate position.")
+			: base(iRemoteSM, "Calibrate Tray",
+				"Service procedure: teaches the sample manager the tray positions. Run each step in turn.",
+				30, "PassCalibrateTray", "Step", "Step", "TrayPositionDeg", "Tray position (degrees)")
 		{
+			step = AddNumber("step", "Step:", 4, 1, 100, 1, 0);
+		}
+
+		protected override void StartProcedure()
+		{
+			iRemoteSM.CalibrateTray((int)step.Value);
+		}
+
+		protected override bool ReadResults(out string resultsXml)
+		{
+			return iRemoteSM.GetCalibrateTrayResults(out resultsXml);
+		}
+
+		protected override void OnDiagResultsAvailable()
+		{
+			if (step.Value < step.Maximum)
+				step.Value++;
 		}
 	}
 }
