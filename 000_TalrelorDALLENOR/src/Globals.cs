@@ -61,11 +61,20 @@ namespace Talrelor.DALLENOR
 
         /// <summary>
         /// An adapter of type T over the server's instrument of that type; null when the server
-        /// has none.
+        /// has none, or when there is no connection to a server that answers.
         /// </summary>
         public static T GetRemoteInstrument<T>(string instrumentType) where T : CachedRemoteSMAdapter, new()
         {
-            IInstrumentBase instrument = remote.GetRemoteInterface(instrumentType);
+            IInstrumentBase instrument;
+            try
+            {
+                instrument = remote == null ? null : remote.GetRemoteInterface(instrumentType);
+            }
+            catch (Exception e)
+            {
+                TraceLog.WriteException(e, "No instrument server");
+                return null;
+            }
             if (instrument == null)
                 return null;
             T adapter = new T();

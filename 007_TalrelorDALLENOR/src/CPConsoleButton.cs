@@ -20,7 +20,7 @@ namespace Talrelor.DALLENOR
         public CPConsoleButton(Control parent, bool small)
         {
             Text = "Console";
-            Size = small ? new Size(60, 20) : new Size(80, 26);
+            Size = small ? new Size(60, 22) : new Size(80, 26);
             Click += new EventHandler(LaunchConsoleMenuEvent);
             parent.Controls.Add(this);
         }

@@ -597,6 +597,7 @@ namespace Talrelor.DALLENOR
                 }
                 Globals.systemStyle.SetType(systemConfigXml);
                 iRemoteSM = Globals.GetRemoteInstrument<CachedRemoteSMDIAdapter>(identityInfo.InstrumentType) as IRemoteSM;             
+                iRemoteSM3 = iRemoteSM as IRemoteSM3;
                 
                 retval = iRemoteSM != null;
 

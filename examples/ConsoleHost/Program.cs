@@ -2,7 +2,7 @@
 // instrument of the system that DallenorComponents.xml names a client for, loads that plug-in as
 // the console does: its strings ([InitializeResources]), its form manager (Initialize,
 // RegisterCallbacks), the pages its tree nodes show and its tile on the system page, which the
-// console refreshes. Usage: ConsoleHost.exe [tcp://127.0.0.1:<port>/Remote]
+// console refreshes. Usage: DALLENORConsole.exe [tcp://127.0.0.1:<port>/Remote]
 using System;
 using System.Collections;
 using System.Drawing;
