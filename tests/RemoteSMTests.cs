@@ -176,7 +176,7 @@ namespace Dallenor.Tests
         {
             Assert.True(start());
             Assert.True(server.Shows("Function", function));
-            Assert.True(server.Shows("State", "Idle"));
+            Assert.True(server.Shows("State", "Idle", 15000));
             XmlDocument doc = new XmlDocument();
             doc.LoadXml(results());
             return doc.DocumentElement;

@@ -153,6 +153,8 @@ namespace Talrelor.DALLENOR.Remote
         public bool GetHeaterCoolerUserCheckResults(out string resultsXml) { return Remote.GetHeaterCoolerUserCheckResults(out resultsXml); }
         public void HeaterCoolerServDiagTest() { TriggerMethodCall(new object[0]); }
         public bool GetHeaterCoolerServDiagTestResults(out string resultsXml) { return Remote.GetHeaterCoolerServDiagTestResults(out resultsXml); }
+        public void ResetInstrument() { TriggerMethodCall(new object[0]); }
+        public bool SampleManagerCharacterization() { return Remote.SampleManagerCharacterization(); }
 
         #endregion IRemoteSM
 

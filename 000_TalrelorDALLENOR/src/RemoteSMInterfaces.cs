@@ -64,6 +64,8 @@ namespace Talrelor.DALLENOR.Remote
         bool GetHeaterCoolerUserCheckResults(out string resultsXml);
         void HeaterCoolerServDiagTest();
         bool GetHeaterCoolerServDiagTestResults(out string resultsXml);
+        void ResetInstrument();
+        bool SampleManagerCharacterization();
     }
 
     public interface IRemoteSM2 : IRemoteSM

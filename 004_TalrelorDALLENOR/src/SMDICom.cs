@@ -3,9 +3,6 @@ using System.Text;
 using System.Xml;
 using System.Reflection;
 using Talrelor.DALLENOR.Remote;
-using Talrelor.DALLENOR.IRemoteFTN;
-using Talrelor.DALLENOR.Remote.Diagnostics;
-using Talrelor.DALLENOR.Remote.RemotePorts;
 
 namespace Talrelor.DALLENOR
 {

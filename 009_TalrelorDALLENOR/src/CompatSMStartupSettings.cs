@@ -69,9 +69,7 @@ namespace Talrelor.DALLENOR
 			// boolean elements are true only for the exact lowercase text "true".
 			parameters.SetBoolean( washName, root[ washName ].InnerText == "true" );
 			parameters.SetBoolean( purgeName, root[ purgeName ].InnerText == "true" );
-			// Wash time is read with Convert.ToInt32, so a fractional value such as "15.5" throws,
-			// even though ToString can write one out.
-			parameters.SetFloat( washTimeName, System.Convert.ToInt32( root[ washTimeName ].InnerText ) );
+			parameters.SetFloat( washTimeName, System.Convert.ToSingle( root[ washTimeName ].InnerText ) );
 			parameters.SetInt( purgeCyclesName, System.Convert.ToInt32( root[ purgeCyclesName ].InnerText ) );
 
 			double f;

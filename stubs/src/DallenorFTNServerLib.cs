@@ -3,7 +3,8 @@
 // change (valves, lights, temperatures that move to their set points, injection count, needle,
 // loop and syringe, motors, leak detectors, exclusive access, sample organizer, smart column) and
 // reports it in the status and configuration XML that RemoteCoreSM and the console read. A
-// long-running function puts the device in Running for a few seconds; everything is worked out
+// long-running function puts the device in Running for a few seconds (the sample manager
+// characterization and the seal calibration for CharacterizeSeconds); everything is worked out
 // from the elapsed time on each call, with no threads. Diagnostic results are computed from the
 // state when the function ends. The hardware options come from smdevice.settings beside this
 // assembly, or from the file named by SM_DEVICE_SETTINGS, read when the device object is created.
@@ -276,6 +277,12 @@ namespace DallenorFTNServerLib
         private const double ResetSeconds = 2.0;
         private const double ShortSeconds = 2.0;
         private const double TestSeconds = 3.0;
+
+        /// <summary>
+        /// Seconds of the sample manager characterization and the seal calibration: long enough
+        /// for their run time to be seen going up (in tenths of a minute).
+        /// </summary>
+        private const double CharacterizeSeconds = 12.0;
 
         /// <summary>
         /// Injections after which the needle seal counts as fully worn (wear 1.0).
@@ -638,9 +645,9 @@ namespace DallenorFTNServerLib
         /// Starts a test: its results document (root element resultsName) is cleared now and
         /// computed from the state when the test ends.
         /// </summary>
-        private void StartTest(string function, string resultsName, Func<string> compute, double pressurePsi = 0)
+        private void StartTest(string function, string resultsName, Func<string> compute, double pressurePsi = 0, double seconds = TestSeconds)
         {
-            StartJob(function, TestSeconds, () => results[resultsName] = compute(), pressurePsi);
+            StartJob(function, seconds, () => results[resultsName] = compute(), pressurePsi);
             results.Remove(resultsName);
         }
 
@@ -1200,7 +1207,7 @@ namespace DallenorFTNServerLib
                 "RsdPercent", Math.Round(0.8 / Math.Sqrt(numRepeats), 2), "PassCalibrateSystemVol", true));
         });
 
-        public void CalibrateSeal() => Locked(() => StartTest(FidCalibrateSeal, "CalibrateSealResults", SealCharacterization));
+        public void CalibrateSeal() => Locked(() => StartTest(FidCalibrateSeal, "CalibrateSealResults", SealCharacterization, 0, CharacterizeSeconds));
 
         public void CalibrateAirSensorVol() => Locked(() => StartTest("Calibrate Air Sensor", "CalibrateAirSensorVolResults",
             () => Document("CalibrateAirSensorVolResults", "AirSensorVolUl", Math.Round(2.5 + syringeSizeUl * 0.01, 2), "PassCalibrateAirSensorVol", true)));
@@ -1355,7 +1362,7 @@ namespace DallenorFTNServerLib
                 "SealConstant_NperMM", Math.Round(SealConstant, 3),
                 "DistanceToSeal_MM", Math.Round(DistanceToSeal, 1),
                 "SystemVolumeUl", Math.Round(SystemVolumeUl, 2),
-                "PassCharacterization", SealPasses)));
+                "PassCharacterization", SealPasses), 0, CharacterizeSeconds));
 
         /// <summary>
         /// Puts the injection valve in Load and measures the regulator's opening pressure, a
