@@ -8,7 +8,7 @@ namespace Talrelor.DALLENOR.Remote
     /// The console's view of a remote sample manager. Reads come from the remote object;
     /// commands are forwarded by TriggerMethodCall to the remote's method of the same name.
     /// </summary>
-    public class CachedRemoteSMAdapter : IRemoteSM3
+    public class CachedRemoteSMAdapter : IRemoteSM3, IRemoteSmartColumn
     {
         private IInstrumentBase remote;
 
@@ -183,5 +183,22 @@ namespace Talrelor.DALLENOR.Remote
         public bool GetNeedleSealReadinessResults(out string resultsXml) { return Remote.GetNeedleSealReadinessResults(out resultsXml); }
 
         #endregion IRemoteSM3
+
+        #region IRemoteSmartColumn
+
+        private IRemoteSmartColumn SmartColumn
+        {
+            get { return (IRemoteSmartColumn)remote; }
+        }
+
+        public string SmartColumnManufacturingData { get { return SmartColumn.SmartColumnManufacturingData; } }
+        public string SmartColumnSummaryData { get { return SmartColumn.SmartColumnSummaryData; } }
+        public string SmartColumnSampleSetAndCommentData { get { return SmartColumn.SmartColumnSampleSetAndCommentData; } }
+        public byte[] ReadSmartColumnManufacturingDataFile() { return SmartColumn.ReadSmartColumnManufacturingDataFile(); }
+        public void SetSmartColumnInjectionCountThreshold(int injections) { TriggerMethodCall(new object[] { injections }); }
+        public void SetSmartColumnUserComment(string comment) { TriggerMethodCall(new object[] { comment }); }
+        public void GetSmartColumnUserComment(out string comment) { SmartColumn.GetSmartColumnUserComment(out comment); }
+
+        #endregion IRemoteSmartColumn
     }
 }

@@ -1533,8 +1533,8 @@ namespace DallenorFTNServerLib
 
         private string ManufacturingData()
         {
-            return Document("ManufacturingData", "SerialNumber", smartColumnSerial, "PartNumber", "186002350",
-                "Chemistry", "BEH C18", "Dimensions", "2.1 x 50 mm", "ParticleSize_um", 1.7);
+            return Document("ManufacturingData", "SerialNumber", smartColumnSerial, "PartNumber", "C18-2150-17",
+                "Chemistry", "C18", "Dimensions", "2.1 x 50 mm", "ParticleSize_um", 1.7);
         }
 
         /// <summary>

@@ -1,0 +1,105 @@
+using System;
+using System.IO;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using Talrelor.DALLENOR;
+using Xunit;
+
+namespace Dallenor.Tests
+{
+    /// <summary>
+    /// The eCord reader program, run as its Main runs: through the instrument server, or on a
+    /// serial port whose file holds a chip for the native stand-in.
+    /// </summary>
+    public class ECordReaderTests
+    {
+        private const string Chip = "<ManufacturingData><SerialNumber>C7</SerialNumber><Chemistry>C18</Chemistry></ManufacturingData>"
+            + "<SummaryData><InjectionCount>12</InjectionCount></SummaryData><SampleSetHistory><UserComment>tested</UserComment></SampleSetHistory>";
+        private static readonly string PortDirectory = Path.Combine(Path.GetTempPath(), "dallenor-tests-ports");
+
+        private Thread program;
+
+        private SMDIECordTopForm Start(params string[] args)
+        {
+            program = Host.RunProgram(typeof(SMDIECordReader), args);
+            SMDIECordTopForm form = Host.FindForm<SMDIECordTopForm>(20000);
+            Assert.True(Host.WaitFor(() => Shown(form, "sourceLabel") != string.Empty, 10000));
+            return form;
+        }
+
+        private static string Shown(Form form, string control)
+        {
+            return form.Controls[control].Text;
+        }
+
+        /// <summary>
+        /// Presses Save and saves the file to a new path; its bytes.
+        /// </summary>
+        private static byte[] Save(Form form)
+        {
+            string path = Path.Combine(Path.GetTempPath(), "dallenor-tests-column.zip");
+            File.Delete(path);
+            form.BeginInvoke((Action)(() => ((Button)form.Controls["saveButton"]).PerformClick()));
+            Host.ChooseFile(path);
+            Assert.True(Host.WaitFor(() => File.Exists(path), 5000));
+            return File.ReadAllBytes(path);
+        }
+
+        private void Close(Form form)
+        {
+            Host.OnUi(form, form.Close);
+            Assert.True(program.Join(10000));
+        }
+
+        private static string OpenPort(int number, string chip)
+        {
+            Directory.CreateDirectory(PortDirectory);
+            File.WriteAllText(Path.Combine(PortDirectory, "COM" + number), chip);
+            Environment.SetEnvironmentVariable("ECORD_PORT_DIR", PortDirectory);
+            return number.ToString();
+        }
+
+        [Fact]
+        public void ThroughTheInstrumentTheColumnChipIsShownAndItsFileSaved()
+        {
+            using (new Server("T150"))
+            {
+                SMDIECordTopForm form = Start();
+                Assert.Equal("Column of ACQ-FTN#T150", Shown(form, "sourceLabel"));
+                Assert.Contains("<SerialNumber>01783612215532</SerialNumber>", Shown(form, "manufacturingText"));
+                Assert.Contains("<InjectionCount>0</InjectionCount>", Shown(form, "summaryText"));
+                Assert.Contains("<SampleSetHistory>", Shown(form, "historyText"));
+                string zip = Encoding.ASCII.GetString(Save(form));
+                Assert.StartsWith("PK\u0003\u0004", zip);
+                Assert.Contains("ManufacturingData.xml<ManufacturingData><SerialNumber>01783612215532</SerialNumber>", zip);
+                Close(form);
+            }
+        }
+
+        [Fact]
+        public void OnASerialPortTheChipThereIsShownAndItsFileSaved()
+        {
+            SMDIECordTopForm form = Start(OpenPort(7, Chip));
+            Assert.Equal("Column on COM7", Shown(form, "sourceLabel"));
+            Assert.Contains("<SerialNumber>C7</SerialNumber>", Shown(form, "manufacturingText"));
+            Assert.Contains("<InjectionCount>12</InjectionCount>", Shown(form, "summaryText"));
+            Assert.Contains("<UserComment>tested</UserComment>", Shown(form, "historyText"));
+            string zip = Encoding.ASCII.GetString(Save(form));
+            Assert.StartsWith("PK\u0003\u0004", zip);
+            Assert.Contains("ManufacturingData.xml<ManufacturingData><SerialNumber>C7</SerialNumber>", zip);
+            Close(form);
+        }
+
+        [Fact]
+        public void APortWithNoChipShowsNothingAndSaysThatThereIsNoFile()
+        {
+            File.Delete(Path.Combine(Path.GetTempPath(), "columnServer.zip"));
+            SMDIECordTopForm form = Start(OpenPort(8, string.Empty));
+            Assert.Equal(string.Empty, Shown(form, "manufacturingText") + Shown(form, "summaryText") + Shown(form, "historyText"));
+            form.BeginInvoke((Action)(() => ((Button)form.Controls["saveButton"]).PerformClick()));
+            Assert.True(Host.WaitFor(() => Shown(form, "sourceLabel").Contains("columnServer.zip"), 5000));
+            Close(form);
+        }
+    }
+}
