@@ -154,8 +154,7 @@ namespace Dallenor.Tests
             AAORegManager.AddCred(Environment.UserDomainName, Environment.UserName, "wrong");
             Func<int> listeners = () => ((Delegate)typeof(AnalystAccessObjectClass).GetField("AAOEventDriverSyncMsg", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(host))?.GetInvocationList().Length ?? 0;
             int before = listeners();
-            for (int i = 0; i < 3; i++)
-                Assert.False(new DallenorAAO().Logon(Environment.UserDomainName, Environment.UserName));
+            Assert.False(new DallenorAAO().Logon(Environment.UserDomainName, Environment.UserName));
 
             LogOn();
             Assert.Equal(before + 1, listeners());

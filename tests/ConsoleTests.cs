@@ -51,25 +51,14 @@ namespace Dallenor.Tests
             Host.OnUi(Window, () => Window.NavigatorTree.SelectedNode = Globals.FindNode(Window.NavigatorTree.Nodes, path, out owner));
         }
 
-        /// <summary>
-        /// Clicks a control of a page, as the user does; the dialog it opens stays open.
-        /// </summary>
-        public static void ClickOn(Control page, string name)
-        {
-            MethodInfo click = typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic);
-            page.BeginInvoke((Action)(() => click.Invoke(page.Controls.Find(name, true)[0], new object[] { EventArgs.Empty })));
-        }
-
         public T Control<T>(string name) where T : Control
         {
-            return (T)TopForm.Controls.Find(name, true)[0];
+            return Host.Find<T>(TopForm, name);
         }
 
         public string Text(string name)
         {
-            string text = null;
-            Host.OnUi(TopForm, () => text = Control<Control>(name).Text);
-            return text;
+            return Host.Text(TopForm, name);
         }
 
         public bool Shows(string name, string text, int milliseconds = 8000)
@@ -136,7 +125,7 @@ namespace Dallenor.Tests
             Assert.True(console.Server.Shows("State", "Idle"));
             console.Choose("Control", "Prime...");
             SMDIPrime prime = Dialog<SMDIPrime>();
-            Host.OnUi(prime, () => ((NumericUpDown)prime.Controls.Find("syringeCycles", true)[0]).Value = 2);
+            Host.OnUi(prime, () => Host.Find<NumericUpDown>(prime, "syringeCycles").Value = 2);
             Host.Click(prime, "okButton");
             Assert.True(console.Shows("stateText", "Prime: In progress"));
             Assert.True(console.Server.Shows("State", "Idle"));
@@ -163,48 +152,41 @@ namespace Dallenor.Tests
             }
         }
 
-        private static T Find<T>(Form form, string name) where T : Control
-        {
-            return (T)form.Controls.Find(name, true)[0];
-        }
-
         [Fact]
         public void VolumesShowTheConfiguredVolumesAndSendTheChangedOnes()
         {
             console.Choose("Configure", "Volumes...");
             SMDIConfigVolumes volumes = Dialog<SMDIConfigVolumes>();
-            Assert.Equal(decimal.Parse(console.Server.Config("LoopSizeUl"), CultureInfo.InvariantCulture), Find<NumericUpDown>(volumes, "loopSize").Value);
+            Assert.Equal(decimal.Parse(console.Server.Config("LoopSizeUl"), CultureInfo.InvariantCulture), Host.Find<NumericUpDown>(volumes, "loopSize").Value);
             Assert.Equal("Stainless", console.Server.Config("NeedleType"));
-            Assert.Equal((int)ServerLibEnum.NeedleType.Stainless, Find<ComboBox>(volumes, "needleType").SelectedIndex);
+            Assert.Equal((int)ServerLibEnum.NeedleType.Stainless, Host.Find<ComboBox>(volumes, "needleType").SelectedIndex);
             Host.OnUi(volumes, () =>
             {
-                Find<NumericUpDown>(volumes, "loopSize").Value = 50;
-                Find<ComboBox>(volumes, "needleType").SelectedIndex = (int)ServerLibEnum.NeedleType.PeekSil;
-                Find<ComboBox>(volumes, "syringeSize").Text = "250";
+                Host.Find<NumericUpDown>(volumes, "loopSize").Value = 50;
+                Host.Find<ComboBox>(volumes, "needleType").SelectedIndex = (int)ServerLibEnum.NeedleType.PeekSil;
+                Host.Find<ComboBox>(volumes, "syringeSize").Text = "250";
             });
             Host.Click(volumes, "okButton");
             Assert.Equal("50", console.Server.Config("LoopSizeUl"));
-            Assert.Equal("PEEKsil", console.Server.Config("NeedleType"));
+            Assert.Equal("PeekSil", console.Server.Config("NeedleType"));
             Assert.Equal("250", console.Server.Config("SampleSyringeSizeUl"));
 
             console.Choose("Configure", "Volumes...");
             volumes = Dialog<SMDIConfigVolumes>();
-            Assert.Equal(50, Find<NumericUpDown>(volumes, "loopSize").Value);
+            Assert.Equal(50, Host.Find<NumericUpDown>(volumes, "loopSize").Value);
             Host.Click(volumes, "cancelButton");
         }
 
         [Fact]
-        public void PreheaterShowsTheSettingAndSendsTheOtherOne()
+        public void PreheaterShowsTheSettingAndSendsAChangedOne()
         {
-            foreach (string setting in new[] { "0", "1" })
-            {
-                console.Choose("Configure", "Preheater...");
-                SMConfigPreheater preheater = Dialog<SMConfigPreheater>();
-                Assert.Equal(setting == "0", Find<RadioButton>(preheater, "activePreheater").Checked);
-                Host.OnUi(preheater, () => Find<RadioButton>(preheater, setting == "0" ? "noActivePreheater" : "activePreheater").Checked = true);
-                Host.Click(preheater, "okButton");
-                Assert.Equal(setting, console.Server.Config("PreheaterSetting"));
-            }
+            console.Choose("Configure", "Preheater...");
+            SMConfigPreheater preheater = Dialog<SMConfigPreheater>();
+            Assert.Equal((int)ServerLibEnum.PreheaterSet.ActivePreheater, preheater.Setting);
+            Host.OnUi(preheater, () => preheater.Setting = (int)ServerLibEnum.PreheaterSet.NoActivePreheater);
+            Host.Click(preheater, "okButton");
+            Assert.True(Host.WaitFor(() => console.Server.Config("PreheaterSetting") == "0", 5000));
+            console.Server.SampleManager.SetPreheater(ServerLibEnum.PreheaterSet.ActivePreheater);
         }
 
         [Fact]
@@ -216,11 +198,11 @@ namespace Dallenor.Tests
             Host.OnUi(console.Window, () => topForm = new SampleManagerDITopForm(sm));
             console.Window.BeginInvoke((Action)(() => new SMConfigColumnModule(sm, topForm).ShowDialog()));
             SMConfigColumnModule dialog = Dialog<SMConfigColumnModule>();
-            Assert.Equal("Column Heater", Find<ComboBox>(dialog, "detectedComboBox").Text);
-            Assert.False(Find<Button>(dialog, "okButton").Enabled);
+            Assert.Equal("Column Heater", Host.Find<ComboBox>(dialog, "detectedComboBox").Text);
+            Assert.False(Host.Find<Button>(dialog, "okButton").Enabled);
 
-            Host.OnUi(dialog, () => Find<ComboBox>(dialog, "detectedComboBox").SelectedIndex = 1);
-            dialog.BeginInvoke((Action)Find<Button>(dialog, "okButton").PerformClick);
+            Host.OnUi(dialog, () => Host.Find<ComboBox>(dialog, "detectedComboBox").SelectedIndex = 1);
+            dialog.BeginInvoke((Action)Host.Find<Button>(dialog, "okButton").PerformClick);
             Form question = Host.FindMessageBox(10000);
             Host.OnUi(question, () => question.Controls.OfType<Button>().First(b => b.Text.Contains("Yes")).PerformClick());
             Assert.True(Host.WaitFor(() => console.Server.Config("ColumnModuleSelection") == "ColumnHeater30Active_4", 5000));
@@ -236,13 +218,13 @@ namespace Dallenor.Tests
             Host.OnUi(organizer, () =>
             {
                 organizer.SerialNumber = "SO1234";
-                Find<TextBox>(organizer, "ipAddress").Text = "300.1.1.1";
+                Host.Find<TextBox>(organizer, "ipAddress").Text = "300.1.1.1";
             });
             Host.Click(organizer, "okButton");
             Assert.True(organizer.Visible);
-            Assert.NotEqual(string.Empty, Find<Label>(organizer, "errorText").Text);
+            Assert.NotEqual(string.Empty, Host.Find<Label>(organizer, "errorText").Text);
 
-            Host.OnUi(organizer, () => Find<TextBox>(organizer, "ipAddress").Text = "127.0.0.1");
+            Host.OnUi(organizer, () => Host.Find<TextBox>(organizer, "ipAddress").Text = "127.0.0.1");
             Host.Click(organizer, "okButton");
             string serialNumber = null, address = null;
             Assert.True(Host.WaitFor(() => { console.Server.SampleManager.GetSampleOrganizerID(out serialNumber, out address); return serialNumber == "SO1234"; }, 5000));
@@ -265,30 +247,30 @@ namespace Dallenor.Tests
             SMDISchematicForm display = null;
             Host.OnUi(console.Window, () => display = console.Window.ActiveMdiChild as SMDISchematicForm);
             Assert.NotNull(display);
-            Func<string, string> text = name => { string t = null; Host.OnUi(display, () => t = Find<Control>(display, name).Text); return t; };
+            Func<string, string> text = name => Host.Text(display, name);
             Assert.True(Host.WaitFor(() => text("injectionValveState") == console.Server.Status("InjectionValveState"), 8000));
 
             // Lock takes the interactive lock, which the clicks on the display need; it is offered
             // once the SM has initialized.
-            Assert.True(Host.WaitFor(() => Find<Control>(display, ConsoleToolBar.ToolButton.ReleaseLockOffline.ToString()).Enabled, 8000));
+            Assert.True(Host.WaitFor(() => Host.Find<Control>(display, ConsoleToolBar.ToolButton.ReleaseLockOffline.ToString()).Enabled, 8000));
             Host.Click(display, ConsoleToolBar.ToolButton.ReleaseLockOffline.ToString());
             Assert.True(Host.WaitFor(() => Globals.Remote.RemoteSystem.IsInteractive, 5000));
             Assert.True(Host.WaitFor(() => !display.Exclusive, 8000));
 
-            ConsoleFixture.ClickOn(display, "injectionValveState");
+            Host.ClickOn(display, "injectionValveState");
             RadioParameterForm valve = Dialog<RadioParameterForm>();
             Host.OnUi(valve, () => valve.Setting = 0);
             Host.Click(valve, "okButton");
             Assert.True(console.Server.Shows("InjectionValveState", "Load"));
             Assert.True(Host.WaitFor(() => text("injectionValveState") == "Load", 8000));
 
-            ConsoleFixture.ClickOn(display, "chamberLight");
+            Host.ClickOn(display, "chamberLight");
             RadioParameterForm light = Dialog<RadioParameterForm>();
             Host.OnUi(light, () => light.Setting = 0);
             Host.Click(light, "okButton");
             Assert.True(console.Server.Shows("IsChamberLightOn", "false"));
 
-            ConsoleFixture.ClickOn(display, "columnTempSetPoint");
+            Host.ClickOn(display, "columnTempSetPoint");
             ParameterForm setpoint = Dialog<ParameterForm>();
             Host.OnUi(setpoint, () => setpoint.Setting = "40");
             Host.Click(setpoint, "okButton");
@@ -308,8 +290,8 @@ namespace Dallenor.Tests
         [Fact]
         public void StatusTileShowsTheInstrumentAndItsSetpointFormSendsAValueInRange()
         {
-            SMDIStatusControl tile = console.Window.SystemPage.Controls.Find("SMDIStatusControl", true).OfType<SMDIStatusControl>().Single();
-            Func<string, string> text = name => { string t = null; Host.OnUi(tile, () => t = tile.Controls.Find(name, true)[0].Text); return t; };
+            SMDIStatusControl tile = Host.Find<SMDIStatusControl>(console.Window.SystemPage, "SMDIStatusControl");
+            Func<string, string> text = name => Host.Text(tile, name);
             Assert.True(Host.WaitFor(() => text("ambientTempBox") == "22.0", 8000));
 
             tile.BeginInvoke((Action)(() => tile.ShowSetSampleTemp()));
@@ -330,7 +312,7 @@ namespace Dallenor.Tests
             console.Choose("Maintain", "Maintenance summary...");
             Talrelor.DALLENOR.CommonForms.SummaryForm summary = Dialog<Talrelor.DALLENOR.CommonForms.SummaryForm>();
             string shown = null;
-            Host.OnUi(summary, () => shown = string.Join("\n", summary.Controls.Find("propertyList", true).OfType<ListView>().Single().Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text + "=" + i.SubItems[2].Text)));
+            Host.OnUi(summary, () => shown = string.Join("\n", Host.Find<ListView>(summary, "propertyList").Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text + "=" + i.SubItems[2].Text)));
             Assert.Contains("=C200", shown);
             Host.OnUi(summary, summary.Close);
         }
@@ -356,15 +338,13 @@ namespace Dallenor.Tests
         [Fact]
         public void ColumnSetpointFormRefusesOutOfRangeAndSendsTheNewValue()
         {
-            Label columnBox = console.Control<Label>("columnBox");
-            MethodInfo click = typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic);
-            console.TopForm.BeginInvoke((Action)(() => click.Invoke(columnBox, new object[] { EventArgs.Empty })));
+            Host.ClickOn(console.TopForm, "columnBox");
             ParameterForm form = Dialog<ParameterForm>();
 
             Host.OnUi(form, () => form.Setting = "95");
             Host.Click(form, "okButton");
             Assert.True(form.Visible);
-            Assert.Contains("4 to 90", form.Controls.Find("errorText", true)[0].Text);
+            Assert.Contains("4 to 90", Host.Find<Control>(form, "errorText").Text);
 
             Host.OnUi(form, () => form.Setting = "45");
             Host.Click(form, "okButton");

@@ -49,21 +49,15 @@ namespace Dallenor.Tests
             return panel;
         }
 
-        public static string Text(SMDIControlPanel panel, string name)
-        {
-            string text = null;
-            Host.OnUi(panel, () => text = panel.Controls.Find(name, true)[0].Text);
-            return text;
-        }
 
         public bool Shows(string name, string text)
         {
-            return Host.WaitFor(() => Text(Panel, name) == text, 8000);
+            return Host.WaitFor(() => Host.Text(Panel, name) == text, 8000);
         }
 
         public static LED.Mode Led(SMDIControlPanel panel)
         {
-            return ((ConsoleStatusLED)panel.Controls.Find("statusLed", true)[0]).Mode;
+            return Host.Find<ConsoleStatusLED>(panel, "statusLed").Mode;
         }
 
         /// <summary>
@@ -74,7 +68,7 @@ namespace Dallenor.Tests
             PopupMenu popup = (PopupMenu)typeof(SMDIControlPanel).GetField("popup", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Panel);
             MenuCommand command = popup.MenuCommands.Cast<MenuCommand>().First(c => c.Text == text);
             ToolStripItem item = (ToolStripItem)typeof(MenuCommand).GetProperty("Item", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(command);
-            Control label = Panel.Controls.Find("label14", true)[0];
+            Control label = Host.Find<Control>(Panel, "label14");
             MethodInfo mouseUp = typeof(Control).GetMethod("OnMouseUp", BindingFlags.Instance | BindingFlags.NonPublic);
             Panel.BeginInvoke((Action)(() => mouseUp.Invoke(label, new object[] { new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0) })));
             Assert.True(Host.WaitFor(() => item.Visible, 5000));
@@ -112,15 +106,15 @@ namespace Dallenor.Tests
         {
             Assert.True(host.Connected);
             Assert.True(host.Shows("columnTempBox", "22.0"));
-            Assert.Equal("22.0", ControlPanelFixture.Text(host.Panel, "sampleTempBox"));
-            Assert.Equal("(Column Heater)", ControlPanelFixture.Text(host.Panel, "columnModuleSelected"));
+            Assert.Equal("22.0", Host.Text(host.Panel, "sampleTempBox"));
+            Assert.Equal("(Column Heater)", Host.Text(host.Panel, "columnModuleSelected"));
 
             // A motor move while the motors are disabled puts the instrument in error.
             CachedRemoteSMDIAdapter sm = host.Server.SampleManager;
             sm.DisableMotors();
             sm.DoCommand("<SetInjectValvePosition><InjectValvePosition>2</InjectValvePosition></SetInjectValvePosition>");
             Assert.True(Host.WaitFor(() => ControlPanelFixture.Led(host.Panel) == LED.Mode.Error, 8000));
-            Assert.NotEqual(string.Empty, ControlPanelFixture.Text(host.Panel, "stateText"));
+            Assert.NotEqual(string.Empty, Host.Text(host.Panel, "stateText"));
             sm.ResetAutosampler();
             Assert.True(Host.WaitFor(() => ControlPanelFixture.Led(host.Panel) == LED.Mode.On, 8000));
         }
@@ -131,7 +125,7 @@ namespace Dallenor.Tests
             Assert.True(host.Server.Shows("State", "Idle"));
             host.Choose("Prime...");
             SMDIPrime prime = Host.FindForm<SMDIPrime>(10000);
-            Host.OnUi(prime, () => ((NumericUpDown)prime.Controls.Find("syringeCycles", true)[0]).Value = 2);
+            Host.OnUi(prime, () => Host.Find<NumericUpDown>(prime, "syringeCycles").Value = 2);
             Host.Click(prime, "okButton");
             Assert.True(host.Shows("stateText", "Prime: In progress"));
             Assert.True(host.Server.Shows("State", "Idle"));
@@ -164,15 +158,13 @@ namespace Dallenor.Tests
         [Fact]
         public void SetpointClickRefusesOutOfRangeAndSendsTheNewValue()
         {
-            Control columnBox = host.Panel.Controls.Find("columnBox", true)[0];
-            MethodInfo click = typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic);
-            host.Panel.BeginInvoke((Action)(() => click.Invoke(columnBox, new object[] { EventArgs.Empty })));
+            Host.ClickOn(host.Panel, "columnBox");
             ParameterForm form = Host.FindForm<ParameterForm>(10000);
 
             Host.OnUi(form, () => form.Setting = "95");
             Host.Click(form, "okButton");
             Assert.True(form.Visible);
-            Assert.Contains("4 to 90", form.Controls.Find("errorText", true)[0].Text);
+            Assert.Contains("4 to 90", Host.Find<Control>(form, "errorText").Text);
 
             Host.OnUi(form, () => form.Setting = "45");
             Host.Click(form, "okButton");
@@ -192,7 +184,7 @@ namespace Dallenor.Tests
             bool connected;
             SMDIControlPanel panel = ControlPanelFixture.Show("ACQ-FTN#C301", consoleArgs, out connected);
             Assert.False(connected);
-            Assert.True(Host.WaitFor(() => ControlPanelFixture.Text(panel, "stateText") == "Not connected", 8000));
+            Assert.True(Host.WaitFor(() => Host.Text(panel, "stateText") == "Not connected", 8000));
             Assert.Equal(LED.Mode.Off, ControlPanelFixture.Led(panel));
             Form window = panel.FindForm();
             Host.OnUi(window, window.Close);

@@ -24,13 +24,8 @@ namespace Dallenor.Tests
         {
             program = Host.RunProgram(typeof(SMDIECordReader), args);
             SMDIECordTopForm form = Host.FindForm<SMDIECordTopForm>(20000);
-            Assert.True(Host.WaitFor(() => Shown(form, "sourceLabel") != string.Empty, 10000));
+            Assert.True(Host.WaitFor(() => Host.Text(form, "sourceLabel") != string.Empty, 10000));
             return form;
-        }
-
-        private static string Shown(Form form, string control)
-        {
-            return form.Controls[control].Text;
         }
 
         /// <summary>
@@ -66,10 +61,10 @@ namespace Dallenor.Tests
             using (new Server("T150"))
             {
                 SMDIECordTopForm form = Start();
-                Assert.Equal("Column of ACQ-FTN#T150", Shown(form, "sourceLabel"));
-                Assert.Contains("<SerialNumber>01783612215532</SerialNumber>", Shown(form, "manufacturingText"));
-                Assert.Contains("<InjectionCount>0</InjectionCount>", Shown(form, "summaryText"));
-                Assert.Contains("<SampleSetHistory>", Shown(form, "historyText"));
+                Assert.Equal("Column of ACQ-FTN#T150", Host.Text(form, "sourceLabel"));
+                Assert.Contains("<SerialNumber>01783612215532</SerialNumber>", Host.Text(form, "manufacturingText"));
+                Assert.Contains("<InjectionCount>0</InjectionCount>", Host.Text(form, "summaryText"));
+                Assert.Contains("<SampleSetHistory>", Host.Text(form, "historyText"));
                 string zip = Encoding.ASCII.GetString(Save(form));
                 Assert.StartsWith("PK\u0003\u0004", zip);
                 Assert.Contains("ManufacturingData.xml<ManufacturingData><SerialNumber>01783612215532</SerialNumber>", zip);
@@ -81,10 +76,10 @@ namespace Dallenor.Tests
         public void OnASerialPortTheChipThereIsShownAndItsFileSaved()
         {
             SMDIECordTopForm form = Start(OpenPort(7, Chip));
-            Assert.Equal("Column on COM7", Shown(form, "sourceLabel"));
-            Assert.Contains("<SerialNumber>C7</SerialNumber>", Shown(form, "manufacturingText"));
-            Assert.Contains("<InjectionCount>12</InjectionCount>", Shown(form, "summaryText"));
-            Assert.Contains("<UserComment>tested</UserComment>", Shown(form, "historyText"));
+            Assert.Equal("Column on COM7", Host.Text(form, "sourceLabel"));
+            Assert.Contains("<SerialNumber>C7</SerialNumber>", Host.Text(form, "manufacturingText"));
+            Assert.Contains("<InjectionCount>12</InjectionCount>", Host.Text(form, "summaryText"));
+            Assert.Contains("<UserComment>tested</UserComment>", Host.Text(form, "historyText"));
             string zip = Encoding.ASCII.GetString(Save(form));
             Assert.StartsWith("PK\u0003\u0004", zip);
             Assert.Contains("ManufacturingData.xml<ManufacturingData><SerialNumber>C7</SerialNumber>", zip);
@@ -96,9 +91,9 @@ namespace Dallenor.Tests
         {
             File.Delete(Path.Combine(Path.GetTempPath(), "columnServer.zip"));
             SMDIECordTopForm form = Start(OpenPort(8, string.Empty));
-            Assert.Equal(string.Empty, Shown(form, "manufacturingText") + Shown(form, "summaryText") + Shown(form, "historyText"));
-            form.BeginInvoke((Action)(() => ((Button)form.Controls["saveButton"]).PerformClick()));
-            Assert.True(Host.WaitFor(() => Shown(form, "sourceLabel").Contains("columnServer.zip"), 5000));
+            Assert.Equal(string.Empty, Host.Text(form, "manufacturingText") + Host.Text(form, "summaryText") + Host.Text(form, "historyText"));
+            Host.Click(form, "saveButton");
+            Assert.Contains("columnServer.zip", Host.Text(form, "sourceLabel"));
             Close(form);
         }
     }

@@ -137,6 +137,30 @@ namespace Dallenor.Tests
             control.Invoke(action);
         }
 
+        public static T Find<T>(Control parent, string name) where T : Control
+        {
+            return (T)parent.Controls.Find(name, true)[0];
+        }
+
+        /// <summary>
+        /// The text of a control of a window, read on the window's thread.
+        /// </summary>
+        public static string Text(Control parent, string name)
+        {
+            string text = null;
+            OnUi(parent, () => text = Find<Control>(parent, name).Text);
+            return text;
+        }
+
+        /// <summary>
+        /// Clicks a control of a window as the user does; a dialog that the click opens stays open.
+        /// </summary>
+        public static void ClickOn(Control parent, string name)
+        {
+            MethodInfo click = typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic);
+            parent.BeginInvoke((Action)(() => click.Invoke(Find<Control>(parent, name), new object[] { EventArgs.Empty })));
+        }
+
         public static void Click(Form form, string button)
         {
             OnUi(form, () => ((Button)form.Controls.Find(button, true)[0]).PerformClick());

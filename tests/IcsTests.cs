@@ -120,9 +120,9 @@ namespace Dallenor.Tests
                 IInstrumentBase2 sampleManager = (IInstrumentBase2)Globals.Remote.GetRemoteInterface(server.SampleManager.Name);
                 UpdatingPageControl.SystemName = Sys;
                 PrimeSyringesControl page = new PrimeSyringesControl();
-                CheckBox wash = (CheckBox)page.Controls.Find("ccb_WashSolvent", true)[0];
-                CheckBox purge = (CheckBox)page.Controls.Find("ccb_PurgeSolvent", true)[0];
-                page.Controls.Find("cwl_PurgeSolvent", true)[0].Text = "3";
+                CheckBox wash = Host.Find<CheckBox>(page, "ccb_WashSolvent");
+                CheckBox purge = Host.Find<CheckBox>(page, "ccb_PurgeSolvent");
+                Host.Find<Control>(page, "cwl_PurgeSolvent").Text = "3";
                 double pumped = Counter(sampleManager, "Sample syringe");
                 double washes = Counter(sampleManager, "Wash solvent");
 

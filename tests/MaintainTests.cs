@@ -25,16 +25,9 @@ namespace Dallenor.Tests
             this.console = console;
         }
 
-        private static string Text(Form form, string name)
-        {
-            string text = null;
-            Host.OnUi(form, () => text = form.Controls.Find(name, true)[0].Text);
-            return text;
-        }
-
         private static bool Shows(Form form, string name, Func<string, bool> shown, int milliseconds = 15000)
         {
-            return Host.WaitFor(() => shown(Text(form, name)), milliseconds);
+            return Host.WaitFor(() => shown(Host.Text(form, name)), milliseconds);
         }
 
         private static void Close(Form form, string button = "closeButton")
@@ -59,7 +52,7 @@ namespace Dallenor.Tests
             Host.Click(dialog, "startStopButton");
             Assert.True(Shows(dialog, statusLabel, text => text.StartsWith(running)));
             Assert.True(Shows(dialog, resultLabel, text => text == "Passed" || text == "Failed"));
-            Assert.Equal("Start", Text(dialog, "startStopButton"));
+            Assert.Equal("Start", Host.Text(dialog, "startStopButton"));
         }
 
         [Fact]
@@ -72,26 +65,26 @@ namespace Dallenor.Tests
             SMDICalSeal seal = Host.FindForm<SMDICalSeal>(10000);
             Assert.Equal("Characterize Needle Seal", seal.Text);
             Run(seal, "functionState", "Test is running", "testPassed");
-            Assert.Equal("Passed", Text(seal, "testPassed"));
+            Assert.Equal("Passed", Host.Text(seal, "testPassed"));
             sm.GetCalibrateSealResults(out results);
-            Assert.Equal(Result(results, "SealConstant_NperMM"), Text(seal, "pressure"));
-            Assert.Equal(Result(results, "DistanceToSeal_MM"), Text(seal, "distance"));
+            Assert.Equal(Result(results, "SealConstant_NperMM"), Host.Text(seal, "pressure"));
+            Assert.Equal(Result(results, "DistanceToSeal_MM"), Host.Text(seal, "distance"));
             Close(seal);
 
             console.Choose("Maintain", "Seal readiness test...");
             SMNeedleSealReadinessTest readiness = Host.FindForm<SMNeedleSealReadinessTest>(10000);
             Run(readiness, "functionState", "Test is running", "testPassed");
-            Assert.Equal("Passed", Text(readiness, "testPassed"));
+            Assert.Equal("Passed", Host.Text(readiness, "testPassed"));
             sm.GetNeedleSealReadinessResults(out results);
-            Assert.Equal(Result(results, "FlowRateUsed_MLperMIN"), Text(readiness, "flow"));
+            Assert.Equal(Result(results, "FlowRateUsed_MLperMIN"), Host.Text(readiness, "flow"));
             Close(readiness);
 
             console.Choose("Maintain", "Leak test...");
             CoreSMLeakTest leak = Host.FindForm<CoreSMLeakTest>(10000);
             Run(leak, "TestStatusLabel", "Static Sample Syringe Test: In progress", "LeakTestStatusLabel");
-            Assert.Equal("Passed", Text(leak, "LeakTestStatusLabel"));
+            Assert.Equal("Passed", Host.Text(leak, "LeakTestStatusLabel"));
             sm.GetStaticTestSampleSyrResults(out results);
-            Assert.Equal(Result(results, "EndPressPsi"), Text(leak, "EndPressureValueLabel"));
+            Assert.Equal(Result(results, "EndPressPsi"), Host.Text(leak, "EndPressureValueLabel"));
             Close(leak);
             Assert.False(console.TopForm.IsDisposed);
         }
@@ -107,14 +100,14 @@ namespace Dallenor.Tests
                 console.Choose("Maintain", "Characterize needle seal...");
                 SMDICalSeal seal = Host.FindForm<SMDICalSeal>(10000);
                 Run(seal, "functionState", "Test is running", "testPassed");
-                Assert.Equal("Failed", Text(seal, "testPassed"));
+                Assert.Equal("Failed", Host.Text(seal, "testPassed"));
                 Host.OnUi(seal, () =>
                 {
-                    Assert.Equal(Color.Red, seal.Controls.Find("testPassed", true)[0].ForeColor);
-                    Assert.True(seal.Controls.Find("failMessagePanel", true)[0].Visible);
-                    Assert.True(seal.Controls.Find("printButton", true)[0].Enabled);
+                    Assert.Equal(Color.Red, Host.Find<Control>(seal, "testPassed").ForeColor);
+                    Assert.True(Host.Find<Control>(seal, "failMessagePanel").Visible);
+                    Assert.True(Host.Find<Control>(seal, "printButton").Enabled);
                 });
-                Assert.Contains("Replace the needle seal", Text(seal, "failMessage"));
+                Assert.Contains("Replace the needle seal", Host.Text(seal, "failMessage"));
                 Close(seal);
             }
             finally
@@ -128,7 +121,7 @@ namespace Dallenor.Tests
         {
             console.Choose("Maintain", "Park needle and injection valve");
             CoreSMParkNeedleAndInjectValve park = Host.FindForm<CoreSMParkNeedleAndInjectValve>(10000);
-            Assert.Equal("The needle and injection valve are not parked.", Text(park, "consoleLabelInfo2"));
+            Assert.Equal("The needle and injection valve are not parked.", Host.Text(park, "consoleLabelInfo2"));
             Host.Click(park, "buttonParkNeedle");
             Assert.True(Shows(park, "consoleLabelInfo2", text => text == "The needle and injection valve are parked."));
             Assert.Equal("Injection valve parked", console.Server.Status("FunctionTextID"));
@@ -145,12 +138,12 @@ namespace Dallenor.Tests
         {
             console.Choose("Maintain", "Replace components...");
             CoreSMReplaceComponentsWizard wizard = Host.FindForm<CoreSMReplaceComponentsWizard>(10000);
-            Host.OnUi(wizard, () => ((RadioButton)wizard.Controls.Find("seal", true)[0]).Checked = true);
-            wizard.BeginInvoke((Action)((Button)wizard.Controls.Find("nextButton", true)[0]).PerformClick);
+            Host.OnUi(wizard, () => Host.Find<RadioButton>(wizard, "seal").Checked = true);
+            wizard.BeginInvoke((Action)Host.Find<Button>(wizard, "nextButton").PerformClick);
             SMReplaceHWReset reset = Host.FindForm<SMReplaceHWReset>(10000);
             Assert.Equal("Replace needle seal", reset.Text);
-            Assert.True(Shows(reset, "statusLabel", text => text == "Change Seal: In progress"));
-            Assert.True(Shows(reset, "statusLabel", text => text == "Idle"));
+            Assert.True(console.Shows("stateText", "Change Seal: In progress"));
+            Assert.True(console.Server.Shows("State", "Idle"));
             Host.Click(reset, "okButton");
             Assert.True(console.Server.Shows("State", "Initializing"));
             Assert.True(Host.WaitFor(() => !wizard.Visible, 5000));
@@ -163,11 +156,11 @@ namespace Dallenor.Tests
             console.Choose("Maintain", "Calibrate needle Z...");
             CoreSMCalNeedleZWizard wizard = Host.FindForm<CoreSMCalNeedleZWizard>(10000);
             Host.Click(wizard, "moveButton");
-            Host.OnUi(wizard, () => ((NumericUpDown)wizard.Controls.Find("jogDistance", true)[0]).Value = 1.5m);
+            Host.OnUi(wizard, () => Host.Find<NumericUpDown>(wizard, "jogDistance").Value = 1.5m);
             Host.Click(wizard, "jogButton");
             Run(wizard, "statusLabel", "Calibrate Z: In progress", "resultLabel");
-            Assert.Equal("Passed", Text(wizard, "resultLabel"));
-            Assert.Contains("Z offset (mm): 1.5", Text(wizard, "valuesLabel"));
+            Assert.Equal("Passed", Host.Text(wizard, "resultLabel"));
+            Assert.Contains("Z offset (mm): 1.5", Host.Text(wizard, "valuesLabel"));
             Close(wizard);
         }
 
@@ -179,7 +172,7 @@ namespace Dallenor.Tests
             Run(check, "statusLabel", "Heater/Cooler Check: In progress", "resultLabel");
             string results;
             console.Server.SampleManager.GetHeaterCoolerUserCheckResults(out results);
-            Assert.Contains("Sample temperature (°C): " + Result(results, "SampleTemperatureDegC"), Text(check, "valuesLabel"));
+            Assert.Contains("Sample temperature (°C): " + Result(results, "SampleTemperatureDegC"), Host.Text(check, "valuesLabel"));
             Close(check);
         }
 
@@ -193,22 +186,21 @@ namespace Dallenor.Tests
             IRemoteSM sm = console.Server.SampleManager;
             Form dialog = Show(() => new SMCalTray(sm));
             Run(dialog, "statusLabel", "Calibrate Tray: In progress", "resultLabel");
-            Assert.Contains("Step: 1", Text(dialog, "valuesLabel"));
-            Assert.Equal("2", Text(dialog, "step"));
+            Assert.Contains("Step: 1", Host.Text(dialog, "valuesLabel"));
             Close(dialog);
 
             dialog = Show(() => new SMTeachNeedle(sm));
             Host.Click(dialog, "moveButton");
-            Host.OnUi(dialog, () => ((ComboBox)dialog.Controls.Find("axis", true)[0]).SelectedIndex = (int)Axes.Y);
+            Host.OnUi(dialog, () => Host.Find<ComboBox>(dialog, "axis").SelectedIndex = (int)Axes.Y);
             Host.Click(dialog, "jogButton");
             Run(dialog, "statusLabel", "Calibrate XY: In progress", "resultLabel");
-            Assert.Contains("Y offset (mm): 0.5", Text(dialog, "valuesLabel"));
+            Assert.Contains("Y offset (mm): 0.5", Host.Text(dialog, "valuesLabel"));
             Close(dialog);
 
             dialog = Show(() => new SMSystemVolCal(sm));
-            Host.OnUi(dialog, () => ((NumericUpDown)dialog.Controls.Find("repeats", true)[0]).Value = 4);
+            Host.OnUi(dialog, () => Host.Find<NumericUpDown>(dialog, "repeats").Value = 4);
             Run(dialog, "statusLabel", "Calibrate System Volume: In progress", "resultLabel");
-            Assert.Contains("Repeats: 4", Text(dialog, "valuesLabel"));
+            Assert.Contains("Repeats: 4", Host.Text(dialog, "valuesLabel"));
             Close(dialog);
 
             dialog = Show(() => new SMHeaterCoolerServDiagTest(sm));

@@ -108,7 +108,7 @@ namespace Dallenor.Tests
 
         private static TextBox MethodText(EditorForm2 editor)
         {
-            return (TextBox)editor.Controls.Find("methodText", true)[0];
+            return Host.Find<TextBox>(editor, "methodText");
         }
 
         [Fact]

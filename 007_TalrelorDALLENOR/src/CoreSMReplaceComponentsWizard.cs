@@ -85,8 +85,6 @@ namespace Talrelor.DALLENOR
 		{
 			components = new Container();
 			descriptionLabel = new Label();
-			nextButton = new Button();
-			cancelButton = new Button();
 			SuspendLayout();
 			descriptionLabel.Location = new Point(12, 12);
 			descriptionLabel.Name = "descriptionLabel";
@@ -98,25 +96,15 @@ namespace Talrelor.DALLENOR
 			seal = AddPart("seal", "Needle seal", 72);
 			sampleSyringe = AddPart("sampleSyringe", "Sample syringe", 96);
 			washSyringes = AddPart("washSyringes", "Wash syringes", 120);
-			nextButton.Location = new Point(152, 156);
-			nextButton.Name = "nextButton";
-			nextButton.Size = new Size(75, 23);
-			nextButton.Text = "Next";
-			nextButton.UseVisualStyleBackColor = true;
+			nextButton = SMTestDialog.AddButton(this, "nextButton", "Next", 152, 156);
 			nextButton.Click += new EventHandler(nextButton_Click);
+			cancelButton = SMTestDialog.AddButton(this, "cancelButton", "Cancel", 233, 156);
 			cancelButton.DialogResult = DialogResult.Cancel;
-			cancelButton.Location = new Point(233, 156);
-			cancelButton.Name = "cancelButton";
-			cancelButton.Size = new Size(75, 23);
-			cancelButton.Text = "Cancel";
-			cancelButton.UseVisualStyleBackColor = true;
 			AcceptButton = nextButton;
 			CancelButton = cancelButton;
 			AutoScaleDimensions = new SizeF(6f, 13f);
 			AutoScaleMode = AutoScaleMode.Font;
 			ClientSize = new Size(320, 191);
-			Controls.Add(nextButton);
-			Controls.Add(cancelButton);
 			FormBorderStyle = FormBorderStyle.FixedDialog;
 			MaximizeBox = false;
 			MinimizeBox = false;

@@ -4,8 +4,7 @@ using System.Windows.Forms;
 namespace Talrelor.DALLENOR
 {
 	/// <summary>
-	/// The tray calibration (service mode), step by step: Start runs the chosen step; when its
-	/// results are in, the next step is chosen.
+	/// The tray calibration (service mode), step by step: Start runs the chosen step.
 	/// </summary>
 	public class SMCalTray : SMTestDialog
 	{
@@ -27,12 +26,6 @@ namespace Talrelor.DALLENOR
 		protected override bool ReadResults(out string resultsXml)
 		{
 			return iRemoteSM.GetCalibrateTrayResults(out resultsXml);
-		}
-
-		protected override void OnDiagResultsAvailable()
-		{
-			if (step.Value < step.Maximum)
-				step.Value++;
 		}
 	}
 }

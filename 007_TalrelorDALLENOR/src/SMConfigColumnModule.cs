@@ -581,13 +581,7 @@ namespace Talrelor.DALLENOR
                     detectedComboBox.SelectedIndex = 0;
             }
             else
-            {
-                foreach (ColumnModule i in columnModuleList)
-                {
-                    if (columnModuleSelection == i.Value)
-                        detectedComboBox.Text = i.Name;
-                }
-            }
+                detectedComboBox.Text = columnModuleList.Find(m => m.Value == columnModuleSelection).Name;
 
             // An empty combo text, meaning nothing was detected, maps to
             // ColumnModuleNotInstalled_0, so OK stays disabled when the original was also none.

@@ -43,11 +43,7 @@ namespace Talrelor.DALLENOR
 				XmlElement root = config.DocumentElement;
 				loopSize.Value = originalLoopSize = Convert.ToDecimal(root["LoopSizeUl"].InnerText, CultureInfo.InvariantCulture);
 				needleSize.Value = originalNeedleSize = Convert.ToDecimal(root["NeedleSizeUl"].InnerText, CultureInfo.InvariantCulture);
-				foreach (ServerLibEnum.NeedleType type in Enum.GetValues(typeof(ServerLibEnum.NeedleType)))
-				{
-					if (string.Compare(type.ToString(), root["NeedleType"].InnerText, true, CultureInfo.InvariantCulture) == 0)
-						needleType.SelectedIndex = originalNeedleType = (int)type;
-				}
+				needleType.SelectedIndex = originalNeedleType = (int)Enum.Parse(typeof(ServerLibEnum.NeedleType), root["NeedleType"].InnerText, true);
 				syringeSize.SelectedIndex = originalSyringeSize = Array.IndexOf(SyringeSizes, (int)Convert.ToSingle(root["SampleSyringeSizeUl"].InnerText, CultureInfo.InvariantCulture));
 			}
 			catch (Exception ex)
@@ -82,17 +78,6 @@ namespace Talrelor.DALLENOR
 			DialogResult = DialogResult.OK;
 		}
 
-		private static void AddLabel(Control parent, string name, string text, int y)
-		{
-			Label label = new Label();
-			label.Location = new Point(12, y);
-			label.Name = name;
-			label.Size = new Size(140, 21);
-			label.Text = text;
-			label.TextAlign = ContentAlignment.MiddleLeft;
-			parent.Controls.Add(label);
-		}
-
 		private void InitializeComponent()
 		{
 			components = new Container();
@@ -100,59 +85,47 @@ namespace Talrelor.DALLENOR
 			needleSize = new NumericUpDown();
 			needleType = new ComboBox();
 			syringeSize = new ComboBox();
-			okButton = new Button();
-			cancelButton = new Button();
 			SuspendLayout();
-			AddLabel(this, "loopSizeLabel", "Sample loop (uL):", 12);
+			SMTestDialog.AddCaption(this, "Sample loop (uL):", 12);
 			loopSize.DecimalPlaces = 1;
 			loopSize.Minimum = 0.1m;
 			loopSize.Maximum = 10000;
 			loopSize.Location = new Point(158, 12);
 			loopSize.Name = "loopSize";
 			loopSize.Size = new Size(100, 20);
-			AddLabel(this, "needleSizeLabel", "Needle (uL):", 40);
+			SMTestDialog.AddCaption(this, "Needle (uL):", 40);
 			needleSize.DecimalPlaces = 1;
 			needleSize.Minimum = 0.1m;
 			needleSize.Maximum = 1000;
 			needleSize.Location = new Point(158, 40);
 			needleSize.Name = "needleSize";
 			needleSize.Size = new Size(100, 20);
-			AddLabel(this, "needleTypeLabel", "Needle type:", 68);
+			SMTestDialog.AddCaption(this, "Needle type:", 68);
 			needleType.DropDownStyle = ComboBoxStyle.DropDownList;
-			needleType.Items.AddRange(new object[] { "Stainless steel", "PEEK", "PEEKsil" });
+			needleType.Items.AddRange(Enum.GetNames(typeof(ServerLibEnum.NeedleType)));
 			needleType.Location = new Point(158, 68);
 			needleType.Name = "needleType";
 			needleType.Size = new Size(100, 21);
-			AddLabel(this, "syringeSizeLabel", "Sample syringe (uL):", 96);
+			SMTestDialog.AddCaption(this, "Sample syringe (uL):", 96);
 			syringeSize.DropDownStyle = ComboBoxStyle.DropDownList;
 			foreach (int size in SyringeSizes)
 				syringeSize.Items.Add(size.ToString());
 			syringeSize.Location = new Point(158, 96);
 			syringeSize.Name = "syringeSize";
 			syringeSize.Size = new Size(100, 21);
-			okButton.Location = new Point(102, 132);
-			okButton.Name = "okButton";
-			okButton.Size = new Size(75, 23);
-			okButton.Text = "OK";
-			okButton.UseVisualStyleBackColor = true;
+			Controls.Add(loopSize);
+			Controls.Add(needleSize);
+			Controls.Add(needleType);
+			Controls.Add(syringeSize);
+			okButton = SMTestDialog.AddButton(this, "okButton", "OK", 102, 132);
 			okButton.Click += new EventHandler(okButton_Click);
+			cancelButton = SMTestDialog.AddButton(this, "cancelButton", "Cancel", 183, 132);
 			cancelButton.DialogResult = DialogResult.Cancel;
-			cancelButton.Location = new Point(183, 132);
-			cancelButton.Name = "cancelButton";
-			cancelButton.Size = new Size(75, 23);
-			cancelButton.Text = "Cancel";
-			cancelButton.UseVisualStyleBackColor = true;
 			AcceptButton = okButton;
 			CancelButton = cancelButton;
 			AutoScaleDimensions = new SizeF(6f, 13f);
 			AutoScaleMode = AutoScaleMode.Font;
 			ClientSize = new Size(270, 167);
-			Controls.Add(loopSize);
-			Controls.Add(needleSize);
-			Controls.Add(needleType);
-			Controls.Add(syringeSize);
-			Controls.Add(okButton);
-			Controls.Add(cancelButton);
 			FormBorderStyle = FormBorderStyle.FixedDialog;
 			MaximizeBox = false;
 			MinimizeBox = false;

@@ -105,12 +105,20 @@ namespace Talrelor.DALLENOR
 		/// </summary>
 		protected void AddCaption(string caption, int y)
 		{
+			AddCaption(inputPanel, caption, y);
+		}
+
+		/// <summary>
+		/// Puts the caption of a line of inputs at the left of a plain dialog's parent control.
+		/// </summary>
+		internal static void AddCaption(Control parent, string caption, int y)
+		{
 			Label label = new Label();
 			label.Location = new Point(12, y);
 			label.Size = new Size(140, 21);
 			label.Text = caption;
 			label.TextAlign = ContentAlignment.MiddleLeft;
-			inputPanel.Controls.Add(label);
+			parent.Controls.Add(label);
 		}
 
 		/// <summary>
@@ -132,7 +140,7 @@ namespace Talrelor.DALLENOR
 			return number;
 		}
 
-		protected static Button AddButton(Control parent, string name, string text, int x, int y)
+		internal static Button AddButton(Control parent, string name, string text, int x, int y)
 		{
 			Button button = new Button();
 			button.Location = new Point(x, y);

@@ -49,7 +49,10 @@ int InitializeECord(const char *portName)
         cfmakeraw(&raw);
         tcsetattr(fd, TCSANOW, &raw);
         if (write(fd, "READ\r\n", 6) != 6)
-            len = CHIP_MAX;
+        {
+            close(fd);
+            return 0;
+        }
     }
     /* A file ends; a terminal has sent the whole chip once it stays quiet for a second. */
     ready.fd = fd;

@@ -255,7 +255,7 @@ namespace DallenorFTNServerLib
         private static readonly string[] HomeAxisTexts = { "Home", "Down", "Up" };
         private static readonly string[] XAxisTexts = { "Home", "Left", "Right" };
         private static readonly string[] NeedlePositionTexts = { "Up", "Down", "Load", "Wash" };
-        private static readonly string[] NeedleTypeTexts = { "Stainless", "PEEK", "PEEKsil" };
+        private static readonly string[] NeedleTypeTexts = { "Stainless", "Peek", "PeekSil" };
         private static readonly int[] SyringeSizesUl = { 25, 50, 100, 250, 500, 1000, 2500, 5000, 10000 };
 
         private const int MotorDown = 0;
