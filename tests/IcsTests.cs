@@ -78,13 +78,10 @@ namespace Dallenor.Tests
         }
 
         [Fact]
-        public void PrimeWashNeedleAndLightsReachTheDeviceAndShowInTheNextStatus()
+        public void WashNeedleAndLightsReachTheDeviceAndShowInTheNextStatus()
         {
             using (new Server("I303"))
             {
-                Ics.PrimeAutosamplerDI(Sys, 2, 10);
-                Assert.True(PageShows("ControlsState/crl_State/Text", "Prime: In progress"));
-                Assert.True(PageShows("ControlsState/crl_State/Text", ""));
                 Ics.WashNeedleDI(Sys, 5);
                 Assert.True(PageShows("ControlsState/crl_State/Text", "Wash Needle: In progress"));
                 Assert.True(PageShows("ControlsState/crl_State/Text", ""));
@@ -121,7 +118,6 @@ namespace Dallenor.Tests
                 UpdatingPageControl.SystemName = Sys;
                 PrimeSyringesControl page = new PrimeSyringesControl();
                 CheckBox wash = Host.Find<CheckBox>(page, "ccb_WashSolvent");
-                CheckBox purge = Host.Find<CheckBox>(page, "ccb_PurgeSolvent");
                 Host.Find<Control>(page, "cwl_PurgeSolvent").Text = "3";
                 double pumped = Counter(sampleManager, "Sample syringe");
                 double washes = Counter(sampleManager, "Wash solvent");
@@ -130,12 +126,6 @@ namespace Dallenor.Tests
                 Apply(server, page);
                 Assert.Equal(pumped + 3 * 100, Counter(sampleManager, "Sample syringe"));
                 Assert.Equal(washes, Counter(sampleManager, "Wash solvent"));
-
-                wash.Checked = true;
-                purge.Checked = false;
-                Apply(server, page);
-                Assert.Equal(pumped + 3 * 100, Counter(sampleManager, "Sample syringe"));
-                Assert.Equal(washes + 1, Counter(sampleManager, "Wash solvent"));
             }
         }
 

@@ -11,7 +11,7 @@ namespace Talrelor.DALLENOR
   {
     public static void LogException(Exception e, string source)
     {
-      TraceLog.Write(TraceLevel.Error, e.ToString(), source);
+      TraceLog.WriteException(e, source);
     }
 
     public static void LogMessage(string message, string source)

@@ -43,10 +43,7 @@ namespace Talrelor.DALLENOR.CompactUtilities
 				{
 					foreach (XmlNode property in control.ChildNodes)
 					{
-						// The most derived declaration, since a control may hide a property of its base.
-						PropertyInfo info = null;
-						for (Type type = target.GetType(); info == null && type != null; type = type.BaseType)
-							info = type.GetProperty(property.Name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
+						PropertyInfo info = target.GetType().GetProperty(property.Name);
 						if (info != null && info.CanWrite)
 							info.SetValue(target, TypeDescriptor.GetConverter(info.PropertyType).ConvertFromInvariantString(property.InnerText), null);
 					}

@@ -1,7 +1,5 @@
-using System;
 using System.ComponentModel;
 using System.Drawing;
-using System.Globalization;
 using System.Windows.Forms;
 
 namespace Talrelor.DALLENOR
@@ -30,68 +28,28 @@ namespace Talrelor.DALLENOR
 	}
 
 	/// <summary>
-	/// A label showing what the instrument reports: Error draws it in the error colour; with
-	/// UpdateText false, setting the text leaves it as it is.
+	/// A label showing what the instrument reports; Error and UpdateText are kept for the page,
+	/// the label itself does not use them.
 	/// </summary>
 	public class ControllerReadbackLabel : ControllerLabel
 	{
-		private bool error;
-		private Color normalColor;
-
 		public ControllerReadbackLabel(IContainer container) : base(container)
 		{
-			UpdateText = true;
 		}
 
 		public bool UpdateText { get; set; }
-
-		public bool Error
-		{
-			get { return error; }
-			set
-			{
-				if (value && !error)
-				{
-					normalColor = ForeColor;
-					ForeColor = LED.ColorOf(LED.Mode.Error);
-				}
-				else if (!value && error)
-				{
-					ForeColor = normalColor;
-				}
-				error = value;
-			}
-		}
-
-		public override string Text
-		{
-			get { return base.Text; }
-			set
-			{
-				if (UpdateText)
-					base.Text = value;
-			}
-		}
+		public bool Error { get; set; }
 	}
 
 	/// <summary>
-	/// A number that the user types on a compact page. When the user leaves it, it is kept within
-	/// Minimum and Maximum (RangeExceptionValue may stand outside them) and written with Precision
-	/// decimals, 0 as the off text when ZeroIsOff; text that is not a number goes back to what it was.
-	/// With UpdateText false, setting the text leaves it as it is.
+	/// A number that the user types on a compact page. Its range, precision, off and alignment
+	/// settings are kept for the page; the box itself does not use them.
 	/// </summary>
 	public class ControllerWritableLabel : ConsoleTextBox
 	{
 		private BackgroundStyleType backStyle;
 		private FontStyleType fontStyle;
 		private Point controlTabIndex;
-		private ContentAlignment textAlign = ContentAlignment.TopLeft;
-		private string lastText;
-
-		public ControllerWritableLabel()
-		{
-			UpdateText = true;
-		}
 
 		public BackgroundStyleType BackStyle
 		{
@@ -120,48 +78,7 @@ namespace Talrelor.DALLENOR
 		public double RangeExceptionValue { get; set; }
 		public bool ZeroIsOff { get; set; }
 		public bool UpdateText { get; set; }
-
-		public new ContentAlignment TextAlign
-		{
-			get { return textAlign; }
-			set
-			{
-				textAlign = value;
-				base.TextAlign = ((int)value & 0x444) != 0 ? HorizontalAlignment.Right : ((int)value & 0x222) != 0 ? HorizontalAlignment.Center : HorizontalAlignment.Left;
-			}
-		}
-
-		public override string Text
-		{
-			get { return base.Text; }
-			set
-			{
-				if (UpdateText)
-					base.Text = value;
-			}
-		}
-
-		protected override void OnEnter(EventArgs e)
-		{
-			lastText = base.Text;
-			base.OnEnter(e);
-		}
-
-		protected override void OnValidating(CancelEventArgs e)
-		{
-			double value;
-			if (double.TryParse(base.Text, NumberStyles.Float, CultureInfo.CurrentCulture, out value))
-			{
-				if (value != RangeExceptionValue)
-					value = Math.Round(Math.Max(Minimum, Math.Min(Maximum, value)), Math.Max(0, Math.Min(15, Precision)));
-				base.Text = ZeroIsOff && value == 0 ? OffText : value.ToString("F" + Math.Max(0, Precision), CultureInfo.CurrentCulture);
-			}
-			else if (!(ZeroIsOff && base.Text == OffText) && lastText != null)
-			{
-				base.Text = lastText;
-			}
-			base.OnValidating(e);
-		}
+		public new ContentAlignment TextAlign { get; set; }
 	}
 
 	/// <summary>
@@ -213,80 +130,28 @@ namespace Talrelor.DALLENOR
 	}
 
 	/// <summary>
-	/// The run time of a procedure: a bar filled from MinimumValue to CurrentValue of
-	/// MaximumValue (full once Completed; not filled while Unbounded, whose end is not known), with
-	/// the value and Units written on it, and the extents at its ends when ShowExtents is set.
+	/// The run time of a procedure: the counter bar under the names the compact pages give its
+	/// values and looks. Completed is kept for the page; the bar does not use it.
 	/// </summary>
-	public class ControlRunTime : Control
+	public class ControlRunTime : Talrelor.Controls.CounterControl
 	{
-		private Color backFillColor = SystemColors.Window;
-		private Color frontFillColor = Color.Green;
-		private BackgroundStyleType backStyle;
-		private FontStyleType fontStyle;
-		private bool completed, showExtents, unbounded;
-		private string units = string.Empty;
-		private double currentValue, minimumValue, maximumValue = 1;
-		private int decimalPlaces;
-
-		public ControlRunTime()
-		{
-			SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw, true);
-		}
-
 		public BackgroundStyleType BackStyle
 		{
-			get { return backStyle; }
-			set { ConsoleStyles.ChangeBackground(this, backStyle = value); }
+			get { return ConsoleBackStyle; }
+			set { ConsoleBackStyle = value; }
 		}
 
 		public FontStyleType FontStyle
 		{
-			get { return fontStyle; }
-			set { ConsoleStyles.ChangeFont(this, fontStyle = value); }
+			get { return ConsoleFontStyle; }
+			set { ConsoleFontStyle = value; }
 		}
 
-		public Color BackFillColor { get { return backFillColor; } set { backFillColor = Changed(value); } }
-		public Color FrontFillColor { get { return frontFillColor; } set { frontFillColor = Changed(value); } }
-		public bool Completed { get { return completed; } set { completed = Changed(value); } }
-		public bool ShowExtents { get { return showExtents; } set { showExtents = Changed(value); } }
-		public bool Unbounded { get { return unbounded; } set { unbounded = Changed(value); } }
-		public string Units { get { return units; } set { units = Changed(value ?? string.Empty); } }
-		public double CurrentValue { get { return currentValue; } set { currentValue = Changed(value); } }
-		public double MinimumValue { get { return minimumValue; } set { minimumValue = Changed(value); } }
-		public double MaximumValue { get { return maximumValue; } set { maximumValue = Changed(value); } }
-		public int DecimalPlaces { get { return decimalPlaces; } set { decimalPlaces = Changed(Math.Max(0, Math.Min(15, value))); } }
-
-		private T Changed<T>(T value)
-		{
-			Invalidate();
-			return value;
-		}
-
-		private string Format(double value)
-		{
-			return value.ToString("F" + decimalPlaces, CultureInfo.CurrentCulture);
-		}
-
-		protected override void OnPaint(PaintEventArgs e)
-		{
-			Rectangle bar = new Rectangle(0, 0, Width - 1, Height - 1);
-			double span = maximumValue - minimumValue;
-			double fraction = completed ? 1 : unbounded || span <= 0 ? 0 : Math.Max(0, Math.Min(1, (currentValue - minimumValue) / span));
-			using (Brush back = new SolidBrush(backFillColor))
-			using (Brush front = new SolidBrush(frontFillColor))
-			{
-				e.Graphics.FillRectangle(back, bar);
-				e.Graphics.FillRectangle(front, 0, 0, (int)(bar.Width * fraction), bar.Height);
-			}
-			e.Graphics.DrawRectangle(SystemPens.ControlDark, bar);
-			TextFormatFlags middle = TextFormatFlags.VerticalCenter | TextFormatFlags.SingleLine;
-			TextRenderer.DrawText(e.Graphics, (Format(currentValue) + " " + units).Trim(), Font, bar, ForeColor, middle | TextFormatFlags.HorizontalCenter);
-			if (showExtents)
-			{
-				TextRenderer.DrawText(e.Graphics, Format(minimumValue), Font, bar, ForeColor, middle | TextFormatFlags.Left);
-				TextRenderer.DrawText(e.Graphics, Format(maximumValue), Font, bar, ForeColor, middle | TextFormatFlags.Right);
-			}
-		}
+		public Color FrontFillColor { get { return BelowSetFillColor; } set { BelowSetFillColor = value; } }
+		public double CurrentValue { get { return Value; } set { Value = value; } }
+		public double MinimumValue { get { return Minimum; } set { Minimum = value; } }
+		public double MaximumValue { get { return Maximum; } set { Maximum = value; } }
+		public bool Completed { get; set; }
 	}
 
 	public enum ControllerMessageBoxButtons
