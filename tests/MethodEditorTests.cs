@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.Drawing.Printing;
 using System.IO;
 using System.Linq;
@@ -200,13 +201,22 @@ namespace Dallenor.Tests
             Assert.True(Host.WaitFor(() => File.Exists(printFile) && new FileInfo(printFile).Length > 0, 20000));
             Close(editor);
 
-            Process text = Process.Start(new ProcessStartInfo("ps2ascii", "\"" + printFile + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
-            string printed = text.StandardOutput.ReadToEnd();
-            text.WaitForExit();
+            string printed = Run("ps2ascii", "\"" + printFile + "\"");
             Assert.Contains("RunTime: 0.15", printed);
-            // The channel's line, longer than the page is wide, wraps within it, its end included.
+            // The channel's line, longer than the page is wide, wraps within its margins (1 inch of
+            // the 595-point page), its end included.
             Assert.Contains(("Channel: Name=TUV Type=2D Rate=10 Wavelength=254 Comment=" + comment).Replace(" ", string.Empty),
                 string.Concat(printed.Where(c => !char.IsWhiteSpace(c))));
+            string box = Run("gs", "-q -dNOPAUSE -dBATCH -sDEVICE=bbox \"" + printFile + "\"");
+            Assert.True(double.Parse(box.Split(new[] { "%%HiResBoundingBox:" }, StringSplitOptions.None)[1].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)[2], CultureInfo.InvariantCulture) < 595 - 72 + 2, box);
+        }
+
+        private static string Run(string program, string arguments)
+        {
+            Process process = Process.Start(new ProcessStartInfo(program, arguments) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
+            string output = process.StandardOutput.ReadToEnd() + process.StandardError.ReadToEnd();
+            process.WaitForExit();
+            return output;
         }
 
         [Fact]
