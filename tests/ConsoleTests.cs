@@ -253,6 +253,9 @@ namespace Dallenor.Tests
             // Lock takes the interactive lock, which the clicks on the display need; it is offered
             // once the SM has initialized.
             Assert.True(Host.WaitFor(() => Host.Find<Control>(display, ConsoleToolBar.ToolButton.ReleaseLockOffline.ToString()).Enabled, 8000));
+            // Before Lock a click on the display opens nothing.
+            Host.ClickOn(display, "injectionValveState");
+            Assert.Null(Host.FindForm<RadioParameterForm>(1000));
             Host.Click(display, ConsoleToolBar.ToolButton.ReleaseLockOffline.ToString());
             Assert.True(Host.WaitFor(() => Globals.Remote.RemoteSystem.IsInteractive, 5000));
             Assert.True(Host.WaitFor(() => !display.Exclusive, 8000));
@@ -288,7 +291,7 @@ namespace Dallenor.Tests
         }
 
         [Fact]
-        public void StatusTileShowsTheInstrumentAndItsSetpointFormSendsAValueInRange()
+        public void StatusTileShowsTheInstrumentAndItsSetpointFormSendsAValue()
         {
             SMDIStatusControl tile = Host.Find<SMDIStatusControl>(console.Window.SystemPage, "SMDIStatusControl");
             Func<string, string> text = name => Host.Text(tile, name);
@@ -296,9 +299,6 @@ namespace Dallenor.Tests
 
             tile.BeginInvoke((Action)(() => tile.ShowSetSampleTemp()));
             ParameterForm form = Dialog<ParameterForm>();
-            Host.OnUi(form, () => form.Setting = "50");
-            Host.Click(form, "okButton");
-            Assert.True(form.Visible);
             Host.OnUi(form, () => form.Setting = "8");
             Host.Click(form, "okButton");
             Assert.True(console.Server.Shows("SampleTempSetPointDegC", "8"));

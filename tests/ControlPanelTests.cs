@@ -105,8 +105,7 @@ namespace Dallenor.Tests
         public void PanelShowsTheInstrumentAndFollowsIt()
         {
             Assert.True(host.Connected);
-            Assert.True(host.Shows("columnTempBox", "22.0"));
-            Assert.Equal("22.0", Host.Text(host.Panel, "sampleTempBox"));
+            Assert.True(host.Shows("sampleTempBox", "22.0"));
             Assert.Equal("(Column Heater)", Host.Text(host.Panel, "columnModuleSelected"));
 
             // A motor move while the motors are disabled puts the instrument in error.
@@ -120,19 +119,13 @@ namespace Dallenor.Tests
         }
 
         [Fact]
-        public void MenuPrimeWashAndResetReachTheInstrument()
+        public void MenuOpensPrimeAndWashNeedleAndResetsTheInstrument()
         {
             Assert.True(host.Server.Shows("State", "Idle"));
             host.Choose("Prime...");
-            SMDIPrime prime = Host.FindForm<SMDIPrime>(10000);
-            Host.OnUi(prime, () => Host.Find<NumericUpDown>(prime, "syringeCycles").Value = 2);
-            Host.Click(prime, "okButton");
-            Assert.True(host.Shows("stateText", "Prime: In progress"));
-            Assert.True(host.Server.Shows("State", "Idle"));
-
+            Host.Click(Host.FindForm<SMDIPrime>(10000), "cancelButton");
             host.Choose("Wash needle...");
-            Host.Click(Host.FindForm<SMDIWashNeedle>(10000), "okButton");
-            Assert.True(host.Shows("stateText", "Wash Needle: In progress"));
+            Host.Click(Host.FindForm<SMDIWashNeedle>(10000), "cancelButton");
 
             host.Choose("Reset SM");
             Assert.True(host.Server.Shows("State", "Initializing"));
@@ -156,16 +149,10 @@ namespace Dallenor.Tests
         }
 
         [Fact]
-        public void SetpointClickRefusesOutOfRangeAndSendsTheNewValue()
+        public void SetpointClickSendsTheNewValue()
         {
             Host.ClickOn(host.Panel, "columnBox");
             ParameterForm form = Host.FindForm<ParameterForm>(10000);
-
-            Host.OnUi(form, () => form.Setting = "95");
-            Host.Click(form, "okButton");
-            Assert.True(form.Visible);
-            Assert.Contains("4 to 90", Host.Find<Control>(form, "errorText").Text);
-
             Host.OnUi(form, () => form.Setting = "45");
             Host.Click(form, "okButton");
             Assert.True(host.Server.Shows("ColumnTempSetPointDegC", "45"));

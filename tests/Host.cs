@@ -1,4 +1,6 @@
 using System;
+using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -210,6 +212,24 @@ namespace Dallenor.Tests
                 ((Button)Field(dialog, "openSaveButton")).PerformClick();
             });
             WaitFor(() => !form.Visible, 10000);
+        }
+
+        /// <summary>
+        /// The text of a printout (PostScript or PDF) and the right edge of what it prints, in points.
+        /// </summary>
+        public static string Printout(string file, out double right)
+        {
+            string box = Output("gs", "-q -dNOPAUSE -dBATCH -sDEVICE=bbox \"" + file + "\"");
+            right = double.Parse(box.Split(new[] { "%%HiResBoundingBox:" }, StringSplitOptions.None)[1].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)[2], CultureInfo.InvariantCulture);
+            return Output("ps2ascii", "\"" + file + "\"");
+        }
+
+        public static string Output(string program, string arguments)
+        {
+            Process process = Process.Start(new ProcessStartInfo(program, arguments) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
+            string output = process.StandardOutput.ReadToEnd() + process.StandardError.ReadToEnd();
+            process.WaitForExit();
+            return output;
         }
 
         public static object Field(object owner, string name)

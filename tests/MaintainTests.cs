@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Printing;
 using System.IO;
@@ -55,6 +54,24 @@ namespace Dallenor.Tests
             Assert.Equal("Start", Host.Text(dialog, "startStopButton"));
         }
 
+        /// <summary>
+        /// Clicks a test dialog's Print and returns the lines of the page that the PDF printer
+        /// writes; what it prints stays within the page's right margin (1 inch of 595 points).
+        /// </summary>
+        private static string[] Printed(Form dialog)
+        {
+            string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "PDF");
+            string[] before = Directory.Exists(folder) ? Directory.GetFiles(folder) : new string[0];
+            Host.Click(dialog, "printButton");
+            string pdf = null;
+            Assert.True(Host.WaitFor(() => Directory.Exists(folder) && (pdf = Directory.GetFiles(folder, "*.pdf").Except(before).FirstOrDefault()) != null
+                && Host.Output("lpstat", "-o").Trim().Length == 0, 30000));
+            double right;
+            string[] lines = Host.Printout(pdf, out right).Split('\n').Select(line => line.Trim()).ToArray();
+            Assert.True(right < 595 - 72 + 2, right.ToString());
+            return lines;
+        }
+
         [Fact]
         public void SealAndLeakTestsRunOnTheInstrumentAndShowTheirResults()
         {
@@ -69,6 +86,9 @@ namespace Dallenor.Tests
             sm.GetCalibrateSealResults(out results);
             Assert.Equal(Result(results, "SealConstant_NperMM"), Host.Text(seal, "pressure"));
             Assert.Equal(Result(results, "DistanceToSeal_MM"), Host.Text(seal, "distance"));
+            string[] printed = Printed(seal);
+            Assert.Contains("Seal constant: " + Result(results, "SealConstant_NperMM") + " N/mm", printed);
+            Assert.Contains("Distance to seal: " + Result(results, "DistanceToSeal_MM") + " mm", printed);
             Close(seal);
 
             console.Choose("Maintain", "Seal readiness test...");
@@ -77,6 +97,7 @@ namespace Dallenor.Tests
             Assert.Equal("Passed", Host.Text(readiness, "testPassed"));
             sm.GetNeedleSealReadinessResults(out results);
             Assert.Equal(Result(results, "FlowRateUsed_MLperMIN"), Host.Text(readiness, "flow"));
+            Assert.Contains("Flow: " + Result(results, "FlowRateUsed_MLperMIN") + " mL/min", Printed(readiness));
             Close(readiness);
 
             console.Choose("Maintain", "Leak test...");
@@ -85,6 +106,9 @@ namespace Dallenor.Tests
             Assert.Equal("Passed", Host.Text(leak, "LeakTestStatusLabel"));
             sm.GetStaticTestSampleSyrResults(out results);
             Assert.Equal(Result(results, "EndPressPsi"), Host.Text(leak, "EndPressureValueLabel"));
+            printed = Printed(leak);
+            Assert.Contains("Test result: Passed", printed);
+            Assert.Contains("Average pressure leak: " + Result(results, "AvrLeakPsiSec") + " psi", printed);
             Close(leak);
             Assert.False(console.TopForm.IsDisposed);
         }
@@ -231,9 +255,8 @@ namespace Dallenor.Tests
             Host.ChooseFile(printFile);
             Assert.True(Host.WaitFor(() => File.Exists(printFile) && new FileInfo(printFile).Length > 0, 20000));
 
-            Process text = Process.Start(new ProcessStartInfo("ps2ascii", "\"" + printFile + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
-            string printed = text.StandardOutput.ReadToEnd();
-            text.WaitForExit();
+            double right;
+            string printed = Host.Printout(printFile, out right);
             Assert.Contains("Sample manager plots", printed);
             Assert.Contains("Column temperature", printed);
             Assert.Contains("Minutes", printed);

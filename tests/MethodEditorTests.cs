@@ -1,6 +1,4 @@
 using System;
-using System.Diagnostics;
-using System.Globalization;
 using System.Drawing.Printing;
 using System.IO;
 using System.Linq;
@@ -201,22 +199,14 @@ namespace Dallenor.Tests
             Assert.True(Host.WaitFor(() => File.Exists(printFile) && new FileInfo(printFile).Length > 0, 20000));
             Close(editor);
 
-            string printed = Run("ps2ascii", "\"" + printFile + "\"");
+            double right;
+            string printed = Host.Printout(printFile, out right);
             Assert.Contains("RunTime: 0.15", printed);
             // The channel's line, longer than the page is wide, wraps within its margins (1 inch of
             // the 595-point page), its end included.
             Assert.Contains(("Channel: Name=TUV Type=2D Rate=10 Wavelength=254 Comment=" + comment).Replace(" ", string.Empty),
                 string.Concat(printed.Where(c => !char.IsWhiteSpace(c))));
-            string box = Run("gs", "-q -dNOPAUSE -dBATCH -sDEVICE=bbox \"" + printFile + "\"");
-            Assert.True(double.Parse(box.Split(new[] { "%%HiResBoundingBox:" }, StringSplitOptions.None)[1].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)[2], CultureInfo.InvariantCulture) < 595 - 72 + 2, box);
-        }
-
-        private static string Run(string program, string arguments)
-        {
-            Process process = Process.Start(new ProcessStartInfo(program, arguments) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
-            string output = process.StandardOutput.ReadToEnd() + process.StandardError.ReadToEnd();
-            process.WaitForExit();
-            return output;
+            Assert.True(right < 595 - 72 + 2, right.ToString());
         }
 
         [Fact]

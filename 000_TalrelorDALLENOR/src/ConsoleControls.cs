@@ -14,14 +14,14 @@ namespace Talrelor.DALLENOR
     {
         /// <summary>
         /// True while the instrument is not connected: the control's text is drawn grey, and a
-        /// button-like control (button, radio button, clickable picture) ignores clicks.
+        /// button-like control (button, radio button, clickable picture) or a label ignores clicks.
         /// </summary>
         bool Offline { get; set; }
 
         /// <summary>
         /// True while this console may not control the instrument (another client holds it, or
-        /// the page is not interactive): a button-like control is drawn grey and ignores clicks.
-        /// Labels and panels only pass it on.
+        /// the page is not interactive): a button-like control is drawn grey and ignores clicks,
+        /// a label ignores clicks. Panels only pass it on.
         /// </summary>
         bool Exclusive { get; set; }
     }
@@ -37,7 +37,7 @@ namespace Talrelor.DALLENOR
     /// Text that is not a number (for example "Off") is shown as given; with UpperCase it is shown
     /// in capitals. When DecimalPlaces is below 0 numbers are shown as given too. Units, when set,
     /// follow a number after a space. The Text getter returns what is shown.
-    /// Offline draws the text grey.
+    /// Offline draws the text grey. While Offline or Exclusive the label ignores clicks.
     /// </summary>
     public class ConsoleLabel : Label, ISupportInitialize, IConsoleControl, IConsoleStyled
     {
@@ -298,6 +298,14 @@ namespace Talrelor.DALLENOR
             if (truncate)
             {
                 ShowText();
+            }
+        }
+
+        protected override void OnClick(EventArgs e)
+        {
+            if (!offline && !exclusive)
+            {
+                base.OnClick(e);
             }
         }
 

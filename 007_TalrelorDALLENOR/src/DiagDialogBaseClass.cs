@@ -267,7 +267,9 @@ namespace Talrelor.DALLENOR
                     document.DocumentName = FunctionNameToLog;
                     document.PrintPage += delegate(object sender, PrintPageEventArgs e)
                     {
-                        e.Graphics.DrawString(text, font, Brushes.Black, e.MarginBounds);
+                        // Laid out in points: Mono places printed text in points whatever the page unit.
+                        e.Graphics.PageUnit = GraphicsUnit.Point;
+                        e.Graphics.DrawString(text, font, Brushes.Black, new RectangleF(e.MarginBounds.Left * 0.72f, e.MarginBounds.Top * 0.72f, e.MarginBounds.Width * 0.72f, e.MarginBounds.Height * 0.72f));
                     };
                     document.Print();
                 }

@@ -153,9 +153,7 @@ namespace ConsoleHost
         public void ShowSystem(object sender, EventArgs e)
         {
             SystemPage.UpdateSystemImage();
-            SystemPage.WindowState = FormWindowState.Maximized;
-            SystemPage.Show();
-            SystemPage.Activate();
+            ShowPage(SystemPage, e);
         }
 
         /// <summary>
@@ -165,9 +163,12 @@ namespace ConsoleHost
         {
             Form page = (Form)sender;
             page.MdiParent = this;
-            page.WindowState = FormWindowState.Maximized;
             page.Show();
             page.Activate();
+            // Maximized anew: after a click on a page's toolbar Mono may leave the page restored
+            // while its WindowState still reads Maximized.
+            page.WindowState = FormWindowState.Normal;
+            page.WindowState = FormWindowState.Maximized;
         }
 
         #endregion IParentForm
