@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Drawing;
-using System.Drawing.Printing;
 using System.Globalization;
 using System.Windows.Forms;
 using System.Xml;
@@ -261,16 +260,9 @@ namespace Talrelor.DALLENOR
         {
             try
             {
-                using (PrintDocument document = new PrintDocument())
-                using (Font font = new Font(FontFamily.GenericMonospace, 10))
+                using (DallenorPrintDocument document = new DallenorPrintDocument(FunctionNameToLog))
                 {
-                    document.DocumentName = FunctionNameToLog;
-                    document.PrintPage += delegate(object sender, PrintPageEventArgs e)
-                    {
-                        // Laid out in points: Mono places printed text in points whatever the page unit.
-                        e.Graphics.PageUnit = GraphicsUnit.Point;
-                        e.Graphics.DrawString(text, font, Brushes.Black, new RectangleF(e.MarginBounds.Left * 0.72f, e.MarginBounds.Top * 0.72f, e.MarginBounds.Width * 0.72f, e.MarginBounds.Height * 0.72f));
-                    };
+                    document.AddText(text);
                     document.Print();
                 }
             }
