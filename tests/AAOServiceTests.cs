@@ -21,6 +21,7 @@ namespace Dallenor.Tests
         public void CommandHandshakeNeedsTheService()
         {
             Host.StartService(2);
+            Assert.True(AAOServiceControl.IsRunning);
             Assert.True(AAOServiceControl.SendCommand(SvcCmd.SET_STATUS, 5));
             Assert.True(AAORegManager.CmdKeysSynced);
 

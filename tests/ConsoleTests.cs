@@ -336,6 +336,25 @@ namespace Dallenor.Tests
         }
 
         [Fact]
+        public void DiagnosticDataReadsTheDevicesDecimalPointInACommaCulture()
+        {
+            SMDIDiagnosticData data = new SMDIDiagnosticData(console.Server.SampleManager);
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                Assert.True(data.Parse("Sample syringe: 12.5\n"));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+            XmlDocument properties = new XmlDocument();
+            properties.LoadXml(data.GetXml());
+            Assert.Equal("12.50", properties.SelectSingleNode("//Property[@name='Sample syringe']").InnerText);
+        }
+
+        [Fact]
         public void ColumnSetpointFormRefusesOutOfRangeAndSendsTheNewValue()
         {
             Host.ClickOn(console.TopForm, "columnBox");
@@ -364,6 +383,33 @@ namespace Dallenor.Tests
             Form active = null;
             Assert.True(Host.WaitFor(() => { Host.OnUi(console.Window, () => active = console.Window.ActiveMdiChild); return active != null && active != console.TopForm; }, 5000));
             Host.OnUi(console.Window, () => console.Window.ShowPage(console.TopForm, EventArgs.Empty));
+        }
+    }
+
+    /// <summary>
+    /// The console's SM-DI tile and top form over an instrument server that has stopped.
+    /// </summary>
+    public class ConsoleWithoutServerTests
+    {
+        private static CachedRemoteSMDIAdapter StoppedServer(string serial)
+        {
+            using (Server server = new Server(serial))
+                return server.SampleManager;
+        }
+
+        [Fact]
+        public void StatusTileIsBuiltAndUpdatesWithTheServerStopped()
+        {
+            SMDIStatusControl tile = new SMDIStatusControl(StoppedServer("C201"), false);
+            Assert.NotNull(Host.Find<Control>(tile, "sampleBox"));
+            tile.UpdateControl();
+        }
+
+        [Fact]
+        public void TopFormWithTheServerStoppedFailsRatherThanComingBackHalfBuilt()
+        {
+            CachedRemoteSMDIAdapter sm = StoppedServer("C202");
+            Assert.ThrowsAny<Exception>(() => new SampleManagerDITopForm(sm));
         }
     }
 

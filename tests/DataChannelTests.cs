@@ -15,7 +15,8 @@ namespace Dallenor.Tests
     {
         private const string Method = "<Method><RunTime>0.1</RunTime><Channels>" +
             "<Channel Name=\"TUV\" Type=\"2D\" Rate=\"10\" Wavelength=\"230\" />" +
-            "<Channel Name=\"PDA\" Type=\"3D\" Rate=\"2\" ZStart=\"200\" ZEnd=\"230\" ZStep=\"1.5\" /></Channels></Method>";
+            "<Channel Name=\"PDA\" Type=\"3D\" Rate=\"2\" ZStart=\"200\" ZEnd=\"230\" ZStep=\"1.5\" />" +
+            "<Channel Name=\"PDA2\" Type=\"3D\" Rate=\"2\" ZStart=\"200.5\" ZEnd=\"230\" ZStep=\"1.5\" /></Channels></Method>";
 
         private static DataChannel Stream(string channelId, out byte[] data)
         {
@@ -37,6 +38,7 @@ namespace Dallenor.Tests
             byte[] data;
             DataChannel channel = Stream("1", out data);
 
+            Assert.False(channel.ParseHeader());
             channel.AppendData(data.Take(3).ToArray(), 3);
             Assert.False(channel.ParseHeader());
             channel.AppendData(data.Skip(3).ToArray(), data.Length - 3);
@@ -55,10 +57,13 @@ namespace Dallenor.Tests
         {
             byte[] data;
             DataChannel channel = Stream("2", out data);
-            channel.AppendData(data, data.Length);
+            channel.AppendData(data, data.Length - 3);
             Assert.True(channel.ParseHeader());
             Assert.Equal(DataChannel.InstrDataType.InstrData_3D_Uniform, channel.DataFormat);
 
+            channel.InterpolateData();
+            Assert.Equal(31, channel.PointsToRead3D());
+            channel.AppendData(data.Skip(data.Length - 3).ToArray(), 3);
             channel.InterpolateData();
 
             Assert.Equal(Enumerable.Range(200, 31).Select(w => (double)w), channel.AAOSignalDataWavelengths);
@@ -71,6 +76,19 @@ namespace Dallenor.Tests
                 for (int j = 0; j < 31; j++)
                     Assert.Equal(InstrumentSystemClient.Signal(s / 2.0, 200 + j), spectra[s * 31 + j], 1e-3);
             Assert.False(channel.FillInterpolatedBuffer(1, ref spectra));
+        }
+
+        [Fact]
+        public void A3DStreamStartingBetweenWholeNanometresKeepsItsLastWavelengths()
+        {
+            byte[] data;
+            DataChannel channel = Stream("3", out data);
+            channel.AppendData(data, data.Length);
+            Assert.True(channel.ParseHeader());
+
+            channel.InterpolateData();
+
+            Assert.Equal(Enumerable.Range(201, 29).Select(w => (double)w), channel.AAOSignalDataWavelengths);
         }
 
         [Fact]

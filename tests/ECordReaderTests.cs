@@ -87,6 +87,16 @@ namespace Dallenor.Tests
         }
 
         [Fact]
+        public void SummaryAndHistoryReadFirstComeFromTheReadersOwnPort()
+        {
+            RemoteECord first = new RemoteECord("COM" + OpenPort(9, Chip));
+            RemoteECord second = new RemoteECord("COM" + OpenPort(10, Chip.Replace("12", "30").Replace("tested", "new")));
+            Assert.Contains("<SerialNumber>C7</SerialNumber>", first.SmartColumnManufacturingData);
+            Assert.Contains("<InjectionCount>30</InjectionCount>", second.SmartColumnSummaryData);
+            Assert.Contains("<UserComment>new</UserComment>", second.SmartColumnSampleSetAndCommentData);
+        }
+
+        [Fact]
         public void APortWithNoChipShowsNothingAndSaysThatThereIsNoFile()
         {
             File.Delete(Path.Combine(Path.GetTempPath(), "columnServer.zip"));

@@ -61,7 +61,7 @@ namespace Dallenor.Tests
             server.Dispose();
             Assert.Equal("true", Page("GeneralStatus/Offline"));
             Assert.Equal("Error", Page("ControlsState/lsc_Running/Selection"));
-            Assert.Equal("Sample manager error", Page("ControlsState/crl_State/Text"));
+            Assert.Equal("Not connected", Page("ControlsState/crl_State/Text"));
         }
 
         [Fact]

@@ -90,6 +90,20 @@ namespace Dallenor.Tests
         }
 
         [Fact]
+        public void AnInstanceLockLeftByAnEndedCopyIsTakenOver()
+        {
+            Host.StartService(1);
+            AAORegManager.AddCred(Environment.UserDomainName, Environment.UserName, "any");
+            Assert.True(AAOServiceControl.SendCommand(SvcCmd.LOGON, 10));
+            Thread ended = new Thread(() => new Mutex(false, "LogonForm2").WaitOne());
+            ended.Start();
+            ended.Join();
+
+            typeof(LogonForm2).Assembly.EntryPoint.Invoke(null, new object[] { new[] { "clearcredentials" } });
+            Assert.Null(AAORegManager.GetPass(Environment.UserDomainName, Environment.UserName));
+        }
+
+        [Fact]
         public void ServiceNotRunningIsReported()
         {
             Host.StartService(2);

@@ -110,6 +110,28 @@ namespace Dallenor.Tests
             return Host.Find<TextBox>(editor, "methodText");
         }
 
+        /// <summary>
+        /// Closes the message box the program shows; false when it shows none.
+        /// </summary>
+        private static bool CloseMessage()
+        {
+            Form message = Host.FindMessageBox(10000);
+            if (message == null)
+                return false;
+            Host.OnUi(message, message.Close);
+            return true;
+        }
+
+        /// <summary>
+        /// A method file of the project that the host cannot read.
+        /// </summary>
+        private static string DamagedMethod()
+        {
+            Directory.CreateDirectory(MethodDirectory);
+            File.WriteAllText(Path.Combine(MethodDirectory, "Damaged.dam"), string.Empty);
+            return Path.Combine(MethodDirectory, "Damaged.dam");
+        }
+
         [Fact]
         public void EditorOpensAfterSignInInEachSecurityMode()
         {
@@ -181,6 +203,35 @@ namespace Dallenor.Tests
         }
 
         [Fact]
+        public void AMethodFileThatCannotBeReadOpensAsAnUntitledMethod()
+        {
+            EditorForm2 editor = StartEditor(0);
+            editor.BeginInvoke((Action)(() => editor.OnFileOpen(null, EventArgs.Empty)));
+            Host.ChooseFile(DamagedMethod());
+            Assert.True(CloseMessage());
+            Assert.EndsWith("Untitled", editor.Text);
+            Close(editor);
+        }
+
+        [Fact]
+        public void AMethodReadFromAnotherFileIsUntitled()
+        {
+            SeedMethod("M4.dam", Method);
+            string other = Path.Combine(Host.ProjectRoot, "M4.method");
+            File.WriteAllText(other, Method.Replace("0.15", "0.25"));
+            EditorForm2 editor = StartEditor(0);
+
+            editor.BeginInvoke((Action)(() => editor.OnFileOpen(null, EventArgs.Empty)));
+            Host.ChooseFile(Path.Combine(MethodDirectory, "M4.dam"));
+            Assert.True(Host.WaitFor(() => editor.Text.EndsWith("M4"), 10000));
+            editor.BeginInvoke((Action)(() => editor.OnFileOpen(null, EventArgs.Empty)));
+            Host.ChooseFile(other);
+            Assert.True(Host.WaitFor(() => MethodText(editor).Text.Contains("0.25"), 10000));
+            Assert.EndsWith("Untitled", editor.Text);
+            Close(editor);
+        }
+
+        [Fact]
         public void PrintSendsThePrintedMethodToThePrinter()
         {
             Assert.NotEmpty(PrinterSettings.InstalledPrinters.Cast<string>());
@@ -217,8 +268,19 @@ namespace Dallenor.Tests
 
             Assert.ThrowsAny<Exception>(() => Host.OnUi(editor, () => editor.OnFileOpen(null, EventArgs.Empty)));
             Host.OnUi(editor, () => MethodText(editor).Text = Method.Replace("0.15", "0.35"));
-            Host.OnUi(editor, () => editor.SaveXml(Path.Combine(MethodDirectory, "M3.dam")));
+            editor.BeginInvoke((Action)(() => editor.SaveXml(Path.Combine(MethodDirectory, "M3.dam"))));
+            Assert.True(CloseMessage());
             Assert.Equal(Method, Saved("M3.dam", true));
+            Close(editor);
+        }
+
+        [Fact]
+        public void AFailedSaveIsShownAndKeepsTheCaption()
+        {
+            EditorForm2 editor = StartEditor(0);
+            editor.BeginInvoke((Action)(() => editor.SaveXml(DamagedMethod())));
+            Assert.True(CloseMessage());
+            Assert.EndsWith("Untitled", editor.Text);
             Close(editor);
         }
 

@@ -113,6 +113,20 @@ namespace Dallenor.Tests
         }
 
         [Fact]
+        public void AColumnHeaterWithAFractionalLimitIsFoundWhereTheDecimalMarkIsAComma()
+        {
+            string locale = Environment.GetEnvironmentVariable("LC_ALL");
+            Environment.SetEnvironmentVariable("LC_ALL", "fr_FR.UTF-8");
+            Server server = new Server("T107", "MaxColumnHeaterTemp=87.5\n");
+            Environment.SetEnvironmentVariable("LC_ALL", locale);
+            using (server)
+            {
+                Assert.True(server.SampleManager.HasColumnHeater);
+                Assert.Equal(87.5f, server.SampleManager.MaxColumnHeaterTemp);
+            }
+        }
+
+        [Fact]
         public void TemperatureSetpointsReachTheDeviceAsTheConsoleTypesThem()
         {
             using (Server server = new Server("T103"))

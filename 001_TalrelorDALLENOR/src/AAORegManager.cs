@@ -186,7 +186,7 @@ namespace Talrelor.DALLENOR
                 foreach (string name in names)
                 {
                     int num = -1;
-                    if (int.TryParse(name, out num) && (num % v1 == 0) && (num % v2 == 0))
+                    if (int.TryParse(name, out num) && (num == v1 * v2))
                     {
                         return name;
                     }

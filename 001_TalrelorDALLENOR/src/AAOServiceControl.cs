@@ -20,6 +20,8 @@ namespace Talrelor.DALLENOR
             {
                 try
                 {
+                    // The controller keeps the status it read first until it is refreshed.
+                    svcController.Refresh();
                     ServiceControllerStatus status = svcController.Status;
                     // Any state other than Stopped counts as running, including pending states. An
                     // exception, such as the service not being found, reads as not running.

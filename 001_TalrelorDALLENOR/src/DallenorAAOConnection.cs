@@ -618,6 +618,8 @@ namespace Talrelor.DALLENOR
                         catch (Exception e)
                         {
                             TraceLog.WriteException(e, "Error Run Method: ");
+                            // The LC did not start the run, so there is no data to collect.
+                            break;
                         }
                         // collect data
                         isAborted = false;

@@ -154,7 +154,7 @@ namespace Talrelor.DALLENOR
 				}
 			}
 
-			int newArraySize = wavelength.Length-i-1;
+			int newArraySize = wavelength.Length-i+1;
 			wavelengthOut = new float[newArraySize];
 			dataOut = new float[newArraySize];
 
@@ -178,7 +178,7 @@ namespace Talrelor.DALLENOR
 			if(dataFormat != InstrDataType.InstrData_3D_Uniform) return -1;
 
 			float[] tempBuffer = new float[zNumberOfSamples];
-			while(readMarker + zNumberOfSamples * sizeof(float) < writeMarker)
+			while(readMarker + sizeof(float) + zNumberOfSamples * sizeof(float) <= writeMarker)
 			{
 				readMarker += sizeof(float);
 				for(int ii = 0; ii < zNumberOfSamples; ii++)
@@ -285,7 +285,7 @@ namespace Talrelor.DALLENOR
 		public bool ParseHeader()
 		{
 			headerLength = BitConverter.ToUInt16(buffer, 0 + readMarker);
-			if(headerLength > writeMarker)  return false;	//buffer not ready
+			if(readMarker + sizeof(UInt16) > writeMarker || headerLength > writeMarker)  return false;	//buffer not ready
 			
 			readMarker = readMarker + sizeof(UInt16);
 			this.dataFormat = (InstrDataType)Convert.ToByte(buffer[0 + readMarker]);

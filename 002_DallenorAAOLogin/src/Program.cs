@@ -20,9 +20,15 @@ namespace DallenorAAOLogin
         static void Main(string[] args)
         {
             // Zero timeout: never waits for another copy. If the owning process died without
-            // releasing, WaitOne throws AbandonedMutexException rather than returning false.
-            if (!oneInstance.WaitOne(0, true))
-                return;
+            // releasing, WaitOne throws AbandonedMutexException, and this copy then owns it.
+            try
+            {
+                if (!oneInstance.WaitOne(0, true))
+                    return;
+            }
+            catch (AbandonedMutexException)
+            {
+            }
 
             TraceLog.Initialize("AAOLogin.txt", false);
 

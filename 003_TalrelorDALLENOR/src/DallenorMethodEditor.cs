@@ -113,6 +113,7 @@ namespace Talrelor.DALLENOR
                     dallenorDomains = new string[valueNames.Length + 1];
                     valueNames.CopyTo(dallenorDomains, 0);
                     dallenorDomains[valueNames.Length] = computerName;
+                    dallenorKey.Close();
 
                 }
                 else

@@ -48,7 +48,7 @@ namespace Talrelor.DALLENOR
         public EditorForm2(AnalystAccessObjectClass aao, string aaoHandle)
         {
             // The calls below run in order, editor control before printer client and the timer
-            // last. Any exception skips the remaining steps and the form still opens.
+            // last. Any exception is passed on, so no form opens without its editor or printer.
             InitializeComponent();
             try
             {
@@ -56,6 +56,10 @@ namespace Talrelor.DALLENOR
                 AAOHandle = aaoHandle;
                 this.baseCaption = this.Text;
                 RegistryKey key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\PE Sciex\Analyst\Companion Software\{3305D9CB-DC54-4f36-84FC-045B4679258A}");
+                if (key != null)
+                {
+                    key.Close();
+                }
 
                 Utilities.DemandLoad();
                 string opts = "<Options>" +
@@ -76,6 +80,7 @@ namespace Talrelor.DALLENOR
             }
             catch (System.Exception x)
             {
+                throw;
             }
         }
 
@@ -272,7 +277,7 @@ namespace Talrelor.DALLENOR
 
         /// <summary>
         /// A .dam file is loaded from the project by its bare file name. Any other file is read as
-        /// raw editor XML. Empty or failed content starts a new method.
+        /// raw editor XML into an untitled method. Empty or failed content starts a new method.
         /// </summary>
         public void OnFileOpen(object sender, EventArgs e)
         {
@@ -284,7 +289,7 @@ namespace Talrelor.DALLENOR
             if (dlgOpen.ShowDialog() == DialogResult.OK)
             {
                 string extension = dlgOpen.FileName.Substring(dlgOpen.FileName.LastIndexOf(".") + 1);
-                if (extension == "dam")
+                if (extension.Equals("dam", StringComparison.OrdinalIgnoreCase))
                 {
                     string fileName = Path.GetFileName(dlgOpen.FileName);
                     string methodName = fileName.Substring(0, fileName.LastIndexOf("."));
@@ -295,6 +300,7 @@ namespace Talrelor.DALLENOR
                 else
                 {
                     xml = System.IO.File.ReadAllText(dlgOpen.FileName);
+                    SetFormCaption(methodUntitled);
                 }
 
                 if (string.IsNullOrEmpty(xml))
@@ -339,8 +345,8 @@ namespace Talrelor.DALLENOR
         }
 
         /// <summary>
-        /// The file must already exist. The caption gets the name without its extension, and
-        /// SaveMethod gets the name with it.
+        /// The file must already exist. SaveMethod gets the name with its extension, and once it has
+        /// saved, the caption gets the name without it.
         /// </summary>
         public void SaveXml(string fileName)
         {
@@ -353,10 +359,12 @@ namespace Talrelor.DALLENOR
             {
                 string name = Path.GetFileName(fileName);
                 name = name.Substring( 0, name.LastIndexOf("."));
-                SetFormCaption(name);
 
                 string name2 = Path.GetFileName(fileName);
-                SaveMethod(name2);
+                if (SaveMethod(name2))
+                {
+                    SetFormCaption(name);
+                }
             }
             else
             {
@@ -416,9 +424,9 @@ namespace Talrelor.DALLENOR
         /// <summary>
         /// Writes two payloads into the method's vendor binding. MethodData holds the clear text
         /// made by the stylesheet, and HiddenMethodData holds the raw editor XML that OpenMethod
-        /// reads back. Any failure is swallowed, so nothing is saved.
+        /// reads back. Any failure is shown, nothing is saved, and false is returned.
         /// </summary>
-        private void SaveMethod(string fileName)
+        private bool SaveMethod(string fileName)
         {
             try
             {
@@ -448,14 +456,18 @@ namespace Talrelor.DALLENOR
                 appMethodBinding.SetInjectionVolumeRange(injectionVolumeMax, injectionVolumeMin, injectionVolumeDefault);
 
                 AAO.SaveAnalystMethod(AAOHandle, fileName, method);
+                return true;
             }
             catch (Exception e)
             {
+                MessageBox.Show("The method could not be saved: " + e.Message);
+                return false;
             }
         }
 
         /// <summary>
-        /// Returns an empty string on any failure, and OnFileOpen treats that as a new method.
+        /// Returns an empty string on any failure, and OnFileOpen treats that as a new method, which
+        /// the failure leaves untitled.
         /// </summary>
         private string OpenMethod(string fileName)
         {
@@ -471,6 +483,8 @@ namespace Talrelor.DALLENOR
             }
             catch (System.Exception x)
             {
+                SetFormCaption(methodUntitled);
+                MessageBox.Show("The method could not be opened: " + x.Message);
             }
 
             return xml;
@@ -515,8 +529,8 @@ namespace Talrelor.DALLENOR
             }
             catch (System.Exception e)
             {
+                throw;
             }
-            // Stays empty if the parse or transform throws, and then MethodData gets zero bytes.
             return transformedXml;
         }
         #endregion

@@ -234,6 +234,7 @@ namespace Talrelor.DALLENOR
         {
           PageControlsState["lsc_Running"]["Selection"].InnerText = LEDHelper(LED.Mode.Error);
           error_Offline = true;
+          hasError = true;
           status = Resources.GetString("SMTopForm_SMError");
           errStatus = Resources.GetString("SMControlPanel_NotConnected");
         }

@@ -156,7 +156,7 @@ namespace Talrelor.DALLENOR
 			DateTime now = DateTime.Now;
 			stopTime = now.AddSeconds((double)120);
 
-			while ((!complete) && (!error) && (!this.threadAborting))
+			while ((!complete) && (!this.threadAborting))
 			{
 				try
 				{
@@ -209,16 +209,17 @@ namespace Talrelor.DALLENOR
 				System.Threading.Thread.Sleep(500);
 			}
 
-            switch (this.DiagnosticCharacterizeType)
-            {
-                case CharacterizeType.Needle:
-                    CoreSMInterface.InstrumentControl.SampleManagerCharacterization( Talrelor.DALLENOR.CompactUtilities.UpdatingPageControl.SystemName );
-                    break;
+            if (!this.threadAborting)
+                switch (this.DiagnosticCharacterizeType)
+                {
+                    case CharacterizeType.Needle:
+                        CoreSMInterface.InstrumentControl.SampleManagerCharacterization( Talrelor.DALLENOR.CompactUtilities.UpdatingPageControl.SystemName );
+                        break;
 
-                case CharacterizeType.Seal:
-                    CoreSMInterface.InstrumentControl.CalibrateSeal(Talrelor.DALLENOR.CompactUtilities.UpdatingPageControl.SystemName);
-                    break;
-            }
+                    case CharacterizeType.Seal:
+                        CoreSMInterface.InstrumentControl.CalibrateSeal(Talrelor.DALLENOR.CompactUtilities.UpdatingPageControl.SystemName);
+                        break;
+                }
 
 			try
 			{

@@ -111,7 +111,7 @@ namespace Talrelor.DALLENOR
                 ProgressCounter.Units = Resources.GetString("Units_Minutes");
 
                 // Set Resource strings
-                LeakTestStatusLabel.Text = Resources.GetString("ResultLabel_Passed");
+                LeakTestLabel.Text = Resources.GetString("ResultLabel_Passed");
                 TestPressureLabel.Text = Resources.GetString("ResultLabel_TestPressure");
                 CompressedVolLabel.Text = Resources.GetString("ResultLabel_CompressedVolume");
                 DecompressedVolLabel.Text = Resources.GetString("ResultLabel_DecompressedVolume");

@@ -1079,9 +1079,7 @@ namespace Talrelor.DALLENOR
             testPassed.Text = String.Empty;
             pressure.Text = String.Empty;
             distance.Text = String.Empty;
-            // Seal constant, distance and foot offset fields besides pressure and distance are not
-            // cleared here. footOffset keeps its previous value until DisplayResults overwrites
-            // it.
+            footOffset.Text = String.Empty;
             testStatusLabel.Text = String.Empty;
         }
 

@@ -393,9 +393,8 @@ namespace Talrelor.DALLENOR
             string pString = StringValue(segments);
 
             float value;
-            // Parsing uses the current culture, so a decimal point in the text may not be accepted
-            // under cultures that use a comma. In that case the value becomes 0.
-            if (!float.TryParse(pString, out value))
+            // The instrument writes a decimal point whatever the culture.
+            if (!float.TryParse(pString, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value))
                 value = 0;
 
             return value;

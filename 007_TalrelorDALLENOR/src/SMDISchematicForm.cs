@@ -143,7 +143,7 @@ namespace Talrelor.DALLENOR
         public SMDISchematicForm(SampleManagerDITopForm smTopForm, Talrelor.DALLENOR.Remote.IRemoteSM iRemote)
         {
             // Any exception is only logged, so a failure partway through leaves the later fields
-            // null. For example, realtimeThread unset makes Dispose and Activated fail.
+            // null. For example, realtimeThread unset makes Activated fail.
             try
             {
                 InitializeComponent();
@@ -263,11 +263,11 @@ namespace Talrelor.DALLENOR
                     }
 
                 }
-                base.Dispose(disposing);
             }
             catch (Exception)
             {
             }
+            base.Dispose(disposing);
         }
 
         /******************************************************
@@ -1734,8 +1734,8 @@ namespace Talrelor.DALLENOR
                 if (form.Setting.ToLower() == Resources.GetString("SM_LowerCase_off"))  // local off is lower case!
                     form.Setting = sOFF;
                 // SetTemperature takes both set points at once. The sample set point is resent
-                // unchanged, using its current label text.
-                iRemoteSM.SetTemperature(form.Setting, sampleTempSetPoint.Text);
+                // from its label, whose local Off word goes as the remote Off value.
+                iRemoteSM.SetTemperature(form.Setting, sampleTempSetPoint.Text == Resources.GetString("SM_MixedCase_Off") ? sOFF : sampleTempSetPoint.Text);
             }
         }
 
@@ -1757,9 +1757,8 @@ namespace Talrelor.DALLENOR
             {
                 if (form.Setting.ToLower() == Resources.GetString("SM_LowerCase_off"))  // local off is lower case!
                     form.Setting = sOFF;
-                // The column set point is resent unchanged from its label, in the same order as
-                // columnTemp_Click.
-                iRemoteSM.SetTemperature(columnTempSetPoint.Text, form.Setting);
+                // The column set point is resent from its label, as in columnTemp_Click.
+                iRemoteSM.SetTemperature(columnTempSetPoint.Text == Resources.GetString("SM_MixedCase_Off") ? sOFF : columnTempSetPoint.Text, form.Setting);
             }
         }
 

@@ -79,11 +79,6 @@ namespace Talrelor.DALLENOR
                 helpFile = SMGlobals.HelpFile;
                 helpKeyword = identityInfo.HelpKeyword("Setting_the_sample_temperature");
 
-                // This runs before InitializeComponent, because it needs only iRemoteSM. A null
-                // remote throws here, and the catch then leaves the control with no components and
-                // no realtime thread.
-                UpdateColumnModuleConfiguration();
-
                 //Required for Windows Form Designer support
                 InitializeComponent();
 
@@ -96,6 +91,10 @@ namespace Talrelor.DALLENOR
                 columnTempPanel.Hide();
                 sampleTempPanel.Show();
                 roomTempPanel.Show();
+
+                // This runs last, so a remote that cannot be read leaves the control built, with
+                // no column heater or switchbox.
+                UpdateColumnModuleConfiguration();
             }
             catch (System.Exception ex)
             {
@@ -856,6 +855,7 @@ namespace Talrelor.DALLENOR
                 case "SMConfigVolumes":
                     SMConfigVolumes vol = new SMConfigVolumes(iRemoteSM);
                     vol.ShowDialog();
+                    vol.Dispose();
                     break;
                 case "SMSampleTemperature":
                     ShowSetSampleTemp();

@@ -115,8 +115,8 @@ namespace Talrelor.DALLENOR
         }
 
         /// <summary>
-        /// Any exception during construction is caught and discarded here as well, so callers get
-        /// no sign that setup stopped partway.
+        /// Any exception during construction is logged and passed on, so the caller gets no
+        /// partly built form.
         /// </summary>
         public SampleManagerDITopForm(IRemoteSM iRemote)
         {
@@ -126,6 +126,8 @@ namespace Talrelor.DALLENOR
             }
             catch (Exception eh)
             {
+                TraceLog.WriteException(eh);
+                throw;
             }
         }
 

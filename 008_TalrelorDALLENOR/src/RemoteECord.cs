@@ -145,8 +145,8 @@ namespace Talrelor.DALLENOR
         {
             get
             {
-                // Only this getter opens the port, so summary and history reads rely on it having
-                // run first, and a changed ComPort takes effect only when it runs again.
+                // Each read opens the port and reads the chip afresh, so a changed ComPort takes
+                // effect on the next read.
                 InitializeECord(_comPort);
 
                 // Buffer holds 1024 characters; the boolean results are ignored, so a failed read
@@ -163,6 +163,8 @@ namespace Talrelor.DALLENOR
         {
             get
             {
+                InitializeECord(_comPort);
+
                 int maxLen = 1024;
                 StringBuilder xmlDoc = new StringBuilder(maxLen);
                 ReadSummaryData(xmlDoc, ref maxLen);
@@ -176,6 +178,7 @@ namespace Talrelor.DALLENOR
             // Always the same temp file name, so concurrent calls from two instances share one
             // file and a later save replaces the earlier zip.
             string pathName = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "columnServer.zip");
+            InitializeECord(_comPort);
             SaveColumnManufacturingData(pathName);
 
             byte[] bytes = null;
@@ -193,6 +196,8 @@ namespace Talrelor.DALLENOR
         {
             get
             {
+                InitializeECord(_comPort);
+
                 // Max length is 32k
                 int maxLen = 32768;
                 // History data can be far larger than the other two reads, hence the 32768

@@ -2202,8 +2202,9 @@ namespace Talrelor.DALLENOR
                     if (serverLib.IDiag != null)
                         serverLib.IDiag.SCSetInjCntThreshold(injections);
                 }
-                catch
+                catch (Exception ex)
                 {
+                    TraceLog.Write(System.Diagnostics.TraceLevel.Error, "Exception :" + ex.Message, "RemoteSM.SetSmartColumnInjectionCountThreshold");
                 }
             }
         }
@@ -2293,8 +2294,9 @@ namespace Talrelor.DALLENOR
                     if (serverLib.IDiag != null)
                         serverLib.IDiag.SCSetUserComment(comment);
                 }
-                catch
+                catch (Exception ex)
                 {
+                    TraceLog.Write(System.Diagnostics.TraceLevel.Error, "Exception :" + ex.Message, "RemoteSM.SetSmartColumnUserComment");
                 }
             }
         }
@@ -2302,16 +2304,19 @@ namespace Talrelor.DALLENOR
         public void GetSmartColumnUserComment(out string comment)
         {
             comment = string.Empty;
-            try
+            lock (this)
             {
-                serverLib.IDiag.SCGetUserComment(out comment);
+                try
+                {
+                    serverLib.IDiag.SCGetUserComment(out comment);
+                }
+                #region Catch
+                catch (Exception ex)
+                {
+                    TraceLog.Write(System.Diagnostics.TraceLevel.Error, "Exception :" + ex.Message, "RemoteSM.GetSmartColumnUserComment");
+                }
+                #endregion
             }
-            #region Catch
-            catch (Exception ex)
-            {
-                TraceLog.Write(System.Diagnostics.TraceLevel.Error, "Exception :" + ex.Message, "RemoteSM.GetSmartColumnUserComment");
-            }
-            #endregion
         }
         #endregion IRemoteSmartColumn
 
@@ -2711,10 +2716,11 @@ namespace Talrelor.DALLENOR
                         {
                             hasColumnHeater = Convert.ToBoolean(HasColumnHeater.InnerText);
                             hasColumnHtrPresenceBeenDetermined = true;
-                            // The min and max are parsed with the current culture here, whereas
-                            // the dedicated properties use the invariant culture.
-                            minColumnHeaterTemp = (float)Convert.ToDouble(minTempColumnHeater["MinColumnHeaterTemp"].InnerText);
-                            maxColumnHeaterTemp = (float)Convert.ToDouble(maxTempColumnHeater["MaxColumnHeaterTemp"].InnerText);
+                            // A missing min or max is left to its own property, which gives its default.
+                            if (minTempColumnHeater["MinColumnHeaterTemp"] != null)
+                                minColumnHeaterTemp = (float)Convert.ToDouble(minTempColumnHeater["MinColumnHeaterTemp"].InnerText, System.Globalization.NumberFormatInfo.InvariantInfo);
+                            if (maxTempColumnHeater["MaxColumnHeaterTemp"] != null)
+                                maxColumnHeaterTemp = (float)Convert.ToDouble(maxTempColumnHeater["MaxColumnHeaterTemp"].InnerText, System.Globalization.NumberFormatInfo.InvariantInfo);
                         }
                         else
                         {
@@ -3713,7 +3719,8 @@ namespace Talrelor.DALLENOR
             #region Catch
             catch (Exception)
             {
-                // eat any errors.
+                // The caller reports that the plate setup could not be stored.
+                throw;
             }
             #endregion
         }

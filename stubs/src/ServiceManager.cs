@@ -1,7 +1,8 @@
 // Stand-in for the Windows service control manager (System.ServiceProcess.ServiceBase and
 // ServiceController). ServiceBase.Run starts the services and answers commands on 127.0.0.1, at
 // the port in DALLENOR_SCM_PORT (default 47811), until the process ends; ServiceController sends
-// them. One request line "<service name>\t<command>" gets one answer line.
+// them and keeps the status it read until Refresh. One request line "<service name>\t<command>"
+// gets one answer line.
 using System;
 using System.IO;
 using System.Net;
@@ -92,22 +93,34 @@ namespace Talrelor.DALLENOR
             serviceName = name;
         }
 
+        private ServiceControllerStatus? status;
+
         /// <summary>
-        /// Running while the service answers, otherwise Stopped.
+        /// Running while the service answers, otherwise Stopped; asked once, then kept until
+        /// Refresh.
         /// </summary>
         public ServiceControllerStatus Status
         {
             get
             {
-                try
+                if (status == null)
                 {
-                    return Send(ServiceBase.StatusRequest) == "RUNNING" ? ServiceControllerStatus.Running : ServiceControllerStatus.Stopped;
+                    try
+                    {
+                        status = Send(ServiceBase.StatusRequest) == "RUNNING" ? ServiceControllerStatus.Running : ServiceControllerStatus.Stopped;
+                    }
+                    catch (SocketException)
+                    {
+                        status = ServiceControllerStatus.Stopped;
+                    }
                 }
-                catch (SocketException)
-                {
-                    return ServiceControllerStatus.Stopped;
-                }
+                return status.Value;
             }
+        }
+
+        public void Refresh()
+        {
+            status = null;
         }
 
         public void ExecuteCommand(int command)
