@@ -128,8 +128,9 @@ namespace Dallenor.Tests
         private static string DamagedMethod()
         {
             Directory.CreateDirectory(MethodDirectory);
-            File.WriteAllText(Path.Combine(MethodDirectory, "Damaged.dam"), string.Empty);
-            return Path.Combine(MethodDirectory, "Damaged.dam");
+            string file = Path.Combine(MethodDirectory, "Damaged.dam");
+            File.WriteAllText(file, string.Empty);
+            return file;
         }
 
         [Fact]
