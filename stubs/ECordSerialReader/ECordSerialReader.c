@@ -1,4 +1,4 @@
-/* Stand-in for ECordSerialReader.dll, the native library through which the eCord reader (008
+/* Stand-in for ECordSerialReader.dll, the native library through which the eCord reader (SMDIECordReader
  * RemoteECord) reads a column's memory chip (eCord) on a serial port. Mono maps the DLL's name
  * to this library (libECordSerialReader.so) by the dllmap in the reader's .exe.config.
  *

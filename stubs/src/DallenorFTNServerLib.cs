@@ -26,7 +26,7 @@
 //   tInjectionValveState: Wash (3), Waste (4)
 //   tColumnModuleType: UnknownColModule_0 Unknown, AllianceTypeHeaterCooler_2 Heater/Cooler,
 //     ColumnHeaterActive_3 Column Heater, ColumnHeater30Active_4 Column Heater 30 cm
-//   sample syringe valve (007 SM_Needle, SM_Fill, SM_Bypass): Needle (1), Fill (2), Bypass (3),
+//   sample syringe valve (SampleManagerDI SM_Needle, SM_Fill, SM_Bypass): Needle (1), Fill (2), Bypass (3),
 //     Closed (4)
 //   LedState (LED.Mode names): On, Off (initializing), Error
 // Numbering assumed for the ints that RemoteCoreSM sends as (int)ServerLibEnum.*: inject valve
