@@ -56,13 +56,13 @@ namespace Talrelor.DALLENOR
         }
         public DallenorAAO()
         {
-            int SecurityMode = DallenorAAOConnection.GetSecurityMode();
+            DallenorAAOConnection.GetSecurityMode();
             ServiceName = AAOServiceControl.AAO_SERVICE_NAME;
         }
 
         public bool Logon(string domain, string username)
         {
-            int SecurityMode = DallenorAAOConnection.GetSecurityMode();
+            DallenorAAOConnection.GetSecurityMode();
             
             string key = GetUserKey(domain, username);
             

@@ -1126,7 +1126,7 @@ namespace Talrelor.DALLENOR
                                         try // log the data here
                                         {
                                             AAOObject.LogExtDADData(AAOHandle, numLoggedExt2DDADSpectra, (float)channels[j].InterpolatedSpectralStart,
-                                  (float)channels[j].AAOSpectralStop, (float)channels[j].AAOSpectralStep, (float)channels[j].XSamplingInterval, channels[j].AAONumSignals,
+                                  (float)channels[j].AAOSpectralStop, channels[j].AAOSpectralStep, (float)channels[j].XSamplingInterval, channels[j].AAONumSignals,
                                   channels[j].AAOSignalDataWavelengths, channels[j].XSamplingInterval, outBuffer); // WHOLE POINT OF THIS
                                         }
                                         catch (Exception e)
@@ -1298,7 +1298,6 @@ namespace Talrelor.DALLENOR
 				// comma-separated line.
 				string tempBeforePrintContent = @",Injection Volume:" + this.currentInjectionVolume.ToString("F1") + @" uL,,";
                 fileXML.LoadXml(methodXml);
-                XmlElement topLevel = fileXML.DocumentElement;
 				string printOut = printer.PrintMethod(methodXml, default(PrintFormat));
 				printOut = printOut.Replace("\r\n", ",");
                 printOut = tempBeforePrintContent + printOut;

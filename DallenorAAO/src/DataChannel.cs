@@ -198,7 +198,7 @@ namespace Talrelor.DALLENOR
 								
 				//beginning and end points must be integers
 
-				Linear.LineariseDatasetNoFluxPreserve(wlOut, dataOut, wlOut.Length, (float)this.aaoSpectralStep, ref data);
+				Linear.LineariseDatasetNoFluxPreserve(wlOut, dataOut, wlOut.Length, this.aaoSpectralStep, ref data);
 				
 				//store wavelengths of linearised data in Double array: AAOSignalDataWavelengths
 				aaoSignalDataWaveLengths =new double[data.Length];
@@ -288,7 +288,7 @@ namespace Talrelor.DALLENOR
 			if(readMarker + sizeof(UInt16) > writeMarker || headerLength > writeMarker)  return false;	//buffer not ready
 			
 			readMarker = readMarker + sizeof(UInt16);
-			this.dataFormat = (InstrDataType)Convert.ToByte(buffer[0 + readMarker]);
+			this.dataFormat = (InstrDataType)buffer[0 + readMarker];
 			readMarker = readMarker + sizeof(byte);
 			this.version = buffer[0 + readMarker];
 			readMarker = readMarker + sizeof(byte);
@@ -302,9 +302,9 @@ namespace Talrelor.DALLENOR
 				//skip, read xsampling from XML
 				readMarker = readMarker + 4;
 				
-				xStart = (float)BitConverter.ToSingle(buffer, 0 + readMarker);
+				xStart = BitConverter.ToSingle(buffer, 0 + readMarker);
 				readMarker = readMarker + sizeof(float);
-				xEnd = (float)BitConverter.ToSingle(buffer, 0 + readMarker);
+				xEnd = BitConverter.ToSingle(buffer, 0 + readMarker);
 				readMarker = readMarker + sizeof(float);
 
 				readMarker = DecodeString(ref buffer, readMarker, out this.xUnit);
@@ -313,23 +313,23 @@ namespace Talrelor.DALLENOR
 			}
 			else if(dataFormat == InstrDataType.InstrData_3D_Uniform)
 			{
-				xStart = (float)BitConverter.ToSingle(buffer, 0 + readMarker);
+				xStart = BitConverter.ToSingle(buffer, 0 + readMarker);
 				readMarker = readMarker + sizeof(float);
-				xEnd = (float)BitConverter.ToSingle(buffer, 0 + readMarker);
+				xEnd = BitConverter.ToSingle(buffer, 0 + readMarker);
 				readMarker = readMarker + sizeof(float);
 				readMarker = DecodeString(ref buffer, readMarker, out xUnit);
 				readMarker = DecodeString(ref buffer, readMarker, out yUnit);				
-				zActualValuesFollow = (bool)BitConverter.ToBoolean(buffer, 0 + readMarker);
+				zActualValuesFollow = BitConverter.ToBoolean(buffer, 0 + readMarker);
 				readMarker = readMarker + sizeof(bool);
-				bUseZPointsPerUnit = (bool)BitConverter.ToBoolean(buffer, 0 + readMarker);
+				bUseZPointsPerUnit = BitConverter.ToBoolean(buffer, 0 + readMarker);
 				readMarker = readMarker + sizeof(bool);
-				zSamplingRate = (float)BitConverter.ToSingle(buffer, 0 + readMarker);
+				zSamplingRate = BitConverter.ToSingle(buffer, 0 + readMarker);
 				readMarker = readMarker + sizeof(float);
-				zStart = (float)BitConverter.ToSingle(buffer, 0 + readMarker);
+				zStart = BitConverter.ToSingle(buffer, 0 + readMarker);
 				// AAO requires start and stop be integers
 				aaoSpectralStart = Convert.ToInt32(Math.Ceiling(zStart));
 				readMarker = readMarker + sizeof(float);
-				zEnd = (float)BitConverter.ToSingle(buffer, 0 + readMarker);
+				zEnd = BitConverter.ToSingle(buffer, 0 + readMarker);
 				aaoSpectralStop = Convert.ToInt32(Math.Floor(zEnd));
 				readMarker = readMarker + sizeof(float);
 					
@@ -345,7 +345,7 @@ namespace Talrelor.DALLENOR
 
 					for(int ii = 0; ii < zNumberOfSamples; ii ++)
 					{
-						zValues[ii] = (float)BitConverter.ToSingle(buffer, 0 + readMarker);
+						zValues[ii] = BitConverter.ToSingle(buffer, 0 + readMarker);
 						readMarker = readMarker + sizeof(float);
 					}	
 				}

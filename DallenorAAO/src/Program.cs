@@ -28,7 +28,7 @@ namespace Talrelor.DALLENOR
             float range = wavelengths[numPoints - 1] - wavelengths[0];
             // The cast truncates, so the last output point never passes the final wavelength.
             // Example: 200 to 210 with delta 0.5 gives 10 / 0.5 + 1 = 21 points.
-            int outColumns = (int)((float)range / delta) + 1;
+            int outColumns = (int)(range / delta) + 1;
 
 
             output = new float[outColumns];
@@ -60,7 +60,7 @@ namespace Talrelor.DALLENOR
             float range = wavelengths[numPoints - 1] - wavelengths[0];
             if (firstTime)
                 // Better estimate of first x location leads to a more efficient search
-                staticIndex = (long)((((float)point - wavelengths[0]) * numPoints) / range + 0.5);
+                staticIndex = (long)(((point - wavelengths[0]) * numPoints) / range + 0.5);
 
             // An index outside the array is clamped, and the neighbour search is skipped for this
             // call.
