@@ -857,15 +857,15 @@ namespace Talrelor.DALLENOR
                     {
                         // The batch getters take 1-based sample indices, with 1 as the first
                         // argument.
-                        int temp = i + 1; // plateCode and plateNumber are still zero indexed.
+                        int sampleIndex = i + 1; // plateCode and plateNumber are still zero indexed.
                         try
                         {
-                            injectionList.Add(new AnalystInjection(sampleObj.get_SamplePosition(1, temp), sampleObj.get_InjectionVolume(1, temp), 
-                                sampleObj.get_PlateCode(1, temp), sampleObj.get_PlatePosition(1, temp)));
+                            injectionList.Add(new AnalystInjection(sampleObj.get_SamplePosition(1, sampleIndex), sampleObj.get_InjectionVolume(1, sampleIndex), 
+                                sampleObj.get_PlateCode(1, sampleIndex), sampleObj.get_PlatePosition(1, sampleIndex)));
                         }
                         catch (Exception)
                         {
-                            string error = string.Format("Error getting index {0} for injectionList", temp);
+                            string error = string.Format("Error getting index {0} for injectionList", sampleIndex);
                             TraceLog.Write(TraceLevel.Error, error, TraceLog.ServerCategory);
                         }
                     }

@@ -230,12 +230,12 @@ namespace Talrelor.DALLENOR
                         }
                     }
 
-                    string user1 = string.Empty;
-                    string domain1 = string.Empty;
-                    string sid1 = GetProcessInfoByPID(analystProcess[0].Id, out user1, out domain1);
+                    string analystUser = string.Empty;
+                    string analystDomain = string.Empty;
+                    string analystSid = GetProcessInfoByPID(analystProcess[0].Id, out analystUser, out analystDomain);
                     // The login utility starts only when the owner SID could be read and this
                     // process runs as the same user and domain as the first Analyst process found.
-                    if (!string.IsNullOrEmpty(sid1) && System.Environment.UserName == user1 && System.Environment.UserDomainName == domain1)
+                    if (!string.IsNullOrEmpty(analystSid) && System.Environment.UserName == analystUser && System.Environment.UserDomainName == analystDomain)
                     {
                         // Errors here are ignored; a standard user may also run this code.
                         try
