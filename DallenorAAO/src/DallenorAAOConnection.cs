@@ -392,7 +392,7 @@ namespace Talrelor.DALLENOR
         private void WaitForLoggedOn()
         {
             WaitHandle[] waitHandles = { loggedOnEvent };
-            WaitHandle.WaitAll(waitHandles, -1, true);
+            WaitHandle.WaitAll(waitHandles, Timeout.Infinite, true);
             if (!isConnected)
             {                
                 AAOObject.SendSync(AAOHandle, AAO_ENUM_DRIVERSYNCMSG.AAO_ENUM_DRIVERSYNCMSG_CONNECT, 0);
@@ -569,7 +569,7 @@ namespace Talrelor.DALLENOR
                     case AAO_ENUM_DRIVERSYNCMSG.AAO_ENUM_DRIVERSYNCMSG_CONNECT:
                         break;
                     case AAO_ENUM_DRIVERSYNCMSG.AAO_ENUM_DRIVERSYNCMSG_PRERUN:
-                        TraceLog.Write(TraceLevel.Error, msg == AAO_ENUM_DRIVERSYNCMSG.AAO_ENUM_DRIVERSYNCMSG_PRERUN ? "PRERUN" : "READY", TraceLog.ServerCategory);                        
+                        TraceLog.Write(TraceLevel.Error, "PRERUN", TraceLog.ServerCategory);                        
                         try
                         {
                             system.SetupMethod(this.currentMethodXML);
@@ -683,7 +683,7 @@ namespace Talrelor.DALLENOR
                         catch (Exception) { }
                         Trace.WriteLine("registryMonitor stopped");
                         // Disables the timer without disposing it.
-                        statusTimer.Change(-1, -1);
+                        statusTimer.Change(Timeout.Infinite, Timeout.Infinite);
                         Logoff();
                         IsRunning = false;
                         break;
@@ -1298,7 +1298,7 @@ namespace Talrelor.DALLENOR
 				// comma-separated line.
 				string tempBeforePrintContent = @",Injection Volume:" + this.currentInjectionVolume.ToString("F1") + @" uL,,";
                 fileXML.LoadXml(methodXml);
-				string printOut = printer.PrintMethod(methodXml, default(PrintFormat));
+				string printOut = printer.PrintMethod(methodXml, PrintFormat.OPF_TEXT);
 				printOut = printOut.Replace("\r\n", ",");
                 printOut = tempBeforePrintContent + printOut;
                 AAOObject.LogExtAppInfo(AAOHandle, 0, printOut);
