@@ -1091,8 +1091,7 @@ namespace Talrelor.DALLENOR
                         for (int j = 0; j < channels.Count; j++)
                         {
                             system.GetData(channels[j].ChannelID, out numBytesValue, out channelData);
-                            // data is the new thing we just got (bytes)
-                            // dataConverted is the stuff we got last time we got some data
+                            // channelData is the new thing we just got (bytes)
                             channels[j].AppendData(channelData, numBytesValue);
                             // If Channel not Initialized
                             // Try and parse the header
@@ -1191,9 +1190,9 @@ namespace Talrelor.DALLENOR
                             AAOObject.SendBriefStatus(AAOHandle, AAO_ENUM_DEVSTATUS.AAO_ENUM_DEVSTATUS_ERROR, AAO_ENUM_METHODSTATUS.AAO_ENUM_METHODSTATUS_READYINTRANSITION);
                             try
                             {
-                                // The sample list is closed only for the last sample of a new or
-                                // modified batch, or after an abort, so a running batch stays open
-                                // between injections.
+                                // The sample list is closed when the last batch event was a new or
+                                // modified batch, or after an abort; after other batch events a
+                                // running batch stays open between injections.
                                 if (lastRunningSample || isAborted)
                                     system.EndSampleList();
                             }

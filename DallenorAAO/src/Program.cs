@@ -173,11 +173,11 @@ namespace Talrelor.DALLENOR
 
     static class Program
     {
+        const string ANALYST_PROCESS_NAME = "Analyst";
+        const string DallenorLoginUtility = "DallenorAAOLogin.exe";
         /// <summary>
         /// The main entry point for the application.
         /// </summary>
-        const string ANALYST_PROCESS_NAME = "Analyst";
-        const string DallenorLoginUtility = "DallenorAAOLogin.exe";
         private static void Main()
         {
             bool createdNew = false;
