@@ -33,7 +33,7 @@ namespace DallenorAAOLogin
             TraceLog.Initialize("AAOLogin.txt", false);
 
             bool forceDisplay = false;
-            bool clearConfirm = false;
+            bool clearCredentials = false;
             bool debuggerBreak = false;
 
             foreach (string arg in args)
@@ -46,7 +46,7 @@ namespace DallenorAAOLogin
                 }
                 else if (arg.ToLower().Contains("clearcredentials"))
                 {
-                    clearConfirm = true;
+                    clearCredentials = true;
                 }
                 else if (arg.ToLower().Contains("debuggerbreak"))
                 {
@@ -59,7 +59,7 @@ namespace DallenorAAOLogin
                 Debugger.Break();
             }
 
-            if (clearConfirm)
+            if (clearCredentials)
             {
                 // Runs before the service checks, so credentials are cleared even if the service
                 // is down.
@@ -90,7 +90,7 @@ namespace DallenorAAOLogin
                 {
                     TraceLog.Write(TraceLevel.Error, "Not Mixed mode", "Login");
 
-                    // Any security mode other than 1 never shows the form here; the form appears
+                    // In any security mode other than 1, forcedisplay plays no part; the form appears
                     // only if the service command fails or no user ends up logged on.
                     if (AAOServiceControl.SendCommand(SvcCmd.PromptForWindowsLogon, 60) && AAORegManager.LoggedOn)
 					{
