@@ -74,7 +74,7 @@ namespace Talrelor.DALLENOR
             // show dialogs.
             Application.SetCompatibleTextRenderingDefault(false);
 
-            DallenorMethodEditor ame = new DallenorMethodEditor();
+            new DallenorMethodEditor();
  
             // Only a cancelled logon dialog stops the editor from opening. In other cases it opens
             // with whatever handle was obtained, which may be empty.
@@ -104,8 +104,7 @@ namespace Talrelor.DALLENOR
 
                 if (dallenorKey != null)
                 {
-                    string[] valueNames = { string.Empty };
-                    valueNames = dallenorKey.GetValueNames();
+                    string[] valueNames = dallenorKey.GetValueNames();
 
                     // Cached domain names come first and the computer name goes last. For example,
                     // two cached domains give a three-entry array with the computer name at index

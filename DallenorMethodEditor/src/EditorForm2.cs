@@ -240,7 +240,7 @@ namespace Talrelor.DALLENOR
         {
             axInstrumentEditorControlEditMgr1.Show(null);
             axInstrumentEditorControlEditMgr1.Focus();
-            SetFormCaption("Untitled");
+            SetFormCaption(methodUntitled);
         }
 
         /// <summary>
@@ -360,8 +360,7 @@ namespace Talrelor.DALLENOR
                 string name = Path.GetFileName(fileName);
                 name = name.Substring( 0, name.LastIndexOf("."));
 
-                string name2 = Path.GetFileName(fileName);
-                if (SaveMethod(name2))
+                if (SaveMethod(Path.GetFileName(fileName)))
                 {
                     SetFormCaption(name);
                 }
@@ -439,18 +438,18 @@ namespace Talrelor.DALLENOR
                 string viewXml = printer.PrintMethod(xml, PrintFormat.OPF_CLEARTEXT);
 
                 string clearText = TransformXml(viewXml);
-                Encoding iso = Encoding.ASCII;
+                Encoding ascii = Encoding.ASCII;
                 Encoding unicode = Encoding.Unicode;
                 byte[] unicodeBytes = unicode.GetBytes(clearText);
                 // ASCII has no room for non-ASCII characters, so each one is stored as "?".
-                byte[] isoBytes = Encoding.Convert(unicode, iso, unicodeBytes);
+                byte[] asciiBytes = Encoding.Convert(unicode, ascii, unicodeBytes);
                 AcqMethodSvrLib.AcqMethod method = AAO.LoadAnalystMethod(AAOHandle, fileName) as AcqMethodSvrLib.AcqMethod;
 
                 VendorAppMethodSvr.VendorAppMethod appMethodBinding = AAO.FindSWAppMethodObject(AAOHandle, method, DallenorMethodEditor.driverGUID) as VendorAppMethodSvr.VendorAppMethod;
-                appMethodBinding.MethodData = isoBytes;
+                appMethodBinding.MethodData = asciiBytes;
 
                 unicodeBytes = unicode.GetBytes(xml);
-                byte[] hiddenBytes = Encoding.Convert(unicode, iso, unicodeBytes);
+                byte[] hiddenBytes = Encoding.Convert(unicode, ascii, unicodeBytes);
                 appMethodBinding.HiddenMethodData = hiddenBytes;
                 // The arguments are in the order max, min, default: 29999.9, 0 and 10.
                 appMethodBinding.SetInjectionVolumeRange(injectionVolumeMax, injectionVolumeMin, injectionVolumeDefault);
@@ -492,12 +491,12 @@ namespace Talrelor.DALLENOR
 
         private string GetAnalystProject()
         {
-            string aaoMethodFile = string.Empty;
-            string project = AAO.GetAnalystProject(AAOHandle, out aaoMethodFile);
-            // For example, a method file root of "Root" and a project "P1" give
+            string projectRoot = string.Empty;
+            string project = AAO.GetAnalystProject(AAOHandle, out projectRoot);
+            // For example, a project root of "Root" and a project "P1" give
             // "Root\P1\Acquisition Methods".
-            string methodDir = string.Format(@"{0}\{1}\Acquisition Methods", aaoMethodFile, project);
-            AAO.SetAAOProject(AAOHandle, aaoMethodFile, project);
+            string methodDir = string.Format(@"{0}\{1}\Acquisition Methods", projectRoot, project);
+            AAO.SetAAOProject(AAOHandle, projectRoot, project);
             methodDirectory = methodDir;
             return methodDir;
         }

@@ -30,7 +30,7 @@ namespace Talrelor.DALLENOR
         public LogonFormIM()
         {
             this.InitializeComponent();
-            // In the shown code showSmall is always true, so the compact layout is always used.
+            // showSmall is always true, so the compact layout is always used.
             if (showSmall)
             {
                 setSmall();
@@ -40,12 +40,12 @@ namespace Talrelor.DALLENOR
         private void setSmall()
         {
             // The compact form is 246 by 156 pixels.
-            this.Width = 0xf6;
-            this.Height = 0x9c;
+            this.Width = 246;
+            this.Height = 156;
 
             passwordLabel.Location = new Point(12, 63);
             passwordText.Location = new Point(71, 60);
-            passwordText.Width = 0x9d;
+            passwordText.Width = 157;
             userNameLabel.Visible = false;
             userNameText.Enabled = false;
             userNameText.Visible = false;
@@ -57,9 +57,9 @@ namespace Talrelor.DALLENOR
             lbl_infopass.Enabled = true;
             lbl_infopass.Visible = true;
             logonButton.Location = new Point(12, 90);
-            logonButton.Size = new Size(100, 0x16);
+            logonButton.Size = new Size(100, 22);
             cancelButton.Location = new Point(128, 90);
-            cancelButton.Size = new Size(100, 0x16);
+            cancelButton.Size = new Size(100, 22);
 
             // At construction both fields are still empty, so this shows just "\" until setDomains
             // rewrites it.
@@ -89,49 +89,49 @@ namespace Talrelor.DALLENOR
             this.lbl_cred = new Label();
             base.SuspendLayout();
             this.userNameLabel.AutoSize = true;
-            this.userNameLabel.Location = new Point(32, 0x29);
+            this.userNameLabel.Location = new Point(32, 41);
             this.userNameLabel.Name = "userNameLabel";
             this.userNameLabel.Size = new Size(60, 13);
             this.userNameLabel.TabIndex = 0;
             this.userNameLabel.Text = "User Name";
             this.passwordLabel.AutoSize = true;
-            this.passwordLabel.Location = new Point(32, 0x53);
+            this.passwordLabel.Location = new Point(32, 83);
             this.passwordLabel.Name = "passwordLabel";
-            this.passwordLabel.Size = new Size(0x35, 13);
+            this.passwordLabel.Size = new Size(53, 13);
             this.passwordLabel.TabIndex = 1;
             this.passwordLabel.Text = "Password";
             this.domainNameLabel.AutoSize = true;
-            this.domainNameLabel.Location = new Point(32, 0x7d);
+            this.domainNameLabel.Location = new Point(32, 125);
             this.domainNameLabel.Name = "domainNameLabel";
-            this.domainNameLabel.Size = new Size(0x4a, 13);
+            this.domainNameLabel.Size = new Size(74, 13);
             this.domainNameLabel.TabIndex = 3;
             this.domainNameLabel.Text = "Domain Name";
-            this.userNameText.Location = new Point(0x9f, 0x25);
+            this.userNameText.Location = new Point(159, 37);
             this.userNameText.Name = "userNameText";
-            this.userNameText.Size = new Size(0x7d, 20);
+            this.userNameText.Size = new Size(125, 20);
             this.userNameText.TabIndex = 4;
-            this.passwordText.Location = new Point(0x9f, 0x4f);
+            this.passwordText.Location = new Point(159, 79);
             this.passwordText.Name = "passwordText";
-            this.passwordText.Size = new Size(0x7d, 20);
+            this.passwordText.Size = new Size(125, 20);
             this.passwordText.TabIndex = 5;
             this.passwordText.UseSystemPasswordChar = true;
             this.passwordText.KeyUp += new KeyEventHandler(this.passwordText_KeyUp);
-            this.logonButton.Location = new Point(0x2c, 0xb8);
+            this.logonButton.Location = new Point(44, 184);
             this.logonButton.Name = "logonButton";
-            this.logonButton.Size = new Size(100, 0x16);
+            this.logonButton.Size = new Size(100, 22);
             this.logonButton.TabIndex = 8;
             this.logonButton.Text = "Logon";
             this.logonButton.UseVisualStyleBackColor = true;
             this.logonButton.Click += new EventHandler(this.logonButton_Click);
             this.domainNameCombo.FormattingEnabled = true;
-            this.domainNameCombo.Location = new Point(0x9f, 0x7a);
+            this.domainNameCombo.Location = new Point(159, 122);
             this.domainNameCombo.Name = "domainNameCombo";
-            this.domainNameCombo.Size = new Size(0x7d, 0x15);
+            this.domainNameCombo.Size = new Size(125, 21);
             this.domainNameCombo.TabIndex = 10;
             this.cancelButton.DialogResult = DialogResult.Cancel;
-            this.cancelButton.Location = new Point(170, 0xb8);
+            this.cancelButton.Location = new Point(170, 184);
             this.cancelButton.Name = "cancelButton";
-            this.cancelButton.Size = new Size(100, 0x16);
+            this.cancelButton.Size = new Size(100, 22);
             this.cancelButton.TabIndex = 11;
             this.cancelButton.Text = "Cancel";
             this.cancelButton.UseVisualStyleBackColor = true;
@@ -139,21 +139,21 @@ namespace Talrelor.DALLENOR
             this.lbl_infopass.Enabled = false;
             this.lbl_infopass.Location = new Point(12, 9);
             this.lbl_infopass.Name = "lbl_infopass";
-            this.lbl_infopass.Size = new Size(0x93, 13);
+            this.lbl_infopass.Size = new Size(147, 13);
             this.lbl_infopass.TabIndex = 12;
             this.lbl_infopass.Text = "Please enter the password for";
             this.lbl_infopass.Visible = false;
             this.lbl_cred.AutoSize = true;
             this.lbl_cred.Enabled = false;
-            this.lbl_cred.Location = new Point(12, 0x21);
+            this.lbl_cred.Location = new Point(12, 33);
             this.lbl_cred.Name = "lbl_cred";
-            this.lbl_cred.Size = new Size(0x7e, 13);
+            this.lbl_cred.Size = new Size(126, 13);
             this.lbl_cred.TabIndex = 14;
             this.lbl_cred.Text = "THISCOMPUTER\\Guest";
             this.lbl_cred.Visible = false;
             base.AutoScaleDimensions = new SizeF(6f, 13f);
             base.AutoScaleMode = AutoScaleMode.Font;
-            base.ClientSize = new Size(0x13c, 0xf4);
+            base.ClientSize = new Size(316, 244);
             base.Controls.Add(this.lbl_cred);
             base.Controls.Add(this.lbl_infopass);
             base.Controls.Add(this.cancelButton);
@@ -188,9 +188,9 @@ namespace Talrelor.DALLENOR
             this.parent = inParent;
         }
 
-        public void setDomains( string[] domaineCache, string currentDomainName, string currentUserName)
+        public void setDomains( string[] domainCache, string currentDomainName, string currentUserName)
         {
-            domainNameCombo.Items.AddRange(domaineCache);
+            domainNameCombo.Items.AddRange(domainCache);
             domainNameCombo.Text = currentDomainName;
             userNameText.Text = currentUserName;
             this.lbl_cred.Text = string.Format("{0}\\{1}", this.domainNameCombo.Text, this.userNameText.Text);
