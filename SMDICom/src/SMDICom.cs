@@ -75,18 +75,17 @@ namespace Talrelor.DALLENOR
         bool isDoorOpen = false;
         bool isElevDoorOpen = false;
         bool isDefrosting = false;
-        bool isSpotLightOn = false;
+        bool lightsOn = false;
         bool isSMInjectValveParked = false;
-        string doorClosedStr = Resources.GetICSEnumeration("gBoolean", "BooleanOff_0B");
+        string offText = Resources.GetICSEnumeration("gBoolean", "BooleanOff_0B");
 
         // Get pointer to Sample Manager FTN instrument
         IRemoteSM iSampleManager = (IRemoteSM)GetInstrumentInterface(systemname);
 
         if (iSampleManager != null)
         {
-          string temp = iSampleManager.StatusXml;
           XmlDocument d = new XmlDocument();
-          d.LoadXml(temp);
+          d.LoadXml(iSampleManager.StatusXml);
           XmlNode n = d.DocumentElement;
           XmlNode ledAlarmPath = n["LedAlarm"];
           error_Offline = !iSampleManager.IsOnLine;
@@ -104,7 +103,7 @@ namespace Talrelor.DALLENOR
           // together.
           if ((bool.Parse(n["IsChamberLightOn"].InnerText)) && (bool.Parse(n["IsSpotLightOn"].InnerText)))
           {
-            isSpotLightOn = true;
+            lightsOn = true;
           }
           // Unbounded and Visible are reset on every call, because the run-time bar is filled in
           // only while the state is running and would otherwise keep values from an earlier call.
@@ -124,9 +123,9 @@ namespace Talrelor.DALLENOR
           string columnTemp = n["ColumnTempState"].InnerText;
           // When the state matches the "off" boolean text, that text is shown in place of a set
           // point; for any other state the numeric set point is shown.
-          if (columnTemp == doorClosedStr)
+          if (columnTemp == offText)
           {
-            columnTemp = doorClosedStr;
+            columnTemp = offText;
           }
           else
           {
@@ -134,9 +133,9 @@ namespace Talrelor.DALLENOR
           }
           PageControlsState["cwl_ColumnTempSetPoint"]["Text"].InnerText = columnTemp;
           string sampleTemp = n["SampleTempState"].InnerText;
-          if (sampleTemp == doorClosedStr)
+          if (sampleTemp == offText)
           {
-            sampleTemp = doorClosedStr;
+            sampleTemp = offText;
           }
           else
           {
@@ -256,7 +255,7 @@ namespace Talrelor.DALLENOR
         PageGeneralStatus["IsDoorOpen"].InnerText = isDoorOpen.ToString();
         PageGeneralStatus["IsElevatorDoorOpen"].InnerText = isElevDoorOpen.ToString();
         PageGeneralStatus["IsDefrosting"].InnerText = isDefrosting.ToString();
-        PageGeneralStatus["IsLightsOn"].InnerText = isSpotLightOn.ToString();
+        PageGeneralStatus["IsLightsOn"].InnerText = lightsOn.ToString();
         PageGeneralStatus["IsSMInjectValveParked"].InnerText = isSMInjectValveParked.ToString();
         // Offline, Exclusive, Error and StatusMessage are written here but not appended in
         // XmlInitialization, so they must come from the base document; a missing element makes
@@ -346,9 +345,8 @@ namespace Talrelor.DALLENOR
         {
 
           bool lightsOn = false;
-          string temp = iSampleManager.StatusXml;
           XmlDocument d = new XmlDocument();
-          d.LoadXml(temp);
+          d.LoadXml(iSampleManager.StatusXml);
           XmlNode n = d.DocumentElement;
           if ((bool.Parse(n["IsChamberLightOn"].InnerText)) && (bool.Parse(n["IsSpotLightOn"].InnerText)))
           {
