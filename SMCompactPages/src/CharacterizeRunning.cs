@@ -153,8 +153,7 @@ namespace Talrelor.DALLENOR
 			DateTime stopTime;
 
 			// Wait for the instrument to finish its current operation.
-			DateTime now = DateTime.Now;
-			stopTime = now.AddSeconds((double)120);
+			stopTime = DateTime.Now.AddSeconds(120.0);
 
 			while ((!complete) && (!this.threadAborting))
 			{

@@ -28,8 +28,8 @@ namespace Talrelor.DALLENOR
 			InitializeComponent();
 			this.Initialize();
 
-			// Syncs the volume fields with the check boxes, which start checked, since the
-			// designer code sets no Enabled value.
+			// Syncs the wash time and purge cycles fields with the check boxes, which start
+			// checked, since the designer code sets no Enabled value.
 			this.UpdateEnabledState();
 		}
 
@@ -43,7 +43,7 @@ namespace Talrelor.DALLENOR
 			// Text is parsed before the check box is read, so unparsable text throws even when
 			// that solvent is unchecked; parsing follows the current culture.
 			nWash = Convert.ToSingle(this.cwl_WashSolvent.Text);
-			// An unchecked solvent is sent as zero volume.
+			// An unchecked solvent is sent as zero.
 			if (!this.ccb_WashSolvent.Checked) nWash = 0;
 
             float nPurge; // purge

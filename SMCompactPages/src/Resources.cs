@@ -15,7 +15,7 @@ namespace Talrelor.DALLENOR
 		static private string nameICS = String.Empty;
 
 		// This is the method outside code calls to initialize and use the resources.
-		static new public void Initialize(Assembly a)
+		static public void Initialize(Assembly a)
 		{
 			// Each manager is created once; later calls with another assembly keep the first one.
 			if (rm == null)
@@ -34,7 +34,7 @@ namespace Talrelor.DALLENOR
 			}
 		}
 
-		static new public string GetString(string resourceName)
+		static public string GetString(string resourceName)
 		{
 			Resources.Initialize(Assembly.GetExecutingAssembly());
 			return DallenorResources.GetString(resourceName, name, assy, ref rm);
