@@ -155,9 +155,7 @@ namespace Talrelor.DALLENOR
 
         private void printButton_Click(object sender, EventArgs e)
         {
-            string temp = XmlToText(xmlResult);
-
-            Print(temp);
+            Print(XmlToText(xmlResult));
         }
 
         private void CoreSMLeakTest_Activated(object sender, EventArgs e)
@@ -175,14 +173,12 @@ namespace Talrelor.DALLENOR
 
         private string XmlToText(string xmlIn)
         {
-            string maintenanceInterval;
             string logName;
             string result;
 
             string unitsPressure;
             try
             {
-                maintenanceInterval = Resources.GetString("SMSampSyrStaticLeak_STATSAMPSYR");
                 logName = Resources.GetString("SMSampSyrStaticLeak_STATSAMPSYRLOG");
 
                 XmlDocument IncomingXml = new XmlDocument();

@@ -139,8 +139,7 @@ namespace Talrelor.DALLENOR
             {
                 if (iRemoteSM.AutosamplerStatusXml != null)
                 {
-                    string statusXml = iRemoteSM.AutosamplerStatusXml;
-                    statusObject = (object)statusXml;
+                    statusObject = iRemoteSM.AutosamplerStatusXml;
                 }
             }
         }
@@ -618,7 +617,7 @@ namespace Talrelor.DALLENOR
             ServerLibEnum.ColumnModuleType columnModuleType = ServerLibEnum.ColumnModuleType.ColumnModuleNotInstalled_0;
 
             if(string.IsNullOrEmpty(value) && string.IsNullOrEmpty(name))
-                return columnModuleType = ServerLibEnum.ColumnModuleType.ColumnModuleNotInstalled_0;
+                return ServerLibEnum.ColumnModuleType.ColumnModuleNotInstalled_0;
 
             foreach (ColumnModule i in columnModuleList)
             {

@@ -1239,7 +1239,6 @@ namespace Talrelor.DALLENOR
                 {
                     functionState.ForeColor = Color.Red;
                     XmlNode ledAlarm = statusRoot["LedAlarm"];
-                    string e = ledAlarm["Text"].InnerText;
                     // An empty alarm text falls back to a generic error message, so the status
                     // line is never blank in the error state.
                     if (ledAlarm["Text"].InnerText != "")
@@ -1327,11 +1326,8 @@ namespace Talrelor.DALLENOR
         #region PrintHandling
         private void printButton_Click(object sender, EventArgs e)
         {
-            // Format results...
-            string formattedResults = XmlToText(xmlResult);
-
-            // Print results...
-            Print(formattedResults);
+            // Format and print results...
+            Print(XmlToText(xmlResult));
         }
         #endregion PrintHandling
 
@@ -1340,8 +1336,7 @@ namespace Talrelor.DALLENOR
         private void DisplayTestResults(bool testIsPassed)
         {
             // Get pass/fail...
-            string passed = Resources.GetString(testIsPassed ? "Passed" : "Failed");
-            testPassed.Text = passed;
+            testPassed.Text = Resources.GetString(testIsPassed ? "Passed" : "Failed");
             testPassed.ForeColor = testIsPassed ? System.Drawing.Color.Green : System.Drawing.Color.Red;
             testPassed.TextAlign = testIsPassed ? System.Drawing.ContentAlignment.BottomRight : System.Drawing.ContentAlignment.BottomLeft;
             failMessagePanel.Visible = !testIsPassed;

@@ -505,7 +505,7 @@ namespace Talrelor.DALLENOR
             
             // The instrument is looked up from the shared remote system; the id is only stored. A
             // null result is logged as a failed connection rather than thrown.
-            iRemoteSM = Globals.GetRemoteInstrument<CachedRemoteSMDIAdapter>(identityInfo.InstrumentType) as IRemoteSM;
+            iRemoteSM = Globals.GetRemoteInstrument<CachedRemoteSMDIAdapter>(identityInfo.InstrumentType);
             iRemoteSM3 = iRemoteSM as IRemoteSM3;
 
             if (iRemoteSM != null)
@@ -596,7 +596,7 @@ namespace Talrelor.DALLENOR
                     systemConfigXml = iRemote.RemoteSystem.InstrumentList;
                 }
                 Globals.systemStyle.SetType(systemConfigXml);
-                iRemoteSM = Globals.GetRemoteInstrument<CachedRemoteSMDIAdapter>(identityInfo.InstrumentType) as IRemoteSM;             
+                iRemoteSM = Globals.GetRemoteInstrument<CachedRemoteSMDIAdapter>(identityInfo.InstrumentType);             
                 iRemoteSM3 = iRemoteSM as IRemoteSM3;
                 
                 retval = iRemoteSM != null;
@@ -728,8 +728,8 @@ namespace Talrelor.DALLENOR
                     d.Prompt = Resources.GetString("SM_ColumnTemperature");
                     d.OffIsZero = true;
                     d.Units = Resources.GetString("SM_DegreeC");
-                    d.Minimum = (float)iRemoteSM.MinColumnHeaterTemp;
-                    d.Maximum = (float)iRemoteSM.MaxColumnHeaterTemp;
+                    d.Minimum = iRemoteSM.MinColumnHeaterTemp;
+                    d.Maximum = iRemoteSM.MaxColumnHeaterTemp;
                     d.Setting = columnBox.Text;
                     if (d.ShowDialog() == DialogResult.OK)
                     {
@@ -810,8 +810,7 @@ namespace Talrelor.DALLENOR
                 if (iRemoteSM != null)
                 {
                     string localIcsStatus = iRemoteSM.AutosamplerIcsStatus;
-                    string remoteIcsStatus = iRemoteSM.AutosamplerStatusXml;
-                    statusObject = remoteIcsStatus;
+                    statusObject = iRemoteSM.AutosamplerStatusXml;
                     if (SMGlobals.IsServer171(true, iRemoteSM.Name))
                     {
                         if (iRemoteSM3 != null)
@@ -919,7 +918,6 @@ namespace Talrelor.DALLENOR
                     Single LocalRunCounterThreshold = Convert.ToSingle(root["RunCounterThreshold"].InnerText, NumberFormatInfo.InvariantInfo);
                     Single LocalRunCounter = Convert.ToSingle(root["RunCounter"].InnerText, NumberFormatInfo.InvariantInfo);
                    
-                    int LocalInjectCountWarningCount = 0;
                     string LocalInjectCountWarning = string.Empty;
 
                     // A non-positive threshold turns the warning off. For example, a threshold of
@@ -927,7 +925,6 @@ namespace Talrelor.DALLENOR
                     // exactly 500 does not.
                     if (LocalRunCounter > LocalRunCounterThreshold && LocalRunCounterThreshold > 0)
                     {
-                        LocalInjectCountWarningCount++;
                         LocalInjectCountWarning += Resources.GetString("SMInjectCountWarning");
                     }
 
@@ -1112,8 +1109,6 @@ namespace Talrelor.DALLENOR
             if (alarmID == -1)
                 return;
 
-            IdentityInfo identityInfo = Identity.Info();
-            
             String helpFile = identityInfo.HelpFile + ".chm";
             String helpSubFile = identityInfo.HelpSubFile + ".chm::";
             String testString;

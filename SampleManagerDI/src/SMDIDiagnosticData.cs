@@ -369,8 +369,7 @@ namespace Talrelor.DALLENOR
         /// </summary>
         private string StringValue(string[] segments)
         {
-            string value = segments[1].Trim ();
-            return value;
+            return segments[1].Trim ();
         }
 
         /// <summary>

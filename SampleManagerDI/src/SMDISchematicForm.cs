@@ -1351,7 +1351,6 @@ namespace Talrelor.DALLENOR
         {
             try
             {
-                bool is_nano = SystemParameters.ToBool("IsNano");
                 base.Offline = !InstrumentGlobals<Talrelor.DALLENOR.Remote.IRemoteSM>.IsOnline(InstrumentID);
                 if (oStatusXml != null)
                 {
@@ -1366,11 +1365,6 @@ namespace Talrelor.DALLENOR
                     sampleManagerTopForm.SetLeds(this, doc, powerLed, statusLed);
 
                     string pressureUnitAbbr = " " + Globals.PressureUnits;
-                    string absolute = Resources.GetString("SM_SchematicForm_psia");
-                    // display absolute label ("a"), for non-psi units
-                    if (Globals.PressureUnits != Resources.GetString("SM_psi"))
-                        absolute = " " + Globals.PressureUnits + Resources.GetString("SM_SchematicForm_abs");
-                    string percentSign = Resources.GetString("SM_PercentSign");
 
                     toolbar.SetButtonImage(ConsoleToolBar.ToolButton.ReleaseLockOffline, InstrumentGlobals<Talrelor.DALLENOR.Remote.IRemoteSM>.IsExclusive(InstrumentID) ? 1 : 0);
                     // This is compared against the localized enumeration text, not a number. While
@@ -1610,7 +1604,7 @@ namespace Talrelor.DALLENOR
             form.Setting = pressureAssistValveState.Text == Resources.GetString("SM_MixedCase_On") ? 1 : 0;
 
             if (form.ShowDialog() == DialogResult.OK)
-                iRemoteSM.SetPressureAssistValve(form.Setting == 0 ? false : true);
+                iRemoteSM.SetPressureAssistValve(form.Setting != 0);
         }
 
         private void sampleSyringeValveState_Click(object sender, EventArgs e)
@@ -1776,7 +1770,7 @@ namespace Talrelor.DALLENOR
             if (form.ShowDialog() == DialogResult.OK)
             {
                 // set new condition
-                iRemoteSM.SetChamberLight(form.Setting == 1 ? true : false);
+                iRemoteSM.SetChamberLight(form.Setting == 1);
             }
         }
 
@@ -1789,7 +1783,7 @@ namespace Talrelor.DALLENOR
             form.Option2 = Resources.GetString("SM_MixedCase_On");
 
             if (form.ShowDialog() == DialogResult.OK)
-                iRemoteSM.SetBOSPump(form.Setting == 1 ? true : false);
+                iRemoteSM.SetBOSPump(form.Setting == 1);
         }
 
         private void VistaPump_Click(object sender, EventArgs e)
@@ -1814,8 +1808,7 @@ namespace Talrelor.DALLENOR
             {
                 if (iRemoteSM != null)
                 {
-                    string statusXml = InstrumentGlobals<Talrelor.DALLENOR.Remote.IRemoteSM>.StatusXml(InstrumentID);
-                    statusObject = (object)statusXml;
+                    statusObject = InstrumentGlobals<Talrelor.DALLENOR.Remote.IRemoteSM>.StatusXml(InstrumentID);
                     // This is cached from the realtime thread and read by the display handler to
                     // decide button state.
                     _IsInteractive = Globals.Remote.RemoteSystem.IsInteractive;

@@ -135,8 +135,6 @@ namespace Talrelor.DALLENOR
 		{
 			try
 			{
-				// get identity and first node of the identity as a string and name of the node
-				string nodeName = identityInfo.FilenameRoot;
 
 				// convert the object sent from realtime thread to a string
 				string deviceXml = (string)statusObject;
@@ -403,8 +401,7 @@ namespace Talrelor.DALLENOR
         /// </summary>
         private void UpdateColumnModuleConfiguration()
         {
-            // The cast throws if HasColumnHeater is not a bool.
-            _HasColumnHeater = (bool)iRemoteSM.HasColumnHeater;
+            _HasColumnHeater = iRemoteSM.HasColumnHeater;
             // Switchbox and module type are read only from servers that pass IsServer171 and
             // expose IRemoteSM3. Otherwise they keep their defaults of false and unknown.
             if (SMGlobals.IsServer171(true, this.iRemoteSM.Name))
@@ -843,11 +840,9 @@ namespace Talrelor.DALLENOR
         {
             outputXml = null;
             XmlDocument doc = new XmlDocument();
-            // With null input the document stays empty, root is null, and outputXml is an empty
-            // string.
+            // With null input the document stays empty and outputXml is an empty string.
             if (inputXml != null)
                 doc.LoadXml(inputXml);
-            XmlElement root = doc.DocumentElement;
             outputXml = doc.OuterXml;
             // An unrecognised name opens no dialog.
             switch (name)

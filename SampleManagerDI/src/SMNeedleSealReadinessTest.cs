@@ -1152,7 +1152,6 @@ namespace Talrelor.DALLENOR
                     XmlNode ledAlarm = statusRoot["LedAlarm"];
                     // A missing LedAlarm or Text element throws here; the catch below logs it and
                     // leaves functionState red with whatever text it held before.
-                    string ledAlarmText = ledAlarm["Text"].InnerText;
                     // An empty alarm text falls back to the generic sample manager error string so
                     // the state line is never left blank in the error state.
                     if (ledAlarm["Text"].InnerText != "")
@@ -1182,8 +1181,7 @@ namespace Talrelor.DALLENOR
         private void printButton_Click(object sender, System.EventArgs e)
         {
             //Print data to printer
-            string printStr = XmlToText(xmlResult);
-            Print(printStr);
+            Print(XmlToText(xmlResult));
         }
 
         private void SMCalSeal_Activated(object sender, System.EventArgs e)
@@ -1228,9 +1226,7 @@ namespace Talrelor.DALLENOR
         /// <param name="testIsPassed">true - pass; false - fail.</param>
         private void DisplayTestResults(bool testIsPassed)
         {
-            string passOrNot = Resources.GetString(testIsPassed ? "Passed" : "Failed");
-
-            testPassed.Text = passOrNot;
+            testPassed.Text = Resources.GetString(testIsPassed ? "Passed" : "Failed");
             testPassed.ForeColor = testIsPassed ? System.Drawing.Color.Green : System.Drawing.Color.Red;
             // A failed result is aligned left and a passed one right, so the alignment changes
             // with the outcome.

@@ -166,7 +166,6 @@ namespace Talrelor.DALLENOR
                 // configuration string.
                 oDoc.XmlResolver = null;
                 oDoc.LoadXml(autosamplerXml);
-                XmlNode autosamplerConfigNode = oDoc.DocumentElement;
             }
 
             sampleManagerPlot.XAxisLabel = Resources.GetString("Units_XAxisMinutes");
@@ -1254,9 +1253,7 @@ namespace Talrelor.DALLENOR
                         isSMParked = (functionTextID == smParked);
 
                         string injectionValveState = statusNode["InjectionValveState"].InnerText;
-                        // injectionValveState and injectionValveLoad are computed but not used in
-                        // the display below.
-                        string injectionValveLoad = DallenorResources.GetICSEnumeration(productName, "tInjectionValveState", "InjectionValveLoad_2");
+                        // injectionValveState is read but not used in the display below.
 
 
                         // In the error state, alarm help appears only when the LED node has text.
@@ -1327,9 +1324,7 @@ namespace Talrelor.DALLENOR
 
                         injectorValve.TruncatedText = statusNode["InjectionValveState"].InnerText;
 
-                        // enableinstcounting is computed but not passed on. The counter control
-                        // refreshes itself through its remote.
-                        bool enableinstcounting = (state != error);
+                        // The counter control refreshes itself through its remote.
                         injectionCount.UpdateControl();
 
                         label2.TruncatedText = statusNode["SampleLocation"].InnerText;
@@ -1507,15 +1502,13 @@ namespace Talrelor.DALLENOR
                 preheaterCmd.Update += new EventHandler(MenuItemAvailable);
             }
             
-            MenuCommand plateSetupCmd, numericReferencingCmd;
-
             // Plate setup and numeric referencing are only offered when the data system is not the
             // built-in one.
             if (Globals.IsNonTalrelorDataSystem)
             {
-                configMenu.MenuCommands.Add(plateSetupCmd =
+                configMenu.MenuCommands.Add(
                     new MenuCommand(Resources.GetString("SMTopForm_MenuPlateSetup"), new EventHandler(configPlates_Click)));
-                configMenu.MenuCommands.Add(numericReferencingCmd =
+                configMenu.MenuCommands.Add(
                     new MenuCommand(Resources.GetString("SMTopForm_MenuNumericReferencing"), new EventHandler(configNumericReferencing_Click)));
             }
             
@@ -1524,8 +1517,7 @@ namespace Talrelor.DALLENOR
             configMenu.MenuCommands.Add(sampleOrganizerMenu = new MenuCommand(Resources.GetString("SMTopForm_MenuSampleOrganizer")));
 
             
-            MenuCommand preferencesMenu;
-            configMenu.MenuCommands.Add(preferencesMenu =
+            configMenu.MenuCommands.Add(
                 new MenuCommand(Resources.GetString("SMTopForm_MenuPreferences"), new EventHandler(preferences_Click)));
 
             configMenu.MenuCommands.Add(new MenuCommand("-"));
@@ -1617,7 +1609,6 @@ namespace Talrelor.DALLENOR
 
             // MENU : Troubleshoot
             MenuCommand maintainFunctMenu = new MenuCommand(Resources.GetString("SMTopForm_MenuTroubleshoot"));
-            MenuCommand menuService;
             MenuCommand maintainResetNVRam = new MenuCommand(Resources.GetString("Menu_ResetNVRam"), new EventHandler(troubleshootResetNVRam_Click));
             MenuCommand maintainHeaterCoolerCheck = new MenuCommand(Resources.GetString("SMTopForm_HeaterCoolerUserCheck"), new EventHandler(this.troubleshootHeaterCoolerUserCheck_Click));
             MenuCommand maintainHeaterCoolerDiagTest = new MenuCommand(Resources.GetString("SMTopForm_HeaterCoolerServDiagTest"), new EventHandler(this.troubleshootHeaterCoolerServDiagTest_Click));
@@ -1630,7 +1621,7 @@ namespace Talrelor.DALLENOR
             maintainHeaterCoolerDiagTest,
             maintainResetNVRam,
                     new MenuCommand("-"),
-            menuService = new MenuCommand(Resources.GetString("SMTopForm_SavePlotFile"), new EventHandler(this.OnMenuClickSaveAs)),
+            new MenuCommand(Resources.GetString("SMTopForm_SavePlotFile"), new EventHandler(this.OnMenuClickSaveAs)),
                     new MenuCommand(Resources.GetString("SMTopForm_PrintPlot"), new EventHandler(this.print_Click)),
                     new MenuCommand("-")});
             }
@@ -1723,19 +1714,16 @@ namespace Talrelor.DALLENOR
 
                     if (prefForm.ShowDialog() == DialogResult.OK)
                     {
-                        bool isWarn = prefForm.WarnOnMissingVial;
-                        iRemoteSM.WarnOnMissingVial(isWarn);
+                        iRemoteSM.WarnOnMissingVial(prefForm.WarnOnMissingVial);
 
-                        bool isLightOn = prefForm.TurnLightOn;
-                        ((IRemoteSMDI)iRemoteSM).TurnLightOn(isLightOn);
+                        ((IRemoteSMDI)iRemoteSM).TurnLightOn(prefForm.TurnLightOn);
 
                         // The auto defrost choice is only sent to servers that pass the 1.71
                         // check. Older ones never receive it, even if it was changed in the
                         // dialog.
                         if (SMGlobals.IsServer171(true, iRemoteSM.Name))
                         {
-                            bool isAutoDefrost = prefForm.EnableAutoDefrost;
-                            ((IRemoteSM2)iRemoteSM).EnableAutoDefrost(isAutoDefrost);
+                            ((IRemoteSM2)iRemoteSM).EnableAutoDefrost(prefForm.EnableAutoDefrost);
                         }
                     }
                 }
@@ -2143,7 +2131,7 @@ namespace Talrelor.DALLENOR
                 }
                 else
                 {
-                    if (DallenorMessageBox.Show(String.Format(Resources.GetString("SMTopForm_DisableMotorsPrompt")), Resources.GetString("SMTopForm_Caption_DisableMotors"), MessageBoxButtons.YesNo, DallenorMessageBox.MessageType.Question, helpFile, "/Maintaining_the_Sample_Manager_and_Organizer/disabling_the_motors.htm") == DialogResult.Yes)
+                    if (DallenorMessageBox.Show(Resources.GetString("SMTopForm_DisableMotorsPrompt"), Resources.GetString("SMTopForm_Caption_DisableMotors"), MessageBoxButtons.YesNo, DallenorMessageBox.MessageType.Question, helpFile, "/Maintaining_the_Sample_Manager_and_Organizer/disabling_the_motors.htm") == DialogResult.Yes)
                     {
                         iRemoteSM.DisableMotors();
                     }
