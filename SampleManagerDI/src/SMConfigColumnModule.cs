@@ -355,7 +355,7 @@ namespace Talrelor.DALLENOR
             this.columnModuleRadioButton.TabStop = true;
             this.columnModuleRadioButton.ToolTip = "";
             this.columnModuleRadioButton.UseVisualStyleBackColor = false;
-            this.columnModuleRadioButton.CheckedChanged += new System.EventHandler(this.columnModuleRadioButton_Click);
+            this.columnModuleRadioButton.CheckedChanged += new System.EventHandler(this.columnModuleRadioButton_CheckedChanged);
             // 
             // noColumnModuleRadioButton
             // 
@@ -375,7 +375,7 @@ namespace Talrelor.DALLENOR
             this.noColumnModuleRadioButton.TabStop = true;
             this.noColumnModuleRadioButton.ToolTip = "";
             this.noColumnModuleRadioButton.UseVisualStyleBackColor = false;
-            this.noColumnModuleRadioButton.CheckedChanged += new System.EventHandler(this.noColumnModuleRadioButton_Click);
+            this.noColumnModuleRadioButton.CheckedChanged += new System.EventHandler(this.noColumnModuleRadioButton_CheckedChanged);
             // 
             // selectedColumnModuleLabel
             // 
@@ -506,8 +506,8 @@ namespace Talrelor.DALLENOR
             this.ShowInTaskbar = false;
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
             resources.ApplyResources(this, "$this");
-            this.Activated += new System.EventHandler(this.SMConfigPreheater_Activated);
-            this.Deactivate += new System.EventHandler(this.SMConfigPreheater_Deactivate);
+            this.Activated += new System.EventHandler(this.SMConfigColumnModule_Activated);
+            this.Deactivate += new System.EventHandler(this.SMConfigColumnModule_Deactivate);
             ((System.ComponentModel.ISupportInitialize)(this.cancelButton)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.okButton)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.consoleLabel6)).EndInit();
@@ -555,19 +555,19 @@ namespace Talrelor.DALLENOR
             }
         }
 
-        private void SMConfigPreheater_Activated(object sender, EventArgs e)
+        private void SMConfigColumnModule_Activated(object sender, EventArgs e)
         {
             // The caller's help context is captured here so that Deactivate can restore it.
             F1HelpFilter.GetHelpID(ref filename, ref keyword);
             F1HelpFilter.SetHelpID(this, SMGlobals.HelpFile,identityInfo.HelpKeyword("ConfigColumnModule"));
         }
 
-        private void SMConfigPreheater_Deactivate(object sender, EventArgs e)
+        private void SMConfigColumnModule_Deactivate(object sender, EventArgs e)
         {
             F1HelpFilter.SetPreviousHelpID(filename, keyword);
         }
 
-        private void columnModuleRadioButton_Click(object sender, EventArgs e)
+        private void columnModuleRadioButton_CheckedChanged(object sender, EventArgs e)
         {
             detectedComboBox.Enabled = columnModuleRadioButton.Checked;
 
@@ -589,7 +589,7 @@ namespace Talrelor.DALLENOR
             okButton.Enabled = (newColumnModuleSelection != originalColumnModuleSelection);
         }
 
-        private void noColumnModuleRadioButton_Click(object sender, EventArgs e)
+        private void noColumnModuleRadioButton_CheckedChanged(object sender, EventArgs e)
         {
             // CheckedChanged fires on both check and uncheck. Only the checking transition should
             // record "none".

@@ -123,8 +123,8 @@ namespace Talrelor.DALLENOR
                     menuSMHelp = new MenuCommand(Resources.GetString("SMControlPanel_Help"), helpMenu_Click)});
 
                 // Event Handlers
-                menuPrimeSM.Update += new EventHandler(MenuItemOnlineOffline);
-                menuWashNeedle.Update += new EventHandler(MenuItemOnlineOffline);
+                menuPrimeSM.Update += new EventHandler(MenuItemAvailable);
+                menuWashNeedle.Update += new EventHandler(MenuItemAvailable);
                 // Reset is enabled only while the instrument is not held exclusively; prime and
                 // wash are enabled only while it is available.
                 menuResetSM.Update += new EventHandler(MenuItemNotExclusive);
@@ -844,7 +844,7 @@ namespace Talrelor.DALLENOR
                     String temperatureStateText = Resources.GetICSEnumeration(
                         "tPIDTempControlState",
                         "PIDTempControlState_1");
-                    String isExclusive = "true";
+                    String trueValue = "true";
 
                     string remoteIcsStatus = (string)statusObject;
                     XmlDocument doc = new XmlDocument();
@@ -856,7 +856,7 @@ namespace Talrelor.DALLENOR
                     // Exclusive is only refreshed while online, so an offline panel keeps the last
                     // exclusivity it saw and passes it on to every child control below.
                     if (!isOffline)
-                        Exclusive = (root["IsExclusive"].InnerText == isExclusive);
+                        Exclusive = (root["IsExclusive"].InnerText == trueValue);
 
                     // Set Plate and Column temperature parameters
                     bool hideParameterControls = !(SMGlobals.Compat(iRemoteSM.Name).HasSampleHeaterCooler);
@@ -872,17 +872,17 @@ namespace Talrelor.DALLENOR
                     sampleTempBox.Text = (root["SampleTemperatureDegC"].InnerText);
 
                     // Set column and sample temperature setpoints
-                    String LclTempColdState = root["ColumnTempState"].InnerText;
+                    String LclColumnTempState = root["ColumnTempState"].InnerText;
                     // A setpoint is shown as the off text when the state matches the
                     // PIDTempControlState_1 enumeration string; otherwise the server's setpoint is
                     // shown as sent.
-                    if (LclTempColdState == temperatureStateText)
+                    if (LclColumnTempState == temperatureStateText)
                         columnBox.TruncatedText = ConsoleTextBox.OffText ;
                     else
                         columnBox.TruncatedText = root["ColumnTempSetPointDegC"].InnerText;
 
-                    String LclTempHotState = root["SampleTempState"].InnerText;
-                    if (LclTempHotState == temperatureStateText)
+                    String LclSampleTempState = root["SampleTempState"].InnerText;
+                    if (LclSampleTempState == temperatureStateText)
                         sampleBox.TruncatedText = ConsoleTextBox.OffText;
                     else
                         sampleBox.TruncatedText = root["SampleTempSetPointDegC"].InnerText;
@@ -1076,7 +1076,7 @@ namespace Talrelor.DALLENOR
             }
         }
 
-        private void MenuItemOnlineOffline(object sender, EventArgs e)
+        private void MenuItemAvailable(object sender, EventArgs e)
         {
             if (iRemoteSM != null)
                 ((MenuCommand)sender).Enabled = iRemoteSM.IsAvailable;
@@ -1109,26 +1109,26 @@ namespace Talrelor.DALLENOR
             if (alarmID == -1)
                 return;
 
-            String helpFile = identityInfo.HelpFile + ".chm";
+            String parentHelpFile = identityInfo.HelpFile + ".chm";
             String helpSubFile = identityInfo.HelpSubFile + ".chm::";
-            String testString;
+            String fileName;
 
             // Alarm numbers below 3000 open a page in the help sub-file, and higher numbers open a
             // page in the main help file.
             if (alarmID < 3000)
             {
-                testString = identityInfo.HelpSubFileAlarmPage + "/Alarm_Help_" + Convert.ToString(alarmID) + ".htm";
-                F1HelpFilter.SetHelpID(this, helpSubFile, testString, helpFile);
+                fileName = identityInfo.HelpSubFileAlarmPage + "/Alarm_Help_" + Convert.ToString(alarmID) + ".htm";
+                F1HelpFilter.SetHelpID(this, helpSubFile, fileName, parentHelpFile);
             }
             else
             {
-                testString = identityInfo.HelpFileAlarmPage + "/Alarm_Help_" + Convert.ToString(alarmID) + ".htm";
-                F1HelpFilter.SetHelpID(this, "", testString, helpFile);
+                fileName = identityInfo.HelpFileAlarmPage + "/Alarm_Help_" + Convert.ToString(alarmID) + ".htm";
+                F1HelpFilter.SetHelpID(this, "", fileName, parentHelpFile);
             }
             F1HelpFilter.ShowContextHelp();
             // The panel's help is set back to the sample temperature topic so that a later F1 does
             // not reopen the alarm page.
-            F1HelpFilter.SetHelpID(this, helpSubFile, helpKeyword, helpFile);
+            F1HelpFilter.SetHelpID(this, helpSubFile, helpKeyword, parentHelpFile);
         }
     }
 }

@@ -888,8 +888,8 @@ namespace Talrelor.DALLENOR
             this.Name = "SMNeedleSealReadinessTest";
             this.StartPosition = FormStartPosition.CenterParent;
             resources.ApplyResources(this, "$this");
-            this.Activated += new System.EventHandler(this.SMCalSeal_Activated);
-            this.Deactivate += new System.EventHandler(this.SMCalSeal_Deactivate);
+            this.Activated += new System.EventHandler(this.SMNeedleSealReadinessTest_Activated);
+            this.Deactivate += new System.EventHandler(this.SMNeedleSealReadinessTest_Deactivate);
             this.Load += new System.EventHandler(this.SMNeedleSealReadinessTest_Load);
             ((ISupportInitialize)(this.startStopButton)).EndInit();
             ((ISupportInitialize)(this.closeButton)).EndInit();
@@ -1084,13 +1084,13 @@ namespace Talrelor.DALLENOR
         /// </summary>
         protected override Queue GetStatusAndData()
         {
-            Queue xmlResults = new Queue();
+            Queue statusQueue = new Queue();
 
             // iRemoteSM is not null-checked here, unlike the other overrides; a null interface
             // throws inside the base class's status thread.
-            xmlResults.Enqueue(iRemoteSM.AutosamplerStatusXml);
+            statusQueue.Enqueue(iRemoteSM.AutosamplerStatusXml);
 
-            return xmlResults;
+            return statusQueue;
         }
 		
         /// <summary>
@@ -1184,7 +1184,7 @@ namespace Talrelor.DALLENOR
             Print(XmlToText(xmlResult));
         }
 
-        private void SMCalSeal_Activated(object sender, System.EventArgs e)
+        private void SMNeedleSealReadinessTest_Activated(object sender, System.EventArgs e)
         {
             // Saves the current help target before replacing it so Deactivate can restore it when
             // focus leaves this dialog.
@@ -1192,7 +1192,7 @@ namespace Talrelor.DALLENOR
             F1HelpFilter.SetHelpID(this, SMGlobals.HelpFile, "/Maintaining_the_Sample_Manager_and_Organizer/Characterizing_the_needle_seal.htm");
         }
 
-        private void SMCalSeal_Deactivate(object sender, System.EventArgs e)
+        private void SMNeedleSealReadinessTest_Deactivate(object sender, System.EventArgs e)
         {
             // Restores the help target saved on activation; if Deactivate fires without a prior
             // Activated, filename and keyword are still null.

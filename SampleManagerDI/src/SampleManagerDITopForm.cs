@@ -1061,7 +1061,7 @@ namespace Talrelor.DALLENOR
             string serialNumber = "";
             string firmwareVersion = "";
             string checksum = "";
-            string btType = "";
+            string icsVersion = "";
 
             // If the configuration XML is null or empty, the dialog shows empty serial, firmware
             // and checksum fields. A present document must contain every element read here, or the
@@ -1076,9 +1076,9 @@ namespace Talrelor.DALLENOR
                 serialNumber = node["SerialNumber"].InnerText;
                 firmwareVersion = node["FirmwareVersion"].InnerText;
                 checksum = node["Checksum"].InnerText;
-                // btType is read from the document but is not passed to the module information
+                // icsVersion is read from the document but is not passed to the module information
                 // dialog.
-                btType = node["IcsVersion"].InnerText;
+                icsVersion = node["IcsVersion"].InnerText;
             }
 
             // Compatibility information
@@ -1178,7 +1178,7 @@ namespace Talrelor.DALLENOR
         {
             try
             {
-                string productName = identityInfo.FilenameRoot;
+                string filenameRoot = identityInfo.FilenameRoot;
                 // Online state is read fresh on each poll, so the LEDs, toolbar and Exclusive flag
                 // follow connection changes without any separate event.
                 Offline = !InstrumentGlobals<IRemoteSM>.IsOnline(instrumentID);
@@ -1216,19 +1216,19 @@ namespace Talrelor.DALLENOR
                         columnTempBox.Text = statusNode["ColumnTemperatureDegC"].InnerText;
                         sampleTempBox.Text = statusNode["SampleTemperatureDegC"].InnerText;
 
-                        // When a heater's control state equals this "not used" value, the setpoint
+                        // When a heater's control state is Off, the setpoint
                         // box shows the Off text instead of the setpoint number.
-                        string notUsedSetting = Resources.GetICSEnumeration("tPIDTempControlState", "PIDTempControlState_1");
+                        string offState = Resources.GetICSEnumeration("tPIDTempControlState", "PIDTempControlState_1");
 
                         string colText = statusNode["ColumnTempState"].InnerText;
-                        if (colText == notUsedSetting)
+                        if (colText == offState)
                             colText = ConsoleTextBox.OffText;
                         else
                             colText = statusNode["ColumnTempSetPointDegC"].InnerText;
                         columnBox.Text = colText;
                             
                         string sampText = statusNode["SampleTempState"].InnerText;
-                        if (sampText == notUsedSetting)
+                        if (sampText == offState)
                             sampText = ConsoleTextBox.OffText;
                         else
                             sampText = statusNode["SampleTempSetPointDegC"].InnerText;
@@ -1245,8 +1245,8 @@ namespace Talrelor.DALLENOR
                         string idle = Resources.GetICSEnumeration("tSystemState", "SystemStateIdle_1");
                         string function = statusNode["Function"].InnerText;
                         string functionTextID = statusNode["FunctionTextID"].InnerText;
-                        string smMotorCurrentDisabled = DallenorResources.GetICSEnumeration(productName, "tFunctionTextID", "FidState_MotorCurrentDisabled_74");
-                        string smParked = DallenorResources.GetICSEnumeration(productName, "tFunctionTextID", "FidState_InjValveParked_73");
+                        string smMotorCurrentDisabled = DallenorResources.GetICSEnumeration(filenameRoot, "tFunctionTextID", "FidState_MotorCurrentDisabled_74");
+                        string smParked = DallenorResources.GetICSEnumeration(filenameRoot, "tFunctionTextID", "FidState_InjValveParked_73");
                         // These two flags are set from the latest poll. They drive the check marks
                         // and the click behaviour of the Disable Motors and Park menu items.
                         isSMMotorCurrentDisabled = (functionTextID == smMotorCurrentDisabled);
@@ -2262,9 +2262,9 @@ namespace Talrelor.DALLENOR
         /// Turns both LEDs off when there is no document. Otherwise the power LED follows the
         /// form's Offline flag and the run LED follows the root's LedState element.
         /// </summary>
-        public override void SetLeds(ConsoleForm f, XmlDocument pumpDoc, ConsoleStatusLED power, ConsoleStatusLED run)
+        public override void SetLeds(ConsoleForm f, XmlDocument doc, ConsoleStatusLED power, ConsoleStatusLED run)
         {
-            if (pumpDoc == null)
+            if (doc == null)
             {
                 power.Mode = LED.Mode.Off;
                 run.Mode = LED.Mode.Off;
@@ -2272,14 +2272,14 @@ namespace Talrelor.DALLENOR
             else
             {
                 // See what's going on
-                XmlNode pumpInd = pumpDoc.DocumentElement;
+                XmlNode root = doc.DocumentElement;
 
                 // power led
                 power.Mode = f.Offline ? LED.Mode.Off : LED.Mode.On;
 
 
                 // ready led
-                run.Mode = statusLEDResource.StringToMode(pumpInd["LedState"].InnerText);
+                run.Mode = statusLEDResource.StringToMode(root["LedState"].InnerText);
             }
         }
 
@@ -2290,10 +2290,10 @@ namespace Talrelor.DALLENOR
         /// </summary>
         private void ExposeSampleOrganizer()
         {
-            string connectString;
+            string resultXml;
             // The command result decides whether an organizer is present. A null remote counts as
             // no organizer.
-            bool isSampleOrganizer = iRemoteSM != null && iRemoteSM.DoCommand("<HasSampleOrganizer/>", out connectString);
+            bool isSampleOrganizer = iRemoteSM != null && iRemoteSM.DoCommand("<HasSampleOrganizer/>", out resultXml);
             IParentForm parent = (IParentForm)Globals.theParentForm;
             string instType = Resources.GetString("SM_SAMPMANDI");
             string sofName = Resources.GetString("SOName");
