@@ -1195,7 +1195,7 @@ namespace Talrelor.DALLENOR
         {
             Queue dataFromInstrument = new Queue();
             // This is not guarded by a null check, unlike the other instrument calls, so it needs
-            // iRemoteSM to be set. Only the two-argument constructor sets it.
+            // iRemoteSM to be set. Only the constructor taking an IRemoteSM sets it.
             dataFromInstrument.Enqueue(iRemoteSM.AutosamplerStatusXml);
             return dataFromInstrument;
         }

@@ -1373,7 +1373,7 @@ namespace Talrelor.DALLENOR
                     bool isInitializing = autosamplerRoot["State"].InnerText == Resources.GetICSEnumeration("tSystemState", "SystemStateInitializing_0");
                     // If this client holds the exclusive lock but the system is not interactive,
                     // the button is disabled and Exclusive is left as it was. Otherwise Exclusive
-                    // is true unless the status reports an exclusive lock held elsewhere.
+                    // is true unless the status reports an exclusive lock that this client holds.
                     if (InstrumentGlobals<Talrelor.DALLENOR.Remote.IRemoteSM>.IsExclusive(InstrumentID) && !_IsInteractive)
                     {
                         toolbar.EnableButton(ConsoleToolBar.ToolButton.ReleaseLockOffline, false);

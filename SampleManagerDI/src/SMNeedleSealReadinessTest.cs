@@ -66,8 +66,7 @@ namespace Talrelor.DALLENOR
         private ConsoleLabel afterResplaceSealLabel;
 
         /// <summary>
-        /// Not referenced in the shown code; the pass/fail verdict is read from the results XML
-        /// instead.
+        /// Not referenced; the pass/fail verdict is read from the results XML instead.
         /// </summary>
         const int maxPressureDifferenceAllowedToPass = 95;
 
@@ -1243,8 +1242,8 @@ namespace Talrelor.DALLENOR
         private static string GlobalizePressure(string pressure)
         {
             // Parses the value with the invariant culture, scales it by
-            // Globals.PressureConversionFactor and truncates to a whole number through ToInt32,
-            // which rounds to nearest (ties to even). For example "100.5" with a factor of 1 gives
+            // Globals.PressureConversionFactor and rounds it to a whole number through ToInt32,
+            // to nearest (ties to even). For example "100.5" with a factor of 1 gives
             // 100, and "101.5" gives 102. A non-numeric string throws FormatException, which both
             // callers catch.
             return System.Convert.ToString(System.Convert.ToInt32(System.Convert.ToDouble(pressure, NumberFormatInfo.InvariantInfo) * Globals.PressureConversionFactor));

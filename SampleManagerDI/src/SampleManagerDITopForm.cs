@@ -2339,8 +2339,8 @@ namespace Talrelor.DALLENOR
                     TreeNode tn_SM = Globals.FindNode(navigatorTree.Nodes, string.Format("{0}|{1}", systemDesc, instType), out tnc);
                     if (tn_SM != null)
                     {
-                        // If the sample manager node is not found, no tree node is added, but the
-                        // form manager is still created and registered.
+                        // If the sample manager node is not in its collection, no tree node is
+                        // added, but the form manager is still created and registered.
                         int idx = tnc.IndexOf(tn_SM);
                         if (idx >= 0)
                         {
