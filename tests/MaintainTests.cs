@@ -84,7 +84,7 @@ namespace Dallenor.Tests
             Run(seal, "functionState", "Test is running", "testPassed");
             Assert.Equal("Passed", Host.Text(seal, "testPassed"));
             sm.GetCalibrateSealResults(out results);
-            Assert.Equal(Result(results, "SealConstant_NperMM"), Host.Text(seal, "pressure"));
+            Assert.Equal(Result(results, "SealConstant_NperMM"), Host.Text(seal, "sealConstant"));
             Assert.Equal(Result(results, "DistanceToSeal_MM"), Host.Text(seal, "distance"));
             string[] printed = Printed(seal);
             Assert.Contains("Seal constant: " + Result(results, "SealConstant_NperMM") + " N/mm", printed);

@@ -31,9 +31,9 @@ namespace Talrelor.DALLENOR
         private ConsoleLabel testPassed;
         private ConsoleButton printButton;
         private ConsoleLabel distance;
-        private ConsoleLabel pressureUnits;
+        private ConsoleLabel sealConstantUnits;
         private ConsoleLabel sealConstantLabel;
-        private ConsoleLabel pressure;
+        private ConsoleLabel sealConstant;
         private ConsoleLabel userInstructions;
         private ConsolePanel userInstructionsPanel;
         private ConsolePanel bottomPanel;
@@ -58,7 +58,7 @@ namespace Talrelor.DALLENOR
         private ConsoleLabel userExplanation;
         private ConsoleLabel afterReplaceNeedleSealMechanism;
         private ConsoleLabel footOffset;
-        private ConsoleLabel foodOffsetUnits;
+        private ConsoleLabel footOffsetUnits;
         private ConsoleLabel footOffsetLabel;
 
         #endregion Designer Fields
@@ -126,10 +126,10 @@ namespace Talrelor.DALLENOR
             this.resultsPanel = new ConsolePanel();
             this.displayResultsPanel = new ConsolePanel();
             this.footOffset = new ConsoleLabel();
-            this.foodOffsetUnits = new ConsoleLabel();
+            this.footOffsetUnits = new ConsoleLabel();
             this.footOffsetLabel = new ConsoleLabel();
-            this.pressure = new ConsoleLabel();
-            this.pressureUnits = new ConsoleLabel();
+            this.sealConstant = new ConsoleLabel();
+            this.sealConstantUnits = new ConsoleLabel();
             this.distanceUnits = new ConsoleLabel();
             this.distanceToSealLabel = new ConsoleLabel();
             this.distance = new ConsoleLabel();
@@ -169,10 +169,10 @@ namespace Talrelor.DALLENOR
             ((System.ComponentModel.ISupportInitialize)(this.displayResultsPanel)).BeginInit();
             this.displayResultsPanel.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.footOffset)).BeginInit();
-            ((System.ComponentModel.ISupportInitialize)(this.foodOffsetUnits)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.footOffsetUnits)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.footOffsetLabel)).BeginInit();
-            ((System.ComponentModel.ISupportInitialize)(this.pressure)).BeginInit();
-            ((System.ComponentModel.ISupportInitialize)(this.pressureUnits)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.sealConstant)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.sealConstantUnits)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.distanceUnits)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.distanceToSealLabel)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.distance)).BeginInit();
@@ -313,10 +313,10 @@ namespace Talrelor.DALLENOR
             this.displayResultsPanel.ConsoleBackStyle = BackgroundStyleType.Panel;
             this.displayResultsPanel.ConsoleFontStyle = FontStyleType.Default;
             this.displayResultsPanel.Controls.Add(this.footOffset);
-            this.displayResultsPanel.Controls.Add(this.foodOffsetUnits);
+            this.displayResultsPanel.Controls.Add(this.footOffsetUnits);
             this.displayResultsPanel.Controls.Add(this.footOffsetLabel);
-            this.displayResultsPanel.Controls.Add(this.pressure);
-            this.displayResultsPanel.Controls.Add(this.pressureUnits);
+            this.displayResultsPanel.Controls.Add(this.sealConstant);
+            this.displayResultsPanel.Controls.Add(this.sealConstantUnits);
             this.displayResultsPanel.Controls.Add(this.distanceUnits);
             this.displayResultsPanel.Controls.Add(this.distanceToSealLabel);
             this.displayResultsPanel.Controls.Add(this.distance);
@@ -349,23 +349,23 @@ namespace Talrelor.DALLENOR
             this.footOffset.TextAlign = System.Drawing.ContentAlignment.BottomRight;
             this.footOffset.WordWrap = false;
             // 
-            // foodOffsetUnits
+            // footOffsetUnits
             // 
-            this.foodOffsetUnits.BackColor = System.Drawing.Color.FromArgb(213, 223, 238);
-            this.foodOffsetUnits.ConsoleBackStyle = BackgroundStyleType.Panel;
-            this.foodOffsetUnits.ConsoleFontStyle = FontStyleType.Units;
-            this.foodOffsetUnits.DecimalPlaces = -1;
-            this.foodOffsetUnits.Exclusive = false;
-            this.foodOffsetUnits.Font = new System.Drawing.Font("Tahoma", 8.25F, System.Drawing.FontStyle.Bold);
-            this.foodOffsetUnits.ForeColor = System.Drawing.Color.FromArgb(80, 95, 110);
-            this.foodOffsetUnits.ImeMode = System.Windows.Forms.ImeMode.NoControl;
-            resources.ApplyResources(this.foodOffsetUnits, "foodOffsetUnits");
-            this.foodOffsetUnits.Name = "foodOffsetUnits";
-            this.foodOffsetUnits.NumericFormat = ConsoleLabel.NumericFormatEnum.Decimal;
-            this.foodOffsetUnits.Offline = false;
-            this.foodOffsetUnits.TabIndex = 36;
-            this.foodOffsetUnits.TextAlign = System.Drawing.ContentAlignment.BottomLeft;
-            this.foodOffsetUnits.WordWrap = false;
+            this.footOffsetUnits.BackColor = System.Drawing.Color.FromArgb(213, 223, 238);
+            this.footOffsetUnits.ConsoleBackStyle = BackgroundStyleType.Panel;
+            this.footOffsetUnits.ConsoleFontStyle = FontStyleType.Units;
+            this.footOffsetUnits.DecimalPlaces = -1;
+            this.footOffsetUnits.Exclusive = false;
+            this.footOffsetUnits.Font = new System.Drawing.Font("Tahoma", 8.25F, System.Drawing.FontStyle.Bold);
+            this.footOffsetUnits.ForeColor = System.Drawing.Color.FromArgb(80, 95, 110);
+            this.footOffsetUnits.ImeMode = System.Windows.Forms.ImeMode.NoControl;
+            resources.ApplyResources(this.footOffsetUnits, "footOffsetUnits");
+            this.footOffsetUnits.Name = "footOffsetUnits";
+            this.footOffsetUnits.NumericFormat = ConsoleLabel.NumericFormatEnum.Decimal;
+            this.footOffsetUnits.Offline = false;
+            this.footOffsetUnits.TabIndex = 36;
+            this.footOffsetUnits.TextAlign = System.Drawing.ContentAlignment.BottomLeft;
+            this.footOffsetUnits.WordWrap = false;
             // 
             // footOffsetLabel
             // 
@@ -385,41 +385,41 @@ namespace Talrelor.DALLENOR
             this.footOffsetLabel.TextAlign = System.Drawing.ContentAlignment.BottomLeft;
             this.footOffsetLabel.WordWrap = false;
             // 
-            // pressure
+            // sealConstant
             // 
-            this.pressure.BackColor = System.Drawing.Color.FromArgb(213, 223, 238);
-            this.pressure.ConsoleBackStyle = BackgroundStyleType.Panel;
-            this.pressure.ConsoleFontStyle = FontStyleType.Heading;
-            this.pressure.DecimalPlaces = 2;
-            this.pressure.Exclusive = false;
-            this.pressure.Font = new System.Drawing.Font("Trebuchet MS", 11.25F, System.Drawing.FontStyle.Bold);
-            this.pressure.ForeColor = System.Drawing.Color.Navy;
-            this.pressure.ImeMode = System.Windows.Forms.ImeMode.NoControl;
-            resources.ApplyResources(this.pressure, "pressure");
-            this.pressure.Name = "pressure";
-            this.pressure.NumericFormat = ConsoleLabel.NumericFormatEnum.Decimal;
-            this.pressure.Offline = false;
-            this.pressure.TabIndex = 34;
-            this.pressure.TextAlign = System.Drawing.ContentAlignment.BottomRight;
-            this.pressure.WordWrap = false;
+            this.sealConstant.BackColor = System.Drawing.Color.FromArgb(213, 223, 238);
+            this.sealConstant.ConsoleBackStyle = BackgroundStyleType.Panel;
+            this.sealConstant.ConsoleFontStyle = FontStyleType.Heading;
+            this.sealConstant.DecimalPlaces = 2;
+            this.sealConstant.Exclusive = false;
+            this.sealConstant.Font = new System.Drawing.Font("Trebuchet MS", 11.25F, System.Drawing.FontStyle.Bold);
+            this.sealConstant.ForeColor = System.Drawing.Color.Navy;
+            this.sealConstant.ImeMode = System.Windows.Forms.ImeMode.NoControl;
+            resources.ApplyResources(this.sealConstant, "sealConstant");
+            this.sealConstant.Name = "sealConstant";
+            this.sealConstant.NumericFormat = ConsoleLabel.NumericFormatEnum.Decimal;
+            this.sealConstant.Offline = false;
+            this.sealConstant.TabIndex = 34;
+            this.sealConstant.TextAlign = System.Drawing.ContentAlignment.BottomRight;
+            this.sealConstant.WordWrap = false;
             // 
-            // pressureUnits
+            // sealConstantUnits
             // 
-            this.pressureUnits.BackColor = System.Drawing.Color.FromArgb(213, 223, 238);
-            this.pressureUnits.ConsoleBackStyle = BackgroundStyleType.Panel;
-            this.pressureUnits.ConsoleFontStyle = FontStyleType.Units;
-            this.pressureUnits.DecimalPlaces = -1;
-            this.pressureUnits.Exclusive = false;
-            this.pressureUnits.Font = new System.Drawing.Font("Tahoma", 8.25F, System.Drawing.FontStyle.Bold);
-            this.pressureUnits.ForeColor = System.Drawing.Color.FromArgb(80, 95, 110);
-            this.pressureUnits.ImeMode = System.Windows.Forms.ImeMode.NoControl;
-            resources.ApplyResources(this.pressureUnits, "pressureUnits");
-            this.pressureUnits.Name = "pressureUnits";
-            this.pressureUnits.NumericFormat = ConsoleLabel.NumericFormatEnum.Decimal;
-            this.pressureUnits.Offline = false;
-            this.pressureUnits.TabIndex = 33;
-            this.pressureUnits.TextAlign = System.Drawing.ContentAlignment.BottomLeft;
-            this.pressureUnits.WordWrap = false;
+            this.sealConstantUnits.BackColor = System.Drawing.Color.FromArgb(213, 223, 238);
+            this.sealConstantUnits.ConsoleBackStyle = BackgroundStyleType.Panel;
+            this.sealConstantUnits.ConsoleFontStyle = FontStyleType.Units;
+            this.sealConstantUnits.DecimalPlaces = -1;
+            this.sealConstantUnits.Exclusive = false;
+            this.sealConstantUnits.Font = new System.Drawing.Font("Tahoma", 8.25F, System.Drawing.FontStyle.Bold);
+            this.sealConstantUnits.ForeColor = System.Drawing.Color.FromArgb(80, 95, 110);
+            this.sealConstantUnits.ImeMode = System.Windows.Forms.ImeMode.NoControl;
+            resources.ApplyResources(this.sealConstantUnits, "sealConstantUnits");
+            this.sealConstantUnits.Name = "sealConstantUnits";
+            this.sealConstantUnits.NumericFormat = ConsoleLabel.NumericFormatEnum.Decimal;
+            this.sealConstantUnits.Offline = false;
+            this.sealConstantUnits.TabIndex = 33;
+            this.sealConstantUnits.TextAlign = System.Drawing.ContentAlignment.BottomLeft;
+            this.sealConstantUnits.WordWrap = false;
             // 
             // distanceUnits
             // 
@@ -987,10 +987,10 @@ namespace Talrelor.DALLENOR
             ((System.ComponentModel.ISupportInitialize)(this.displayResultsPanel)).EndInit();
             this.displayResultsPanel.ResumeLayout(false);
             ((System.ComponentModel.ISupportInitialize)(this.footOffset)).EndInit();
-            ((System.ComponentModel.ISupportInitialize)(this.foodOffsetUnits)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.footOffsetUnits)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.footOffsetLabel)).EndInit();
-            ((System.ComponentModel.ISupportInitialize)(this.pressure)).EndInit();
-            ((System.ComponentModel.ISupportInitialize)(this.pressureUnits)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.sealConstant)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.sealConstantUnits)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.distanceUnits)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.distanceToSealLabel)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.distance)).EndInit();
@@ -1077,7 +1077,7 @@ namespace Talrelor.DALLENOR
         override protected void ClearResults()
         {
             testPassed.Text = String.Empty;
-            pressure.Text = String.Empty;
+            sealConstant.Text = String.Empty;
             distance.Text = String.Empty;
             footOffset.Text = String.Empty;
             testStatusLabel.Text = String.Empty;
@@ -1176,9 +1176,9 @@ namespace Talrelor.DALLENOR
                     DisplayFailMessage();
                 }
 
-                // The seal constant is shown in the label named pressure; the values are copied as
-                // text, so the label's two decimal places are not applied here.
-                pressure.Text = resultsRoot["SealConstant_NperMM"].InnerText;
+                // The values are copied as text, so the label's two decimal places are not
+                // applied here.
+                sealConstant.Text = resultsRoot["SealConstant_NperMM"].InnerText;
                 distance.Text = resultsRoot["DistanceToSeal_MM"].InnerText;
                 footOffset.Text = resultsRoot["FootOffset_MM"].InnerText;
             }

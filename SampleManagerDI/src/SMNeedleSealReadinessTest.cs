@@ -63,7 +63,7 @@ namespace Talrelor.DALLENOR
         private readonly string statusError;
         private ConsoleLabel testDurationLabel;
         private ConsoleLabel afterReplaceNeedleLabel;
-        private ConsoleLabel afterResplaceSealLabel;
+        private ConsoleLabel afterReplaceSealLabel;
 
         /// <summary>
         /// Not referenced; the pass/fail verdict is read from the results XML instead.
@@ -167,7 +167,7 @@ namespace Talrelor.DALLENOR
             this.userWarning = new ConsoleLabel();
             this.afterReplaceNeedleLabel = new ConsoleLabel();
             this.warningSignPictureBox = new PictureBox();
-            this.afterResplaceSealLabel = new ConsoleLabel();
+            this.afterReplaceSealLabel = new ConsoleLabel();
             this.performThisTestLabel = new ConsoleLabel();
             this.bottomPanel = new ConsolePanel();
             this.activeBorderPictureBox = new PictureBox();
@@ -207,7 +207,7 @@ namespace Talrelor.DALLENOR
             ((ISupportInitialize)(this.userWarning)).BeginInit();
             ((ISupportInitialize)(this.afterReplaceNeedleLabel)).BeginInit();
             ((ISupportInitialize)(this.warningSignPictureBox)).BeginInit();
-            ((ISupportInitialize)(this.afterResplaceSealLabel)).BeginInit();
+            ((ISupportInitialize)(this.afterReplaceSealLabel)).BeginInit();
             ((ISupportInitialize)(this.performThisTestLabel)).BeginInit();
             ((ISupportInitialize)(this.bottomPanel)).BeginInit();
             this.bottomPanel.SuspendLayout();
@@ -637,7 +637,7 @@ namespace Talrelor.DALLENOR
             this.userInstructionsPanel.Controls.Add(this.userWarning);
             this.userInstructionsPanel.Controls.Add(this.afterReplaceNeedleLabel);
             this.userInstructionsPanel.Controls.Add(this.warningSignPictureBox);
-            this.userInstructionsPanel.Controls.Add(this.afterResplaceSealLabel);
+            this.userInstructionsPanel.Controls.Add(this.afterReplaceSealLabel);
             this.userInstructionsPanel.Controls.Add(this.userInstructions);
             this.userInstructionsPanel.Controls.Add(this.performThisTestLabel);
             this.userInstructionsPanel.Dock = DockStyle.Top;
@@ -716,23 +716,23 @@ namespace Talrelor.DALLENOR
             this.warningSignPictureBox.TabIndex = 31;
             this.warningSignPictureBox.TabStop = false;
             // 
-            // afterResplaceSealLabel
+            // afterReplaceSealLabel
             // 
-            this.afterResplaceSealLabel.BackColor = System.Drawing.Color.FromArgb(213, 223, 238);
-            this.afterResplaceSealLabel.ConsoleBackStyle = BackgroundStyleType.Gradient;
-            this.afterResplaceSealLabel.ConsoleFontStyle = FontStyleType.BoldUnderlineRight;
-            this.afterResplaceSealLabel.DecimalPlaces = -1;
-            this.afterResplaceSealLabel.Exclusive = false;
-            this.afterResplaceSealLabel.Font = new System.Drawing.Font("Trebuchet MS", 8.25F);
-            this.afterResplaceSealLabel.ForeColor = System.Drawing.Color.Navy;
-            this.afterResplaceSealLabel.ImeMode = System.Windows.Forms.ImeMode.NoControl;
-            resources.ApplyResources(this.afterResplaceSealLabel, "afterResplaceSealLabel");
-            this.afterResplaceSealLabel.Name = "afterResplaceSealLabel";
-            this.afterResplaceSealLabel.NumericFormat = ConsoleLabel.NumericFormatEnum.Generic;
-            this.afterResplaceSealLabel.Offline = false;
-            this.afterResplaceSealLabel.TabIndex = 32;
-            this.afterResplaceSealLabel.TextAlign = System.Drawing.ContentAlignment.BottomLeft;
-            this.afterResplaceSealLabel.WordWrap = false;
+            this.afterReplaceSealLabel.BackColor = System.Drawing.Color.FromArgb(213, 223, 238);
+            this.afterReplaceSealLabel.ConsoleBackStyle = BackgroundStyleType.Gradient;
+            this.afterReplaceSealLabel.ConsoleFontStyle = FontStyleType.BoldUnderlineRight;
+            this.afterReplaceSealLabel.DecimalPlaces = -1;
+            this.afterReplaceSealLabel.Exclusive = false;
+            this.afterReplaceSealLabel.Font = new System.Drawing.Font("Trebuchet MS", 8.25F);
+            this.afterReplaceSealLabel.ForeColor = System.Drawing.Color.Navy;
+            this.afterReplaceSealLabel.ImeMode = System.Windows.Forms.ImeMode.NoControl;
+            resources.ApplyResources(this.afterReplaceSealLabel, "afterReplaceSealLabel");
+            this.afterReplaceSealLabel.Name = "afterReplaceSealLabel";
+            this.afterReplaceSealLabel.NumericFormat = ConsoleLabel.NumericFormatEnum.Generic;
+            this.afterReplaceSealLabel.Offline = false;
+            this.afterReplaceSealLabel.TabIndex = 32;
+            this.afterReplaceSealLabel.TextAlign = System.Drawing.ContentAlignment.BottomLeft;
+            this.afterReplaceSealLabel.WordWrap = false;
             // 
             // performThisTestLabel
             // 
@@ -922,7 +922,7 @@ namespace Talrelor.DALLENOR
             ((ISupportInitialize)(this.userWarning)).EndInit();
             ((ISupportInitialize)(this.afterReplaceNeedleLabel)).EndInit();
             ((ISupportInitialize)(this.warningSignPictureBox)).EndInit();
-            ((ISupportInitialize)(this.afterResplaceSealLabel)).EndInit();
+            ((ISupportInitialize)(this.afterReplaceSealLabel)).EndInit();
             ((ISupportInitialize)(this.performThisTestLabel)).EndInit();
             ((ISupportInitialize)(this.bottomPanel)).EndInit();
             this.bottomPanel.ResumeLayout(false);
