@@ -82,7 +82,6 @@ namespace Talrelor.DALLENOR.Diagnostics
                 }
                 if (column != null)
                 {
-                    // The manufacturing data first: on a serial port its read is the one that reads the chip.
                     manufacturingText.Text = Indented(column.SmartColumnManufacturingData);
                     summaryText.Text = Indented(column.SmartColumnSummaryData);
                     historyText.Text = Indented(column.SmartColumnSampleSetAndCommentData);

@@ -25,11 +25,7 @@ namespace Talrelor.DALLENOR
         protected override void CreateRemoteInstrument()
         {
             // The instrument type reported by Identity picks which remote instrument is fetched.
-            string deviceName = Identity.Info().InstrumentType;
-
-            // The as cast leaves iRemoteSM null if the returned adapter does not implement
-            // IRemoteSM.
-            this.iRemoteSM = Globals.GetRemoteInstrument<CachedRemoteSMDIAdapter>(deviceName) as IRemoteSM;
+            this.iRemoteSM = Globals.GetRemoteInstrument<CachedRemoteSMDIAdapter>(Identity.Info().InstrumentType);
            
         }
     }
