@@ -267,7 +267,7 @@ namespace Talrelor.DALLENOR
         }
 
         /// <summary>
-        /// Return the AutosamplerIcsNpibStatus software version
+        /// Return the autosampler's firmware version
         /// </summary>
         ///
         public string SoftwareVersion
@@ -503,7 +503,7 @@ namespace Talrelor.DALLENOR
         /// Perform service diagnostic z-prime move
         /// </summary>
         ///
-        ///<param name="position">position to move to</param>
+        ///<param name="location">position to move to</param>
         public void ZPrimeMoveDiag(ZPrimeAxisLocations location)
         {
             switch (location) 
@@ -525,7 +525,7 @@ namespace Talrelor.DALLENOR
         /// Perform service diagnostic z-prime move
         /// </summary>
         ///
-        ///<param name="position">position to move to</param>
+        ///<param name="location">position to move to</param>
         public void ZPrimeMoveDiag(ServerLibEnum.ZPrimeAxisLocations location)
         {
             try
@@ -1196,7 +1196,6 @@ namespace Talrelor.DALLENOR
         {
             try
             {
-                string filenameroot = identityInfo.FilenameRoot;
                 string offText = ConsoleTextBox.OffText;
                 if (HasColumnHeater)
                 {
@@ -1651,7 +1650,7 @@ namespace Talrelor.DALLENOR
             #region Catch
             catch (Exception ex)
             {
-                TraceLog.Write(System.Diagnostics.TraceLevel.Error, "Exception :" + ex.Message, "RemoteSM.StartZCaJogForCalibrateZlibration");
+                TraceLog.Write(System.Diagnostics.TraceLevel.Error, "Exception :" + ex.Message, "RemoteSM.JogForCalibrateZ");
             }
             #endregion
         }
@@ -2538,7 +2537,7 @@ namespace Talrelor.DALLENOR
         /// Decompress unicode string to ascii
         /// </summary>
         ///
-        ///<param name="compressedString">unicode string to compress</param>
+        ///<param name="compressedString">unicode string to decompress</param>
         protected string Decompress(string compressedString)
         {
             string idata = "";
@@ -2550,8 +2549,7 @@ namespace Talrelor.DALLENOR
                     // ASCII chars; any other count is treated as corrupt and leaves the result
                     // empty.
                     int byteCount = compressedString.Length * 2;
-                    System.Text.Encoding utUnicode = System.Text.Encoding.Unicode;
-                    byte[] bytes = utUnicode.GetBytes(compressedString);
+                    byte[] bytes = System.Text.Encoding.Unicode.GetBytes(compressedString);
                     Exception e = new Exception("Byte count mismatch");
                     if (bytes.Length != byteCount)
                     {
@@ -2595,8 +2593,8 @@ namespace Talrelor.DALLENOR
                     autosamplerHardware = 1;
                     try
                     {
-                        string smConfigurationLocatoin = String.Format("Software\\Talrelor\\Instruments\\{0}\\Configurations\\{1}", identityInfo.InstrumentType, smID);
-                        using (RegistryKey smConfiguration = Registry.LocalMachine.OpenSubKey(smConfigurationLocatoin, false))
+                        string smConfigurationLocation = String.Format("Software\\Talrelor\\Instruments\\{0}\\Configurations\\{1}", identityInfo.InstrumentType, smID);
+                        using (RegistryKey smConfiguration = Registry.LocalMachine.OpenSubKey(smConfigurationLocation, false))
                         {
                             if (smConfiguration != null)
                                 autosamplerHardware = (((int)smConfiguration.GetValue("Hardware", 1)) == 0) ? 0 : 1;
@@ -2604,7 +2602,7 @@ namespace Talrelor.DALLENOR
                     }
                     catch (Exception)
                     {
-                        // can't read the registry, we'll try again next time
+                        // can't read the registry; the hardware counts as present
                     }
                 }
                 return (autosamplerHardware == 0);
@@ -2700,7 +2698,6 @@ namespace Talrelor.DALLENOR
                         doc.LoadXml(xml);
                        
                         XmlNode ch = doc.DocumentElement.SelectSingleNode("//Instrument[Name='Column Heater']");
-                        XmlNode colHeater = doc.DocumentElement;
                         if (ch != null)
                             hasColumnHeater = (ch["Enabled"].InnerText == "true");
                         else
@@ -2709,18 +2706,17 @@ namespace Talrelor.DALLENOR
                     }
                     else if (!hasColumnHtrPresenceBeenDetermined && !string.IsNullOrEmpty(AutosamplerConfig))
                     {
-                        XmlNode HasColumnHeater = config.DocumentElement["ColumnHeater"];
-                        XmlNode minTempColumnHeater = config.DocumentElement;
-                        XmlNode maxTempColumnHeater = config.DocumentElement;
-                        if (HasColumnHeater != null)
+                        XmlNode columnHeater = config.DocumentElement["ColumnHeater"];
+                        XmlNode root = config.DocumentElement;
+                        if (columnHeater != null)
                         {
-                            hasColumnHeater = Convert.ToBoolean(HasColumnHeater.InnerText);
+                            hasColumnHeater = Convert.ToBoolean(columnHeater.InnerText);
                             hasColumnHtrPresenceBeenDetermined = true;
                             // A missing min or max is left to its own property, which gives its default.
-                            if (minTempColumnHeater["MinColumnHeaterTemp"] != null)
-                                minColumnHeaterTemp = (float)Convert.ToDouble(minTempColumnHeater["MinColumnHeaterTemp"].InnerText, System.Globalization.NumberFormatInfo.InvariantInfo);
-                            if (maxTempColumnHeater["MaxColumnHeaterTemp"] != null)
-                                maxColumnHeaterTemp = (float)Convert.ToDouble(maxTempColumnHeater["MaxColumnHeaterTemp"].InnerText, System.Globalization.NumberFormatInfo.InvariantInfo);
+                            if (root["MinColumnHeaterTemp"] != null)
+                                minColumnHeaterTemp = (float)Convert.ToDouble(root["MinColumnHeaterTemp"].InnerText, System.Globalization.NumberFormatInfo.InvariantInfo);
+                            if (root["MaxColumnHeaterTemp"] != null)
+                                maxColumnHeaterTemp = (float)Convert.ToDouble(root["MaxColumnHeaterTemp"].InnerText, System.Globalization.NumberFormatInfo.InvariantInfo);
                         }
                         else
                         {
@@ -2837,9 +2833,9 @@ namespace Talrelor.DALLENOR
                     System.Xml.XmlDocument doc = new XmlDocument();
                     doc.LoadXml(xml);
 
-                    XmlNode autodfrost = doc.DocumentElement.SelectSingleNode("//Instrument[Name='HasAutoDefrost']");
-                    if (autodfrost != null)
-                        hasAutoDefrost = (autodfrost["Enabled"].InnerText == "true");
+                    XmlNode autodefrost = doc.DocumentElement.SelectSingleNode("//Instrument[Name='HasAutoDefrost']");
+                    if (autodefrost != null)
+                        hasAutoDefrost = (autodefrost["Enabled"].InnerText == "true");
                     else
                         hasAutoDefrost = false;
 
@@ -3026,10 +3022,10 @@ namespace Talrelor.DALLENOR
                 {
                     if (!hasProductIdBeenDetermined)
                     {
-                        XmlNode ProductId_ = config.DocumentElement["ProductID"];
-                        if (ProductId_ != null)
+                        XmlNode productIdNode = config.DocumentElement["ProductID"];
+                        if (productIdNode != null)
                         {
-                            string ProductIdVal = ProductId_.InnerText;
+                            string ProductIdVal = productIdNode.InnerText;
                             if (ProductIdVal.CompareTo("SMXYPID_2") == 0)
                                 productid = ServerLibEnum.ProductId.SmXYPID;
                             else if (ProductIdVal.CompareTo("SMXYNano_3") == 0)
@@ -3079,9 +3075,9 @@ namespace Talrelor.DALLENOR
         public bool IsCPSO ()
         {
             bool isCPSO = false ;
-            XmlNode production = config.DocumentElement;
+            XmlNode root = config.DocumentElement;
             // This throws if the configuration lacks ProductID; nothing here catches it.
-            string productId = production["ProductID"].InnerText;
+            string productId = root["ProductID"].InnerText;
 
             // The DI variants use the DI token and the FL variants keep the default one. Other
             // product IDs leave the token as it was.
@@ -3401,7 +3397,6 @@ namespace Talrelor.DALLENOR
                     XmlDocument commandDoc = new XmlDocument();
                     commandDoc.LoadXml(commandXml);
                     string commandName = commandDoc.DocumentElement.Name;
-                    XmlNode commandNode = commandDoc.DocumentElement;
 
                     if (commandName == "HasSampleOrganizer")
                     {
@@ -3668,12 +3663,12 @@ namespace Talrelor.DALLENOR
                     // example, "C:\Plates\A.plate" becomes "A".
                     plateName = new String[files.Length + 1];
                     plateName[0] = string.Empty;
-                    int q = 0; int w = 1;
-                    while (q < (files.Length))
+                    int fileIndex = 0; int nameIndex = 1;
+                    while (fileIndex < (files.Length))
                     {
-                        plateName[w] = System.IO.Path.GetFileNameWithoutExtension(files[q]);
-                        q++;
-                        w++;
+                        plateName[nameIndex] = System.IO.Path.GetFileNameWithoutExtension(files[fileIndex]);
+                        fileIndex++;
+                        nameIndex++;
                     }
                 }
             }
