@@ -382,7 +382,10 @@ namespace Dallenor.Tests
             Host.Click(console.TopForm, ConsoleToolBar.ToolButton.Home.ToString());
             Form active = null;
             Assert.True(Host.WaitFor(() => { Host.OnUi(console.Window, () => active = console.Window.ActiveMdiChild); return active != null && active != console.TopForm; }, 5000));
-            Host.OnUi(console.Window, () => console.Window.ShowPage(console.TopForm, EventArgs.Empty));
+
+            // Home selects the system's node, so a click on the SM-DI node brings its page back.
+            console.Select("LC System|Sample Manager DI");
+            Assert.True(Host.WaitFor(() => { Host.OnUi(console.Window, () => active = console.Window.ActiveMdiChild); return active == console.TopForm; }, 5000));
         }
     }
 
@@ -403,6 +406,14 @@ namespace Dallenor.Tests
             SMDIStatusControl tile = new SMDIStatusControl(StoppedServer("C201"), false);
             Assert.NotNull(Host.Find<Control>(tile, "sampleBox"));
             tile.UpdateControl();
+        }
+
+        [Fact]
+        public void SystemPageUpdatesWithTheServerStopped()
+        {
+            StoppedServer("C203");
+            using (SystemPage page = new SystemPage())
+                page.UpdateSystemImage();
         }
 
         [Fact]

@@ -176,5 +176,31 @@ namespace Dallenor.Tests
             Form window = panel.FindForm();
             Host.OnUi(window, window.Close);
         }
+
+        [Fact]
+        public void WhenTheServerStopsThePanelShowsNotConnectedAndGreysItsMenu()
+        {
+            Server server = new Server("C302");
+            bool connected;
+            SMDIControlPanel panel = ControlPanelFixture.Show(server.SampleManager.Name, string.Format("tcp://127.0.0.1:{0}/{1}", Globals.ServerPort, Globals.RemoteObjectName), out connected);
+            Assert.True(connected);
+            Assert.True(Host.WaitFor(() => ControlPanelFixture.Led(panel) == LED.Mode.On, 8000));
+            server.Dispose();
+            Assert.True(Host.WaitFor(() => Host.Text(panel, "stateText") == "Not connected", 8000));
+            Assert.Equal(LED.Mode.Off, ControlPanelFixture.Led(panel));
+
+            // The pop-up menu's Update handlers, run as a right-click runs them.
+            PopupMenu popup = (PopupMenu)typeof(SMDIControlPanel).GetField("popup", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(panel);
+            MethodInfo update = typeof(MenuCommand).GetMethod("OnUpdate", BindingFlags.Instance | BindingFlags.NonPublic);
+            Host.OnUi(panel, () =>
+            {
+                foreach (MenuCommand command in popup.MenuCommands)
+                    update.Invoke(command, new object[] { EventArgs.Empty });
+            });
+            Assert.False(popup.MenuCommands.Cast<MenuCommand>().First(c => c.Text == "Prime...").Enabled);
+            Assert.False(popup.MenuCommands.Cast<MenuCommand>().First(c => c.Text == "Wash needle...").Enabled);
+            Form window = panel.FindForm();
+            Host.OnUi(window, window.Close);
+        }
     }
 }

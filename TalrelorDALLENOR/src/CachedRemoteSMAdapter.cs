@@ -1,6 +1,7 @@
 using System;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using System.Runtime.Remoting;
 
 namespace Talrelor.DALLENOR.Remote
 {
@@ -69,11 +70,27 @@ namespace Talrelor.DALLENOR.Remote
             return true;
         }
 
+        /// <summary>
+        /// Reads a state flag of the remote. While the remote can't be reached the flag is false,
+        /// as for an instrument that is not online, not available and held by no one.
+        /// </summary>
+        private static bool ReadState(Func<bool> read)
+        {
+            try
+            {
+                return read();
+            }
+            catch (RemotingException)
+            {
+                return false;
+            }
+        }
+
         #region IInstrumentBase
 
-        public bool IsOnLine { get { return Remote.IsOnLine; } }
-        public bool IsExclusive { get { return Remote.IsExclusive; } }
-        public bool IsAvailable { get { return Remote.IsAvailable; } }
+        public bool IsOnLine { get { return ReadState(() => Remote.IsOnLine); } }
+        public bool IsExclusive { get { return ReadState(() => Remote.IsExclusive); } }
+        public bool IsAvailable { get { return ReadState(() => Remote.IsAvailable); } }
         public bool IsIdle { get { return Remote.IsIdle; } }
         public bool IsError { get { return Remote.IsError; } }
         public bool IsInjectionRunning { get { return Remote.IsInjectionRunning; } }

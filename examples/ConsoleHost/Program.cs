@@ -7,6 +7,7 @@ using System;
 using System.Collections;
 using System.Drawing;
 using System.Reflection;
+using System.Runtime.Remoting;
 using System.Windows.Forms;
 using System.Xml;
 using Talrelor.DALLENOR;
@@ -46,12 +47,20 @@ namespace ConsoleHost
 
         public void UpdateSystemImage()
         {
-            XmlDocument config = new XmlDocument();
-            config.LoadXml(Globals.Remote.RemoteSystem.SystemConfigXml);
-            string text = "Instruments:\n";
-            foreach (XmlNode instrument in config.SelectNodes("//Instrument"))
-                text += "  " + instrument["Name"].InnerText + " (" + instrument["Type"].InnerText + ")\n";
-            systemText.Text = text;
+            try
+            {
+                XmlDocument config = new XmlDocument();
+                config.LoadXml(Globals.Remote.RemoteSystem.SystemConfigXml);
+                string text = "Instruments:\n";
+                foreach (XmlNode instrument in config.SelectNodes("//Instrument"))
+                    text += "  " + instrument["Name"].InnerText + " (" + instrument["Type"].InnerText + ")\n";
+                systemText.Text = text;
+            }
+            catch (RemotingException e)
+            {
+                // While the server is gone the page keeps its last text.
+                TraceLog.WriteException(e);
+            }
             foreach (Control tile in tiles.Controls)
             {
                 if (tile is IStatusControl)
@@ -148,10 +157,11 @@ namespace ConsoleHost
         }
 
         /// <summary>
-        /// Brings the system page to the front.
+        /// Brings the system page to the front, with the system's node selected in the tree.
         /// </summary>
         public void ShowSystem(object sender, EventArgs e)
         {
+            navigatorTree.SelectedNode = navigatorTree.Nodes[0];
             SystemPage.UpdateSystemImage();
             ShowPage(SystemPage, e);
         }
