@@ -161,7 +161,12 @@ namespace ConsoleHost
         /// </summary>
         public void ShowSystem(object sender, EventArgs e)
         {
-            navigatorTree.SelectedNode = navigatorTree.Nodes[0];
+            if (navigatorTree.SelectedNode != navigatorTree.Nodes[0])
+            {
+                // The node's AfterSelect shows the page.
+                navigatorTree.SelectedNode = navigatorTree.Nodes[0];
+                return;
+            }
             SystemPage.UpdateSystemImage();
             ShowPage(SystemPage, e);
         }
